@@ -1,0 +1,9 @@
+using System.Windows;
+
+namespace PrinoTia
+{
+    public partial class App : Application
+    {
+        
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+
+namespace PrinoTia.Model.Models
+{
+    public class User
+    {
+        #region ===== Properties =====
+        public string Email { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string AbUserId { get; set; }
+        #endregion ===== !Properties =====
+
+
+
+        #region ===== Constructors =====
+        public User()
+        {
+            AbUserId = Guid.NewGuid().ToString();
+        }
+
+        #endregion ===== !Constructors =====
+
+
+
+        #region ===== Methods =====
+        public override string ToString()
+        {
+            var s = "Email: " + Email
+                    + " FirstName: " + FirstName
+                    + " LastName: " + LastName
+                    + " AbUserId: " + AbUserId;
+            return s;
+        }
+
+
+        public override bool Equals(object obj)
+        {
+            if (!(obj is User objUser))
+                return false;
+
+            //die eigene Methode hash aufrufen
+            return objUser.GetHashCode().Equals(this.GetHashCode());
+        }
+
+
+        public override int GetHashCode()
+        {
+            var prime = 7;
+            var result = 13;
+
+            if (!string.IsNullOrWhiteSpace(Email))
+                result = result * prime + Email.GetHashCode();
+
+            if (!string.IsNullOrWhiteSpace(FirstName))
+                result = result * prime + FirstName.GetHashCode();
+
+            if (!string.IsNullOrWhiteSpace(LastName))
+                result = result * prime + LastName.GetHashCode();
+
+            if (!string.IsNullOrWhiteSpace(AbUserId))
+                result = result * prime + AbUserId.GetHashCode();
+
+            return result;
+        }
+        #endregion ===== !Methods =====
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrinoTia.Model.Providers.Interfaces
+{
+    public interface IEmailValidationProvider
+    {
+        bool IsEmailValid(string email);
+    }
+}

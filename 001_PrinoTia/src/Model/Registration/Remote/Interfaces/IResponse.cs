@@ -1,0 +1,8 @@
+namespace PrinoTia.Model.Registration.Remote.Interfaces
+{
+    public interface IResponse
+    {
+        string CustomerMessage { get; }
+        string Message { get; }
+    }
+}

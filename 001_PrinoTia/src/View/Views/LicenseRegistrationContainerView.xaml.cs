@@ -1,0 +1,36 @@
+using PrinoTia.ViewModel.Interfaces;
+using PrinoTia.ViewModel.ViewModels.Default;
+using System.Windows.Controls;
+
+namespace PrinoTia.View.Views
+{
+    /// <summary>
+    /// Interaction logic for LicenseRegistrationContainerView.xaml
+    /// </summary>
+    public partial class LicenseRegistrationContainerView : UserControl
+    {
+        public LicenseRegistrationContainerView()
+        {
+            InitializeComponent();
+
+            // Starts from the current instance, or null before Compose; later Adds replace it
+            // through the callback below.
+            DataContext = PrinoTiaVMContainer.Get<IRegistrationViewModel>();
+            // Only the first instance of this view to register has its callback kept, because
+            // later ones share the same type and method name.
+            PrinoTiaVMContainer.RegisterForChanges<IRegistrationViewModel>(ViewModelChanged);
+        }
+
+        private void ViewModelChanged(ViewModelEventEnum arg1, object arg2)
+        {
+            switch (arg1)
+            {
+                case ViewModelEventEnum.Added:
+                    DataContext = arg2;
+                    break;
+                case ViewModelEventEnum.Removed:
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using PrinoTia.ViewModel.Interfaces;
+using PrinoTia.ViewModel.ViewModels.Default;
+using System.Windows.Controls;
+
+namespace PrinoTia.View.Views
+{
+    /// <summary>
+    /// Interaction logic for RegistrationContainerView.xaml
+    /// </summary>
+    public partial class RegistrationContainerView : UserControl
+    {
+        public RegistrationContainerView()
+        {
+            InitializeComponent();
+
+            // The DataContext starts as the current instance, which is null if nothing is
+            // registered yet; the callback below replaces it whenever a new one is added.
+            DataContext = PrinoTiaVMContainer.Get<IRegistrationViewModel>();
+            // Receivers match by declaring type and method name, so later instances of this view
+            // do not register another callback.
+            PrinoTiaVMContainer.RegisterForChanges<IRegistrationViewModel>(ViewModelChanged);
+        }
+
+        private void ViewModelChanged(ViewModelEventEnum arg1, object arg2)
+        {
+            switch (arg1)
+            {
+                case ViewModelEventEnum.Added:
+                    DataContext = arg2;
+                    break;
+                case ViewModelEventEnum.Removed:
+                    break;
+            }
+        }
+    }
+}

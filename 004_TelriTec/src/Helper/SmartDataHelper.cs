@@ -1,0 +1,163 @@
+using TelriTec.Models.Hardware;
+using TelriTec.Models.Hardware.SMART;
+using AbLog.Commons.Interfaces;
+using System;
+using System.Collections.Generic;
+using System.Management;
+
+namespace TelriTec.Helper
+{
+    public class SmartDataHelper
+    {
+        /// <summary>
+        /// Returns null for a null drive or when WMI throws a ManagementException. Otherwise the
+        /// result is the list parsed from the last data and threshold pair read. The drive's own
+        /// SmartAttributes is set only from pairs whose InstanceName contains its PNPDeviceID,
+        /// compared case-insensitively.
+        /// </summary>
+        public static List<SmartAttribute>? GetSmartData(DiskDrive drive, IAbLog? log)
+        {
+            if (drive != null)
+            {
+                var searcher = new ManagementObjectSearcher("root\\WMI", "SELECT * FROM MSStorageDriver_ATAPISmartData");
+                var searcher1 = new ManagementObjectSearcher("root\\WMI", "SELECT * FROM MSStorageDriver_FailurePredictThresholds");
+
+                var results = searcher.Get();
+                var results1 = searcher1.Get();
+
+                var enumerator = results.GetEnumerator();
+                var enumerator1 = results1.GetEnumerator();
+
+                List<SmartAttribute>? smartAttribs = null;
+
+                // Data and threshold objects are paired by their position in the two result sets;
+                // the loop ends when either runs out.
+                while (enumerator.MoveNext() && enumerator1.MoveNext())
+                {
+                    // Any exception other than ManagementException, such as one from a null
+                    // PNPDeviceID, only skips this pair.
+                    try
+                    {
+                        var queryObj = (ManagementObject)enumerator.Current;
+                        var queryObj1 = (ManagementObject)enumerator1.Current;
+
+                        var vendorspecific = (byte[])queryObj.GetPropertyValue("VendorSpecific");
+                        var vendorSpecific1 = (byte[])queryObj1.GetPropertyValue("VendorSpecific");
+
+						smartAttribs = GetSmartData(vendorspecific, vendorSpecific1);
+
+						var instanceName = (string)queryObj["InstanceName"];
+                        var moIndex = drive.PNPDeviceID;
+
+                        instanceName = instanceName.ToLower();
+                        moIndex = moIndex.ToLower();
+
+                        if (instanceName.Contains(moIndex))
+                        {
+                            drive.SmartAttributes = smartAttribs;
+                        }
+                    }
+                    catch (ManagementException mEx)
+                    {
+                        log?.Error("SmartData could not be read:", mEx);
+                        return null;
+                    }
+                    catch (Exception) { }
+                }
+
+                return smartAttribs;
+            }
+
+            return null;
+        }
+
+        private static List<SmartAttribute> GetSmartData(byte[] arrVendorSpecific, byte[] arrVendorSpecific1)
+        {
+            const int SMART_ATTRIBUTTE_SIZE_COUNT = 12;
+            List<SmartAttribute> smartAttributes = new List<SmartAttribute>();
+
+            // Attribute entries start after the two-byte revision field of the ATA SMART data
+            // block and are 12 bytes each. FromBytes advances the offset, so the loop moves on
+            // even when an entry is skipped.
+            for (int i = 2; i < arrVendorSpecific.Length && i < arrVendorSpecific1.Length;)
+            {
+                SmartAttribute smartAttr = FromBytes(arrVendorSpecific, arrVendorSpecific1, ref i, SMART_ATTRIBUTTE_SIZE_COUNT);
+
+                if (smartAttr != null) smartAttributes.Add(smartAttr);
+            }
+
+            return smartAttributes;
+        }
+
+        private static SmartAttribute FromBytes(byte[] arrVendorSpecific, byte[] arrVendorSpecific1, ref int offset, int count)
+        {
+            try
+            {
+                SmartAttribute attr = new SmartAttribute();
+
+                if (offset + 5 >= arrVendorSpecific.Length)
+                {
+                    return null;
+                }
+
+                if (offset + 5 >= arrVendorSpecific1.Length)
+                {
+                    return null;
+                }
+
+                byte id = arrVendorSpecific[offset];
+
+                // If index is 0, just leave
+                if (id == 0x00)
+                {
+                    return null;
+                }
+
+                // Within an entry, byte 0 is the id and bytes 1 and 2 are status flags, of which
+                // only the first is kept. Byte 3 is the current value, byte 4 the worst, and bytes
+                // 5 and 6 the low raw bytes. HexId is lower-case hex without padding, so id 197
+                // gives "c5".
+                attr.Id = id;
+                attr.HexId = Convert.ToString(id, 16);
+                attr.Status = arrVendorSpecific[offset + 1];
+                attr.Value = arrVendorSpecific[offset + 3];
+                attr.Worst = arrVendorSpecific[offset + 4];
+                attr.RawValue1 = arrVendorSpecific[offset + 5];
+                attr.RawValue2 = arrVendorSpecific[offset + 6];
+
+                // Name stays Undefined unless the id is a defined SmartAttributeType value.
+                attr.Name = Convert.ToString(SmartAttributeType.Undefined);
+
+                if(Enum.IsDefined(typeof(SmartAttributeType), id))
+                {
+                    object d = Enum.ToObject(typeof(SmartAttributeType), id);
+
+                    if(d != null)
+                    {
+                        attr.Name = Convert.ToString((SmartAttributeType)d);
+                    }
+                }
+
+                //check the second table for the threshold value
+                if (id == arrVendorSpecific1[offset]) 
+                {
+                    // The threshold table holds the same id at the same offset, followed by its
+                    // threshold byte. On a mismatch, Threshold keeps its default.
+                    attr.Threshold = arrVendorSpecific1[offset + 1];
+                }
+                else
+                {
+                    Console.WriteLine("Wrong id");
+                }
+                
+                return attr;
+            }
+            finally
+            {
+                // Running in finally moves the offset by one entry on every path, including null
+                // returns and exceptions.
+                offset = offset + count;
+            }
+        }
+    }
+}

@@ -1,0 +1,336 @@
+using AbCommons.Models;
+using AbLanguage.Interface;
+using AbLog.Commons.Interfaces;
+using PerformanceManager.Enums;
+using PerformanceManager.Interfaces;
+using PerformanceManager.Models;
+using RecommendationProvider.Model;
+using RecommendationProvider.Model.Enums;
+using RecommendationProvider.Model.Performance;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace RecommendationProvider.Services.Performance
+{
+    /// <summary>
+    /// Manager for network performance recommendations
+    /// </summary>
+    internal class NetworkRecommendationManager : ICategoryManager
+    {
+        /// <summary>
+        /// ApplicationInformation
+        /// </summary>
+        private readonly AppInformation _appInfo;
+
+        /// <summary>
+        /// Logger
+        /// </summary>
+        private readonly IAbLog _log;
+
+        /// <summary>
+        /// Language instance
+        /// </summary>
+        private readonly ILanguage _language;
+
+        /// <summary>
+        /// Ctor
+        /// </summary>
+        /// <param name="appInfo">ApplicationInformation</param>
+        public NetworkRecommendationManager(AppInformation appInfo, ILanguage language, IAbLog log)
+        {
+            _log = log;
+            _language = language;
+            _appInfo = appInfo;
+        }
+
+        /// <summary>
+        /// Gets the recommendation for a specific item
+        /// </summary>
+        /// <param name="entry">The item for which recommendation should be determined</param>
+        /// <returns>The recommendation for the provided item</returns>
+        public Recommendation? GetItemRecommendation(IPerformanceEntry entry)
+        {
+            try
+            {
+                switch (entry.Indicator)
+                {
+                    // Each case returns directly; any other indicator falls through to null.
+                    case PerformanceIndicator.NetworkMapping:
+                        return GetNetworkMappingRecommendation(entry);
+                    case PerformanceIndicator.NoNetCrawling:
+                        return GetNoNetRecommendation(entry);
+                    case PerformanceIndicator.MaximumConnection:
+                        return GetMaxConnectionRecommendation(entry);
+                }
+            }
+            catch (Exception e)
+            {
+                _log?.Error(e);
+            }
+
+            return null;
+        }
+        /// <summary>
+        /// Gets Network Mapping recommendation
+        /// </summary>
+        /// <param name="entry">Entry for what the recommendation is</param>
+        /// <returns>A possibly not null recommendation</returns>
+        private Recommendation? GetNetworkMappingRecommendation(IPerformanceEntry entry)
+        {
+            var r = new PerformanceRecommendation(_appInfo)
+            {
+                Name = entry.Name,
+                Category = RecommendationCategory.Performance,
+                RecommendedValue = 1
+            };
+
+            var reasons = "";
+            if (entry is RegistryPerformanceEntry p)
+            {
+                var items = p.RegKeyItems;
+                var debug = new Dictionary<RegKeyItem, dynamic?>();
+                foreach (var items1 in items.Where(r => r.KeyName.Equals("LinkResolveIgnoreLinkInfo")))
+                {
+                    if (items1?.RegKey != null)
+                    {
+                        var iniCmp = items1.GetValue();
+
+                        if (iniCmp != null)
+                        {
+                            if (iniCmp is int value)
+                            {
+                                if (value != (int)r.RecommendedValue)
+                                {
+                                    reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NetworkMapping");
+                                    debug.Add(items1, r.RecommendedValue);
+                                }
+                            }
+                            else if (iniCmp is string strValue)
+                            {
+                                // String values are compared by text, so "01" counts as different
+                                // from "1" and is flagged.
+                                if (strValue.Equals(r.RecommendedValue.ToString()) == false)
+                                {
+                                    reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NetworkMapping");
+                                    debug.Add(items1, r.RecommendedValue.ToString());
+                                }
+                            }
+                        }
+                        else
+                        {
+                            // A missing value aborts the recommendation, unlike the connection
+                            // check where a missing value is treated as needing the recommended
+                            // value.
+                            return null;
+                        }
+                    }
+                }
+
+                if (debug.Any() == false)
+                    return null;
+
+                r.ActionScope = new PerformanceActionScope
+                {
+                    Reason = reasons,
+                    ActionSuggestion = RecommendationSuggestion.ChangeValue,
+                    RecommendedValues = debug
+                };
+                return r;
+            }
+            return null;
+        }
+
+
+        /// <summary>
+        /// Gets NoNetCrawling recommendation
+        /// </summary>
+        /// <param name="entry">Entry for what the recommendation is</param>
+        /// <returns>A possibly not null recommendation</returns>
+        private Recommendation? GetNoNetRecommendation(IPerformanceEntry entry)
+        {
+            var r = new PerformanceRecommendation(_appInfo)
+            {
+                Name = entry.Name,
+                Category = RecommendationCategory.Performance,
+                RecommendedValue = 1
+            };
+
+            var reasons = "";
+            if (entry is RegistryPerformanceEntry p)
+            {
+                var items = p.RegKeyItems;
+                var debug = new Dictionary<RegKeyItem, dynamic?>();
+                foreach (var items1 in items.Where(r => r.KeyName.Equals("NoNetCrawling")))
+                {
+                    if (items1?.RegKey != null)
+                    {
+                        var iniCmp = items1.GetValue();
+
+                        if (iniCmp != null)
+                        {
+                            if (iniCmp is int value)
+                            {
+                                if (value != (int)r.RecommendedValue)
+                                {
+                                    reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NoNetCrawling");
+                                    debug.Add(items1, r.RecommendedValue);
+                                }
+                            }
+                            else if (iniCmp is string strValue)
+                            {
+                                if (strValue.Equals(r.RecommendedValue.ToString()) == false)
+                                {
+                                    reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NoNetCrawling");
+                                    debug.Add(items1, r.RecommendedValue.ToString());
+                                }
+                            }
+                        }
+                        else
+                        {
+                            return null;
+                        }
+                    }
+                }
+
+                if (debug.Any() == false)
+                    return null;
+
+                r.ActionScope = new PerformanceActionScope
+                {
+                    Reason = reasons,
+                    ActionSuggestion = RecommendationSuggestion.ChangeValue,
+                    RecommendedValues = debug
+                };
+                return r;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Recommends 128 connections for MaxConnectionsPerServer and MaxConnectionsPer1_0Server; a
+        /// single reason text covers both keys.
+        /// </summary>
+        private Recommendation? GetMaxConnectionRecommendation(IPerformanceEntry entry)
+        {
+            var r = new PerformanceRecommendation(_appInfo)
+            {
+                Name = entry.Name,
+                Category = RecommendationCategory.Performance,
+                RecommendedValue = 128
+            };
+
+            var reasons = "";
+            if (entry is RegistryPerformanceEntry p)
+            {
+                var items = p.RegKeyItems;
+                var debug = new Dictionary<RegKeyItem, dynamic?>();
+                // First() throws if either key name is absent from the entry; the caller's catch
+                // turns that into null.
+                var item1 = items.Where(r => r.KeyName.Equals("MaxConnectionsPerServer")).First();
+                var item2 = items.Where(r => r.KeyName.Equals("MaxConnectionsPer1_0Server")).First();
+
+                if (item1?.RegKey != null)
+                {
+                    var iniCmp = item1.GetValue();
+
+                    // Here a missing value is not an abort: it is flagged so the recommended 128
+                    // gets written.
+                    if (iniCmp != null)
+                    {
+                        if (iniCmp is int value)
+                        {
+                            // This key must equal 128 exactly; any other value, higher or lower,
+                            // is flagged.
+                            if (value != (int)r.RecommendedValue)
+                            {
+                                reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
+                                debug.Add(item1, r.RecommendedValue);
+                            }
+                        }
+                        else if (iniCmp is string strValue)
+                        {
+                            if (strValue.Equals(r.RecommendedValue.ToString()) == false)
+                            {
+                                reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
+                                debug.Add(item1, r.RecommendedValue.ToString());
+                            }
+                        }
+                    }
+                    else
+                    {
+                        reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
+                        debug.Add(item1, r.RecommendedValue);
+                    }
+                }
+
+                if (item2?.RegKey != null)
+                {
+                    var iniCmp = item2.GetValue();
+
+                    if (iniCmp != null)
+                    {
+                        if (iniCmp is int intVal)
+                        {
+                            // For the second key only an int value below 128 is flagged; e.g. 200
+                            // is left as is.
+                            if (intVal < (int)r.RecommendedValue)
+                            {
+                                reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
+                                debug.Add(item2, r.RecommendedValue);
+                            }
+                        }
+                        else if (iniCmp is string stringVal)
+                        {
+                            if (string.IsNullOrEmpty(stringVal) == false)
+                            {
+                                try
+                                {
+                                    // For a string value the comparison is reversed: only values
+                                    // above 128 are flagged, e.g. "64" is kept and "200" is
+                                    // flagged.
+                                    if (int.Parse(stringVal) > (int)r.RecommendedValue)
+                                    {
+                                        reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
+                                        debug.Add(item2, r.RecommendedValue);
+                                    }
+                                }
+                                catch (Exception e)
+                                {
+                                    // A non-numeric string is logged at info level and the key is
+                                    // left unflagged.
+                                    _log?.Info(e);
+                                }
+                            }
+                            else
+                            {
+                                // An empty string is treated like a missing value and flagged.
+                                reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
+                                debug.Add(item2, r.RecommendedValue);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
+                        debug.Add(item2, r.RecommendedValue);
+                    }
+                }
+
+                // Both keys may be flagged; they are distinct dictionary keys, so the two Add
+                // calls do not collide.
+                if (debug.Any() == false)
+                    return null;
+
+                r.ActionScope = new PerformanceActionScope
+                {
+                    Reason = reasons,
+                    ActionSuggestion = RecommendationSuggestion.ChangeValue,
+                    RecommendedValues = debug
+                };
+                return r;
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using Microsoft.Win32;
+using System;
+using System.Linq;
+
+namespace ContextMenuEditor.Helper
+{
+    public class RegistryHelper
+    {
+        public static RegistryKey CreateKey(RegistryKey parent, string subkey)
+        {
+            return parent.CreateSubKey(subkey, true);
+        }
+
+        /// <summary>
+        /// Any exception, including Single finding no match or several, yields false.
+        /// </summary>
+        public static bool DeleteKey(RegistryKey parent, string subKey)
+        {
+            try
+            {
+                var key = FindAndGetParent(parent, "ShellNew");
+
+                var result = key.GetSubKeyNames().Single(x => x.Equals(subKey));
+                if (!string.IsNullOrWhiteSpace(result))
+                {
+                    key.DeleteSubKey(subKey);
+                    return true;
+                }
+            }
+            catch { }
+
+            return false;
+        }
+
+        public static void CreateValue(RegistryKey parent, RegistryValueKind valueKind, string name, object value)
+        {
+            parent.SetValue(name, value, valueKind);
+        }
+
+        public static object ReadValue(RegistryKey parent, string name)
+        {
+            return parent.GetValue(name);
+        }
+
+        /// <summary>
+        /// Searches the whole subtree; a key named keyWord counts only when it holds at least one
+        /// value, so an empty one does not match.
+        /// </summary>
+        public static bool HasKey(RegistryKey key, string keyWord)
+        {
+            var subKeyNames = key.SubKeyCount;
+
+            if (subKeyNames > 0)
+            {
+                foreach (var keyName in key.GetSubKeyNames())
+                {
+                    if (keyName.Equals(keyWord, StringComparison.OrdinalIgnoreCase) && key.OpenSubKey(keyName).ValueCount > 0)
+                    {
+                        return true;
+                    }
+
+                    if (HasKey(key.OpenSubKey(keyName), keyWord))
+                    {
+                        return true;
+                    }
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Depth-first, ignore-case search returning the first match opened writable, or null.
+        /// </summary>
+        public static RegistryKey FindAndGetKey(RegistryKey original, string keyName)
+        {
+            foreach (var name in original.GetSubKeyNames())
+            {
+                if (name.Equals(keyName, StringComparison.OrdinalIgnoreCase))
+                {
+                    return original.OpenSubKey(name, true);
+
+                }
+
+                var foundKey = FindAndGetKey(original.OpenSubKey(name, true), keyName);
+                if (foundKey != null)
+                {
+                    return foundKey;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Returns the key directly containing the first match, so DeleteKey removes it from its
+        /// own parent even when nested.
+        /// </summary>
+        public static RegistryKey FindAndGetParent(RegistryKey original, string keyName)
+        {
+            foreach (var name in original.GetSubKeyNames())
+            {
+                if (name.Equals(keyName, StringComparison.OrdinalIgnoreCase))
+                {
+                    return original;
+                }
+
+                var foundKey = FindAndGetParent(original.OpenSubKey(name, true), keyName);
+                if (foundKey != null)
+                {
+                    return foundKey;
+                }
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using PCFresh.ViewModel.Commands;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PCFresh.Helper;
+
+public static class CommandHelper
+{
+    /// <summary>
+    /// Single shared instances, so XAML and code bind to the same command objects.
+    /// </summary>
+    public static readonly CloseApplicationCommand CloseApplication = new();
+    public static readonly ShowApplicationCommand ShowApplication = new();
+    /// <summary>
+    /// Field name is spelled MinimzeApplication; bindings must use it as written.
+    /// </summary>
+    public static readonly MinimizeApplicationCommand MinimzeApplication = new();
+    public static readonly ToggleApplicationSizeCommand ToggleApplication = new();
+}

@@ -1,0 +1,11 @@
+namespace PCFresh.Model.Enums;
+
+/// <summary>
+/// Implicit ordinals from zero; append new kinds only.
+/// </summary>
+public enum PerformanceSetting
+{
+    Multivalue,
+    OnOff,
+    Service
+}

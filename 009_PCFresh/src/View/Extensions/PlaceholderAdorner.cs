@@ -1,0 +1,68 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media;
+using System.Windows.Data;
+using System.Windows.Threading;
+namespace PCFresh.View.Extensions
+{
+    /// <summary>
+    /// Draws placeholder content over the adorned control, offset by its margin plus padding.
+    /// </summary>
+    internal class PlaceholderAdorner : Adorner
+    {
+        private readonly ContentPresenter _contentPresenter;
+
+        public PlaceholderAdorner(UIElement adornedElement, object placeholderContent)
+            : base(adornedElement)
+        {
+            // Clicks pass through to the control underneath.
+            IsHitTestVisible = false;
+            ContentPresenter contentPresenter = new ContentPresenter();
+            contentPresenter.Content = placeholderContent;
+            Thickness leftMargin = AdornedControl.Margin;
+            double left = leftMargin.Left;
+            Thickness leftPadding = AdornedControl.Padding;
+            // For example, margin 4 and padding 2 give a left offset of 6.
+            double offsetLeft = left + leftPadding.Left;
+            Thickness topMargin = AdornedControl.Margin;
+            double top = topMargin.Top;
+            Thickness topPadding = AdornedControl.Padding;
+            double offsetTop = top + topPadding.Top;
+            contentPresenter.Margin = new Thickness(offsetLeft, offsetTop, 0.0, 0.0);
+            _contentPresenter = contentPresenter;
+            // Follows the control's IsVisible, so the hint hides together with a collapsed or
+            // hidden control.
+            SetBinding(VisibilityProperty, (BindingBase)new Binding("IsVisible")
+            {
+                Source = (object)adornedElement,
+                Converter = (IValueConverter)new BooleanToVisibilityConverter()
+            });
+        }
+
+        /// <summary>
+        /// The cast throws if the adorned element is not a Control.
+        /// </summary>
+        public Control AdornedControl => (Control)AdornedElement;
+
+        /// <summary>
+        /// The single child is the content presenter; GetVisualChild ignores the index accordingly.
+        /// </summary>
+        protected override int VisualChildrenCount => 1;
+
+        protected override Size ArrangeOverride(Size finalSize)
+        {
+            _contentPresenter.Arrange(new Rect(finalSize));
+            return finalSize;
+        }
+
+        protected override Visual GetVisualChild(int index) => (Visual)_contentPresenter;
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            // Sized to the control's rendered size, not the given constraint.
+            _contentPresenter.Measure(AdornedControl.RenderSize);
+            return AdornedControl.RenderSize;
+        }
+    }
+}

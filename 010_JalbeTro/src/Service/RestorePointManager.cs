@@ -1,0 +1,209 @@
+using JalbeTro.Interface;
+using JalbeTro.Model.RestorePoint;
+using AbLog.Commons.Interfaces;
+using System.Collections.Generic;
+using System.Linq;
+using System.Management;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace JalbeTro.Service
+{
+    internal class RestorePointManager
+    {
+        private readonly IAbLog _log;
+
+        public RestorePointManager(IAbLog log)
+        {
+            _log = log;
+        }
+
+        /// <summary>
+        /// Runs on a pool thread but waits on Result, so the caller blocks. It returns only after
+        /// the newest sequence number differs from the one seen before creation, and the wait has
+        /// no time limit.
+        /// </summary>
+        public long CreateRestorePoint_WMI(string strDescription, RestoreType rt)
+        {
+            Task<long> task = Task<long>.Factory.StartNew(() =>
+            {
+                // CreateRestorePoint does not assign this, so the method returns 0.
+                long RebootReqd = 0;
+                // Read before creating, so the loops below can tell when the new point appears.
+                int iBeginList = GetNewestSystemRestorePointID();
+
+                if (CreateRestorePoint(
+                    strDescription, rt, ref RebootReqd) == 0)
+                {
+                    _log?.Info("Restorepoint has been created successfully");
+                }
+                else
+                {
+                    _log?.Warn("System Restore Point Creation Failed.");
+                }
+
+                // 0 means no points existed or the query failed. In that case, wait for any
+                // positive id.
+                if (iBeginList != 0)
+                {
+                    while (iBeginList == GetNewestSystemRestorePointID())
+                    {
+                        Thread.Sleep(500);
+                    }
+                }
+                else
+                {
+                    while (GetNewestSystemRestorePointID() <= 0)
+                    {
+                        Thread.Sleep(500);
+                    }
+                }
+                return RebootReqd;
+            });
+
+            return task.Result;
+        }
+
+        /// <summary>
+        /// GetAllRestorePoints never returns null. Query failures arrive as an empty list.
+        /// </summary>
+        internal bool HasInitialRestorePoint()
+        {
+            var restorePoints = GetAllRestorePoints("booooh");
+            if (restorePoints == null)
+            {
+                return false;
+            }
+            return restorePoints.Any();
+        }
+
+
+
+        #region Settings for Restore Point
+        /// <summary>
+        /// Method that creates a restore point.
+        /// </summary>
+        /// <param name="restorePointName">Name of the restore point</param>
+        /// <param name="restorePointType">Type of the restore point</param>
+        /// <param name="restorePointID">Not set by this method.</param>
+        /// <returns>
+        /// Returns <value>0</value> if operation has been successful, else
+        /// <value>999</value> if an unknown return value is located, else the WMI return value.
+        /// </returns>
+        public int CreateRestorePoint(string restorePointName, RestoreType restorePointType, ref long restorePointID)
+        {
+            // 999 remains when the call throws or the ReturnValue type has no branch below.
+            int returnValue = 999;
+            try
+            {
+                var mgmtScope = new ManagementScope(@"\\localhost\root\default");
+                var mgmtPath = new ManagementPath("SystemRestore");
+                var objectGetOptions = new ObjectGetOptions();
+                //ManagementClass to call the WMI
+                using (var mgmtClass = new ManagementClass(mgmtScope, mgmtPath, objectGetOptions))
+                {
+                    using (var inParams = mgmtClass.GetMethodParameters("CreateRestorePoint"))
+                    {
+
+                        inParams["Description"] = restorePointName;
+                        inParams["RestorePointType"] = restorePointType;
+                        inParams["EventType"] = 100;//prepare the system for change
+
+                        var outParams = mgmtClass.InvokeMethod("CreateRestorePoint", inParams, null);
+                        _log?.Info($"Created System Restore Point ({restorePointName}).");
+
+                        var tmp = outParams["ReturnValue"];
+                        _log?.Info($"ReturnValue type: {tmp.GetType()}");
+
+                        // ReturnValue comes back boxed. A boxed uint cast straight to int throws
+                        // InvalidCastException, so each type is unboxed to its own type first.
+                        if (tmp.GetType() == typeof(string))
+                        {
+                            returnValue = int.Parse((string)tmp);
+                        }
+                        else if (tmp.GetType() == typeof(int))
+                        {
+                            returnValue = (int)tmp;
+                        }
+                        else if (tmp.GetType() == typeof(long))
+                        {
+                            returnValue = (int)(long)tmp;
+                        }
+                        else if (tmp.GetType() == typeof(uint))
+                        {
+                            returnValue = (int)(uint)tmp;
+                        }
+                        else
+                        {
+                            _log?.Error("Cannot convert " + tmp.GetType().ToString());
+                        }
+                    }
+                }
+            }
+            catch (System.Exception e)
+            {
+                _log?.Error("Could not create system restore point", e);
+            }
+            return returnValue;
+        }
+
+        /// <summary>
+        /// The list is sorted by descending Id, so [0] is the newest. An empty list throws, and the
+        /// catch turns that into 0. Ids above int.MaxValue wrap negative.
+        /// </summary>
+        private int GetNewestSystemRestorePointID()
+        {
+            var restorePoints = GetAllRestorePoints();
+            try
+            {
+                return (int)restorePoints[0].Id;
+            }
+            catch (System.Exception)
+            {
+                return 0;
+            }
+        }
+        /// <summary>
+        /// Returns a list of dates (and descriptions) of the restore points
+        /// matching the filter
+        /// </summary>
+        /// <param name="filter"></param>
+        public static List<IBackupSet> GetAllRestorePoints(string filter = "")
+        {
+            List<IBackupSet> backupSets = new List<IBackupSet>();
+            try
+            {
+                ManagementObjectSearcher utilFinder;
+                if (filter.Any() == false)
+                {
+                    utilFinder = new ManagementObjectSearcher("root\\DEFAULT",
+                "SELECT * FROM SystemRestore");
+                }
+                else
+                {
+                    // Backslashes and single quotes are escaped so the filter cannot end the
+                    // quoted WQL string.
+                    string escapedFilter = filter.Replace("\\", "\\\\").Replace("'", "\\'");
+                    utilFinder = new ManagementObjectSearcher("root\\DEFAULT",
+                string.Format("SELECT * FROM SystemRestore WHERE Description LIKE '{0}'"
+                , escapedFilter));
+                }
+
+                foreach (ManagementObject item in utilFinder.Get().Cast<ManagementObject>())
+                {
+                    // The display text prefixes the description with the raw CreationTime in
+                    // brackets.
+                    backupSets.Add(new AbRestorePoint(string.Format("[{0}] {1}", (string)item["CreationTime"], (string)item["Description"])
+                        , (string)item["CreationTime"]
+                        , System.Convert.ToUInt32(item["SequenceNumber"])));
+                }
+
+            }
+            catch (ManagementException) { }
+
+
+            return backupSets.OrderByDescending(p => p.Id).ToList();
+        }
+        #endregion
+    }
+}
