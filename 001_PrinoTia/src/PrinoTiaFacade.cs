@@ -1,7 +1,7 @@
-using AlbeLix.Helper;
-using AlbeLix.Models;
-using LordaNia;
-using CytaLin.Commons.Interfaces;
+using AbCommons.Helper;
+using AbCommons.Models;
+using AbLanguage;
+using AbLog.Commons.Interfaces;
 using PrinoTia.Model.Enums;
 using PrinoTia.Model.Interfaces;
 using PrinoTia.Model.Providers;
@@ -49,7 +49,7 @@ namespace PrinoTia
         private static readonly object _lockObject = new object();
         
         // Logging
-        private static ICytaLin _logger;
+        private static IAbLog _logger;
 
         // Mediator
         private static IMediator _mediator;
@@ -88,7 +88,7 @@ namespace PrinoTia
         public static void Compose(
             AppInformation appInformation,
             CultureInfo cultureInfo,
-            ICytaLin logger,
+            IAbLog logger,
             PrinoTiaTypeEnum registrationType,
             Language language,
             string localRegistrationPath = ""

@@ -10,9 +10,9 @@ namespace RecommendationProvider
 {
     public class AutostartRecommendationController
     {
-        private AlbeLix.Models.AppInformation appInfo;
-        private CytaLin.Commons.Interfaces.ICytaLin log;
-        public AutostartRecommendationController(AlbeLix.Models.AppInformation appInfo, CytaLin.Commons.Interfaces.ICytaLin log)
+        private AbCommons.Models.AppInformation appInfo;
+        private AbLog.Commons.Interfaces.IAbLog log;
+        public AutostartRecommendationController(AbCommons.Models.AppInformation appInfo, AbLog.Commons.Interfaces.IAbLog log)
         {
             this.appInfo = appInfo;
             this.log = log;
@@ -26,7 +26,7 @@ namespace RecommendationProvider
             timeDependencyService.registerCandidates();
         }
 
-        public List<Recommendation> getAutostartRecommendations(List<VelneRa.Interfaces.IAutostartEntry> autostartEntries)
+        public List<Recommendation> getAutostartRecommendations(List<AbStartup.Interfaces.IAutostartEntry> autostartEntries)
         {
             List<Recommendation> list = new List<Recommendation>();
 
@@ -43,7 +43,7 @@ namespace RecommendationProvider
             return list;
         }
 
-        public Recommendation getRecommendation(VelneRa.Interfaces.IAutostartEntry autostart)
+        public Recommendation getRecommendation(AbStartup.Interfaces.IAutostartEntry autostart)
         {
 
             return null;

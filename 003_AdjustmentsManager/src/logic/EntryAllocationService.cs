@@ -1,6 +1,6 @@
-using AlbeLix.Helper;
-using LordaNia.Interface;
-using CytaLin.Commons.Interfaces;
+using AbCommons.Helper;
+using AbLanguage.Interface;
+using AbLog.Commons.Interfaces;
 using AdjustmentsManager.Model.ActionItems;
 using AdjustmentsManager.Model.Entries;
 using AdjustmentsManager.Model.Enum;
@@ -14,12 +14,12 @@ namespace AdjustmentsManager.logic
     partial class EntryAllocationService
     {
         private readonly ILanguage _language;
-        private readonly ICytaLin _log;
+        private readonly IAbLog _log;
         /// <summary>
         /// Both dependencies are stored as given. Every registry item built below receives _log,
         /// and every description is resolved through _language when the entry is created.
         /// </summary>
-        public EntryAllocationService(ILanguage language, ICytaLin log)
+        public EntryAllocationService(ILanguage language, IAbLog log)
         {
             _language = language;
             _log = log;

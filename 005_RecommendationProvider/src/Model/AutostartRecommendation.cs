@@ -1,5 +1,5 @@
-using AlbeLix.Models;
-using VelneRa.Interfaces;
+using AbCommons.Models;
+using AbStartup.Interfaces;
 using RecommendationProvider.Model.Enums;
 using System;
 

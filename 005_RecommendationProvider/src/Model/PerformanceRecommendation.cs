@@ -1,4 +1,4 @@
-using AlbeLix.Models;
+using AbCommons.Models;
 using PerformanceManager.Interfaces;
 using System.ComponentModel;
 

@@ -1,4 +1,4 @@
-using AlbeLix.Models;
+using AbCommons.Models;
 using DorraVik.Model.Enums;
 
 namespace RecommendationProvider.Model

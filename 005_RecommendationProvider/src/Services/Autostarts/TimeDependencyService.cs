@@ -1,10 +1,9 @@
-using AlbeLix.Helper;
-using AlbeLix.Models;
-using CytaLin.Commons.Interfaces;
-using VelneRa;
-using VelneRa.Base;
-using VelneRa.Interfaces;
-using VelneRa.Models;
+using AbCommons.Helper;
+using AbCommons.Models;
+using AbLog.Commons.Interfaces;
+using AbStartup;
+using AbStartup.Interfaces;
+using AbStartup.Models;
 
 using RecommendationProvider.Model;
 
@@ -24,12 +23,12 @@ namespace RecommendationProvider.Services.Autostarts
     {
         // Runonce search and save
         private readonly AppInformation _appInfo;
-        private readonly ICytaLin _log;
+        private readonly IAbLog _log;
         private readonly List<IAutostartEntry> _autostarts;
         private readonly List<RegistryEntry> _candidates;
         public List<Model.Autostarts.AutostartRunOnceEntry> Results { get; }
 
-        public TimeDependencyService(AppInformation appInfo, ICytaLin log)
+        public TimeDependencyService(AppInformation appInfo, IAbLog log)
         {
             _log = log;
             _appInfo = appInfo;

@@ -1,6 +1,6 @@
-using AlbeLix.Models;
-using LordaNia.Interface;
-using CytaLin.Commons.Interfaces;
+using AbCommons.Models;
+using AbLanguage.Interface;
+using AbLog.Commons.Interfaces;
 using Microsoft.Win32;
 using PerformanceManager.Enums;
 using PerformanceManager.Models;
@@ -25,10 +25,10 @@ namespace RecommendationProvider.Services.Performance
         private readonly AppInformation _appInfo;
         private readonly SystemCrawler.SystemCrawlerController _crawler;
         private readonly List<DiscoveryEntry> _crawlerEntries;
-        private readonly ICytaLin _log;
+        private readonly IAbLog _log;
         private readonly ILanguage _language;
 
-        internal SystemStartRecommendationManager(AppInformation appInfo, ILanguage language, ICytaLin log)
+        internal SystemStartRecommendationManager(AppInformation appInfo, ILanguage language, IAbLog log)
         {
             _appInfo = appInfo;
             _log = log;

@@ -1,6 +1,6 @@
-using AlbeLix.Models;
-using LordaNia.Interface;
-using CytaLin.Commons.Interfaces;
+using AbCommons.Models;
+using AbLanguage.Interface;
+using AbLog.Commons.Interfaces;
 using DorraVik.Model.Enums;
 using Microsoft.Win32;
 using PerformanceManager.Enums;
@@ -27,10 +27,10 @@ namespace RecommendationProvider.Services.Performance
         private readonly AppInformation _appInfo;
         private readonly SystemCrawler.SystemCrawlerController _crawler;
         private readonly List<DiscoveryEntry> _crawlerEntries;
-        private readonly ICytaLin _log;
+        private readonly IAbLog _log;
         private readonly ILanguage _language;
 
-        internal VisualRecommendationManager(AppInformation appInfo, ILanguage language, ICytaLin log)
+        internal VisualRecommendationManager(AppInformation appInfo, ILanguage language, IAbLog log)
         {
             _log = log;
             _language = language;
