@@ -150,10 +150,9 @@ namespace ExplorerNavigationEditor
                 if (cloudProvider != null)
                 {
                     // Only OneDrive and DropBox are read back as current entries; CreativeCloud
-                    // can be offered as a candidate but never shows up here. The match is
-                    // case-sensitive, unlike CheckForExistence.
-                    foreach (var subKeyName in cloudProvider.GetSubKeyNames().Where(x => x.Equals(_allocationHelper.GetID(ExplorerItemType.OneDrive)) ||
-                         x.Equals(_allocationHelper.GetID(ExplorerItemType.DropBox))).ToList())
+                    // can be offered as a candidate but never shows up here.
+                    foreach (var subKeyName in cloudProvider.GetSubKeyNames().Where(x => x.Equals(_allocationHelper.GetID(ExplorerItemType.OneDrive), StringComparison.OrdinalIgnoreCase) ||
+                         x.Equals(_allocationHelper.GetID(ExplorerItemType.DropBox), StringComparison.OrdinalIgnoreCase)).ToList())
                     {
                         // A missing pin value makes the int cast throw, which the catch turns into
                         // a null result for the whole list.
@@ -252,7 +251,7 @@ namespace ExplorerNavigationEditor
 
                 if (cloudProvider != null)
                 {
-                    foreach (var subKeyName in cloudProvider.GetSubKeyNames().Where(x => x.Equals(_allocationHelper.GetID(ExplorerItemType.Libraries))).ToList())
+                    foreach (var subKeyName in cloudProvider.GetSubKeyNames().Where(x => x.Equals(_allocationHelper.GetID(ExplorerItemType.Libraries), StringComparison.OrdinalIgnoreCase)).ToList())
                     {
                         if ((int)cloudProvider.OpenSubKey(subKeyName).GetValue("System.IsPinnedToNameSpaceTree") == 1)
                         {
@@ -291,7 +290,7 @@ namespace ExplorerNavigationEditor
         {
             if (entry is FavoriteCandidate)
             {
-                var explorerEntry = new FavoriteEntry(_allocationHelper.GetID(entry.EntryType), _language, _log);
+                var explorerEntry = new FavoriteEntry(entry.RegistryID, _language, _log);
                 RegistryHive hive = RegistryHive.LocalMachine;
 
                 // Creates the CLSID subkey under the parent of the entry's key. The entry
@@ -304,7 +303,7 @@ namespace ExplorerNavigationEditor
             }
             else if (entry is CloudProviderCandidate)
             {
-                var explorerEntry = new CloudProviderEntry(_allocationHelper.GetID(entry.EntryType), _language, _log);
+                var explorerEntry = new CloudProviderEntry(entry.RegistryID, _language, _log);
 
                 try
                 {
@@ -337,7 +336,7 @@ namespace ExplorerNavigationEditor
             }
             else if (entry is GroupFolderCandidate)
             {
-                var explorerEntry = new GroupFolderEntry(_allocationHelper.GetID(entry.EntryType), _language, _log);
+                var explorerEntry = new GroupFolderEntry(entry.RegistryID, _language, _log);
 
                 try
                 {

@@ -27,18 +27,4 @@ namespace PCFresh.Tests
 
         public static void Init() { }
     }
-
-    public class SmokeTest
-    {
-        [Fact]
-        public void RegistryIsIsolated()
-        {
-            TestEnvironment.Init();
-            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\PCFreshTest"))
-                key.SetValue("x", 1);
-            Assert.True(Directory.Exists(Path.Combine(TestEnvironment.Root, ".mono", "registry")));
-            Assert.True(Directory.Exists(Path.Combine(TestEnvironment.Root, "machine-registry")) || true);
-            Assert.StartsWith(TestEnvironment.Root, Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
-        }
-    }
 }

@@ -20,7 +20,7 @@ namespace ContextMenuEditor.Helper
             {
                 var key = FindAndGetParent(parent, "ShellNew");
 
-                var result = key.GetSubKeyNames().Single(x => x.Equals(subKey));
+                var result = key.GetSubKeyNames().Single(x => x.Equals(subKey, StringComparison.OrdinalIgnoreCase));
                 if (!string.IsNullOrWhiteSpace(result))
                 {
                     key.DeleteSubKey(subKey);

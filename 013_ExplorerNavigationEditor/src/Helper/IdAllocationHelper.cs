@@ -1,5 +1,6 @@
 using AbLanguage.Interface;
 using ExplorerNavigationEditor.Model.Enums;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,8 +21,8 @@ namespace ExplorerNavigationEditor.Helper
             _language = language;
 
             // Each type must appear exactly once, or GetID throws. Keys are matched
-            // case-sensitively, so lookups must use this exact casing.
-            _idAllocationDic = new Dictionary<string, ExplorerItemType>()
+            // case-insensitively, like registry key names.
+            _idAllocationDic = new Dictionary<string, ExplorerItemType>(StringComparer.OrdinalIgnoreCase)
             {
                 {"{24ad3ad4-a569-4530-98e1-ab02f9417aa8}", ExplorerItemType.Images },
                 {"{B4BFCC3A-DB2C-424C-B029-7FE99A87C641}", ExplorerItemType.Desktop },
