@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TelriTec.Managers;
 using TelriTec.Models;
 using TelriTec.Models.Hardware;
 using TelriTec.Models.Interfaces;
@@ -210,9 +209,8 @@ namespace TelriTec
         /// <returns>harddrive of a given <c>LogicalDisk</c></returns>
         public DiskDrive GetDiskDrive(LogicalDisk lDisk)
         {
-            // Returns the last drive found, or null when the logical disk has no partition. Its
-            // DeviceId is rewritten into a short form, so it does not match DiskDrive.DeviceId
-            // from GetDiskDrives.
+            // Returns the drive of the last partition found, with the DeviceId that GetDiskDrives
+            // also reports. A logical disk without a partition throws ManagementException.
             return _driveManager.GetHarddiskByLogicalDisk(lDisk);
         }
     }

@@ -234,7 +234,8 @@ namespace TelriTec
                 {
                     information.Caption = wmiObject.GetWMIObject<string>("Caption", _log);
                     information.Manufacturer = wmiObject.GetWMIObject<string>("Manufacturer", _log);
-                    information.Model = wmiObject.GetWMIObject<string>("Model", _log);
+                    // WMI leaves Win32_BaseBoard.Model empty; the board's model name is in Product.
+                    information.Model = wmiObject.GetWMIObject<string>("Product", _log);
                     information.Serialnumber = wmiObject.GetWMIObject<string>("Serialnumber", _log);
                     information.Version = wmiObject.GetWMIObject<string>("Version", _log);
                 }
@@ -446,11 +447,12 @@ namespace TelriTec
                     information.Manufacturer = wmiObject.GetWMIObject<string>("Manufacturer", _log);
                     information.WindowsDirectory = wmiObject.GetWMIObject<string>("WindowsDirectory", _log);
                     information.SystemDirectory = wmiObject.GetWMIObject<string>("SystemDirectory", _log);
-                    information.FreeMemory = wmiObject.GetWMIObject<ulong>("FreePhysicalMemory", _log);
-                    information.FreeSpaceInPagingFiles = wmiObject.GetWMIObject<ulong>("FreeSpaceInPagingFiles", _log);
-                    information.FreeVirtualMemory = wmiObject.GetWMIObject<ulong>("FreeVirtualMemory", _log);
+                    // WMI reports the four memory values in kilobytes; the model holds bytes.
+                    information.FreeMemory = wmiObject.GetWMIObject<ulong>("FreePhysicalMemory", _log) * 1024;
+                    information.FreeSpaceInPagingFiles = wmiObject.GetWMIObject<ulong>("FreeSpaceInPagingFiles", _log) * 1024;
+                    information.FreeVirtualMemory = wmiObject.GetWMIObject<ulong>("FreeVirtualMemory", _log) * 1024;
                     information.CurrentUser = wmiObject.GetWMIObject<string>("RegisteredUser", _log);
-                    information.TotalVisibleMemorySize = wmiObject.GetWMIObject<ulong>("TotalVisibleMemorySize", _log);
+                    information.TotalVisibleMemorySize = wmiObject.GetWMIObject<ulong>("TotalVisibleMemorySize", _log) * 1024;
                     // WMI gives Locale as a hexadecimal string, so it is parsed in base 16 to get
                     // the LCID for CultureInfo. For example, "0409" becomes 1033. The false
                     // argument ignores user overrides of the culture. A string that is not hex

@@ -144,14 +144,14 @@ namespace OWL
             {
                 using (key = GetRegistryKeyFromString(this.RegistryKey))
                 {
-                    if (this.Type == EntryType.RegistryValue)
+                    if (this.Type == EntryType.CurrentUser)
                     {
                         if (simulation == false)
                         {
                             // The value name is removed from MRUList before the value itself.
                             // Replace removes every occurrence of that text, so a multi-character
                             // value name takes each matching run out of the list.
-                            if (SafeGetValueAsString(key, "MRUList", out string mruList))
+                            if (key.SafeGetValueAsString("MRUList", out string mruList))
                             {
                                 string newMRUList = mruList.Replace(this.RegistryValue, "");
                                 key.SetValue("MRUList", newMRUList);
@@ -160,10 +160,10 @@ namespace OWL
                             key.DeleteValue(this.RegistryValue);
                         }
                     }
-                    else if (this.Type == EntryType.AllUserRoot)
+                    else if (this.Type == EntryType.AllUserRoot || this.Type == EntryType.PerceivedType)
                     {
-                        // For AllUserRoot, RegistryValue names a subkey, and the whole subtree
-                        // under it is removed, not a single value.
+                        // For AllUserRoot and PerceivedType, RegistryValue names a subkey of an
+                        // OpenWithList, and the whole subtree under it is removed, not a single value.
                         if (!string.IsNullOrEmpty(this.RegistryValue))
                         {
                             this.DeleteRegistryKeyRecursive(simulation, key, this.RegistryValue);
@@ -198,15 +198,16 @@ namespace OWL
 
         /// <summary>
         /// Children are removed depth-first before their parent, because DeleteSubKey fails on a
-        /// key that still has subkeys. A key is only removed once its subkey names could be read.
+        /// key that still has subkeys. A key without subkeys is removed as well.
         /// </summary>
         private void DeleteRegistryKeyRecursive(bool simulation, RegistryKey root, string keyName)
         {
             if (root == null || string.IsNullOrEmpty(keyName)) return;
             using (RegistryKey rkey = root.OpenSubKey(keyName, true))
             {
-                if (SafeGetSubKeyNames(rkey, out string[] subkeyNames))
+                if (rkey != null)
                 {
+                    rkey.SafeGetSubKeyNames(out string[] subkeyNames);
                     foreach (string subkeyName in subkeyNames)
                     {
                         this.DeleteRegistryKeyRecursive(simulation, rkey, subkeyName);

@@ -364,8 +364,7 @@ namespace OWL
         {
             if (this.Entries?.Any() == true)
             {
-                // Two passes: the first removes invisible entries, the second runs with remove set
-                // to false after every removal is done. Cancellation is checked between entries,
+                // One pass removes the invisible entries. Cancellation is checked between entries,
                 // not within one.
                 foreach (var entry in this.Entries)
                 {
@@ -374,17 +373,7 @@ namespace OWL
                         e.Cancel = true;
                         return;
                     }
-                    entry.CleanInvisible(remove: true);
-                }
-
-                foreach (var entry in this.Entries)
-                {
-                    if (this._cleaningBackkgroundWorker.CancellationPending)
-                    {
-                        e.Cancel = true;
-                        return;
-                    }
-                    entry.CleanInvisible(remove: false);
+                    entry.CleanInvisible(simulation: false);
                 }
             }
         }

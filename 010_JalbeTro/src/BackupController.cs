@@ -53,13 +53,13 @@ namespace JalbeTro
 
         public void CreateRestorePoint()
         {
-            // Blocks the caller until WMI reports a new newest restore point.
-            _rpManager.CreateRestorePoint_WMI("Installation of PC Fresh from Contoso", RestoreType.ApplicationInstall);
+            // Blocks the caller until WMI reports a new newest restore point (at most two minutes).
+            _rpManager.CreateRestorePoint_WMI(RestorePointManager.InitialDescription, RestoreType.ApplicationInstall);
         }
 
         /// <summary>
-        /// True when any restore point description matches the fixed LIKE pattern. A failed WMI
-        /// query counts as false.
+        /// True when a restore point has the description <see cref="CreateRestorePoint"/> writes.
+        /// A failed WMI query counts as false.
         /// </summary>
         public bool IfinitialBackupExists()
         {

@@ -56,6 +56,9 @@ namespace AdjustmentsManager.logic
                 case AdjustmentCategory.Visualisation:
                     return GetVisualisationCategory();
 
+                case AdjustmentCategory.Startmenu:
+                    return GetStartmenuCategory();
+
                 case AdjustmentCategory.ExplorerOption:
                     return GetExplorerCategory();
 
@@ -116,6 +119,17 @@ namespace AdjustmentsManager.logic
                 Name = CATEGORY_VISUALISATION,
                 Description = _language.GetTranslation("AdjustmentsManager.Category.Description.Visualisation"),
                 Members = _sublistService.AllocateVisualisationEntries()
+            };
+            return FilterEmptyCategories(entry);
+        }
+
+        private AdjustmentCategoryEntry GetStartmenuCategory()
+        {
+            AdjustmentCategoryEntry entry = new AdjustmentCategoryEntry
+            {
+                Name = CATEGORY_STARTMENU,
+                Description = _language.GetTranslation("AdjustmentsManager.Category.Description.Startmenu"),
+                Members = _sublistService.AllocateStartmenuEntries()
             };
             return FilterEmptyCategories(entry);
         }

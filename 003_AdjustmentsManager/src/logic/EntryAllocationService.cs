@@ -4,7 +4,6 @@ using AbLog.Commons.Interfaces;
 using AdjustmentsManager.Model.ActionItems;
 using AdjustmentsManager.Model.Entries;
 using AdjustmentsManager.Model.Enum;
-using AdjustmentsManager.Models.ActionItems;
 using Microsoft.Win32;
 using System.Collections.Generic;
 using System.Linq;
@@ -592,17 +591,12 @@ namespace AdjustmentsManager.logic
         #endregion
 
         #region lastused
-        /// <summary>
-        /// The list is passed through the filter unchanged, so every factory call here produces its
-        /// own separate entry object.
-        /// </summary>
         internal List<object> GetExplorerEntries_Lastused()
         {
             List<object> entryList = new List<object>()
             {
                 GetSaveLastDocumentsEntry(),
                 GetShowLastDocumentsEntry(),
-                GetSaveLastDocumentsEntry(),
                 GetDeleteUsedDocsEntry()
             };
 

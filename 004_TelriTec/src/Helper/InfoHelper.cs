@@ -61,10 +61,10 @@ namespace TelriTec.Helper
 		/// </returns>
 		public static string ConvertChemistryToString(ushort id, ILanguage language)
 		{
-			// The id indexes the key table directly, so 0 maps to Other and 7 to LithiumPolymer.
-			// Any id of 8 or more yields an empty string.
-			if (id < _chemistryResKeys.Length)
-				return language.GetTranslation(_chemistryResKeys[id]);
+			// WMI codes start at 1, so 1 maps to Other and 8 to LithiumPolymer.
+			// An id of 0 or of 9 or more yields an empty string.
+			if (id > 0 && id <= _chemistryResKeys.Length)
+				return language.GetTranslation(_chemistryResKeys[id - 1]);
 
 			return string.Empty;
 		}
@@ -171,7 +171,7 @@ namespace TelriTec.Helper
 		/// If any <see cref="Exception"/> occurs, null is returned.
 		/// Otherwise the value is returned.
 		/// </returns>
-		public static T GetWMIObject<T>(ManagementObject obj, string wmi_string, IAbLog log)
+		public static T GetWMIObject<T>(this ManagementObject obj, string wmi_string, IAbLog log)
 		{
 			if(obj == null)
 			{

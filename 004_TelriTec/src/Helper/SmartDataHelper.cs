@@ -11,9 +11,8 @@ namespace TelriTec.Helper
     {
         /// <summary>
         /// Returns null for a null drive or when WMI throws a ManagementException. Otherwise the
-        /// result is the list parsed from the last data and threshold pair read. The drive's own
-        /// SmartAttributes is set only from pairs whose InstanceName contains its PNPDeviceID,
-        /// compared case-insensitively.
+        /// result is the drive's own SmartAttributes, set only from pairs whose InstanceName
+        /// contains its PNPDeviceID, compared case-insensitively (null when none does).
         /// </summary>
         public static List<SmartAttribute>? GetSmartData(DiskDrive drive, IAbLog? log)
         {
@@ -65,7 +64,7 @@ namespace TelriTec.Helper
                     catch (Exception) { }
                 }
 
-                return smartAttribs;
+                return drive.SmartAttributes;
             }
 
             return null;

@@ -10,21 +10,14 @@ namespace PerformanceManager.Helper
             object returnItem = null;
             if (item.CurrentValue == null)
             {
-                // Keys listed in InverseLogic start from the "off" side: "Y" for yes/no keys,
-                // otherwise "0" or 0.
+                // Keys listed in InverseLogic start from "0" or 0, the others from "1" or 1 ("Y"
+                // for yes/no keys).
                 if (ValueProvider.InverseLogic.Contains(item.KeyName))
                 {
                     // Only the first allowed value decides the type, so Values must be non-empty.
                     if (item.Values[0] is string)
                     {
-                        if (item.Values.Contains("Y") || item.Values.Contains("N"))
-                        {
-                            returnItem = "Y";
-                        }
-                        else
-                        {
-                            returnItem = "0";
-                        }
+                        returnItem = "0";
                     }
                     else if (item.Values[0] is int)
                     {
@@ -35,7 +28,14 @@ namespace PerformanceManager.Helper
                 {
                     if (item.Values[0] is string)
                     {
-                        returnItem = "1";
+                        if (item.Values.Contains("Y") || item.Values.Contains("N"))
+                        {
+                            returnItem = "Y";
+                        }
+                        else
+                        {
+                            returnItem = "1";
+                        }
                     }
                     else if (item.Values[0] is int)
                     {

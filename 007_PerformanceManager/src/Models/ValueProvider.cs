@@ -9,5 +9,5 @@ public static class ValueProvider
     /// <summary>
     /// For these value names, a stored value of one means the setting is off, and the reverse.
     /// </summary>
-    public static List<string> InverseLogic = ["NtfsDisableLastAccessUpdate", "NoResolveSearch", "NtfsDisable8dot3NameCreation", "NoNetCrawling", "LinkResolveIgnoreLinkInfo", "AlwaysUnloadDLL"];
+    public static List<string> InverseLogic = ["NtfsDisableLastAccessUpdate", "NoResolveTrack", "NoResolveSearch", "NtfsDisable8dot3NameCreation", "NoNetCrawling", "LinkResolveIgnoreLinkInfo", "AlwaysUnloadDLL"];
 }

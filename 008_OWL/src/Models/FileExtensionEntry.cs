@@ -375,8 +375,8 @@ public class FileExtensionEntry : IComparable<FileExtensionEntry>, IEquatable<Fi
         if (!perceivedTypeKey.SafeGetSubKeyNames(out string[] subKeyNames))
         {
             // With no OpenWithList for the perceived type, a single hidden placeholder named after
-            // the type is recorded.
-            AddApplication(new ApplicationEntry(perceivedType, string.Empty, EntryType.PerceivedType, classKey.ToString(), "PerceivedType", false, _log));
+            // the type is recorded. It names no subkey, so cleaning it removes nothing.
+            AddApplication(new ApplicationEntry(perceivedType, string.Empty, EntryType.PerceivedType, classKey.ToString(), string.Empty, false, _log));
             return;
         }
         foreach (string subKeyName in subKeyNames)
@@ -410,7 +410,7 @@ public class FileExtensionEntry : IComparable<FileExtensionEntry>, IEquatable<Fi
                     path = name;
                 }
             }
-            AddApplication(new ApplicationEntry(path, appPath, EntryType.PerceivedType, classKey.ToString(), "PerceivedType", visible, _log));
+            AddApplication(new ApplicationEntry(path, appPath, EntryType.PerceivedType, perceivedTypeKey.ToString(), subKeyName, visible, _log));
         }
     }
     /// <summary>

@@ -181,8 +181,9 @@ namespace JalbeTro.Service
         }
 
         /// <summary>
-        /// Merges entries into today's container by Name, using the first match only. Example:
-        /// stored Old=[A], New=[B] with incoming Old=[B], New=[C] ends as Old=[B], New=[C].
+        /// Merges entries into today's container by Name, using the first match only. The stored
+        /// old value (the day's start) is kept. Example: stored Old=[A], New=[B] with incoming
+        /// Old=[B], New=[C] ends as Old=[A], New=[C].
         /// </summary>
         private void UpdateDailyBackup(List<BackupEntry> entries)
         {
@@ -205,14 +206,12 @@ namespace JalbeTro.Service
                 if (sameEntries.Count() > 0)
                 {
                     var sameEntry = sameEntries.First();
-                    //Update the daily backup with the old value of the entry
                     //Update the daily backup with the new value of the entry
                     //Only update if new config is not equal to the old config of this day
                     for (int i = 0; i < sameEntry.NewValue.Length; i++)
                     {
                         if (!sameEntry.NewValue[i].Equals(newEntry.NewValue[i]))
                         {
-                            sameEntry.OldValue[i] = newEntry.OldValue[i];
                             sameEntry.NewValue[i] = newEntry.NewValue[i];
                         }
                     }

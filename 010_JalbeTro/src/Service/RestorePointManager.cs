@@ -1,6 +1,7 @@
 using JalbeTro.Interface;
 using JalbeTro.Model.RestorePoint;
 using AbLog.Commons.Interfaces;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Management;
@@ -11,6 +12,16 @@ namespace JalbeTro.Service
 {
     internal class RestorePointManager
     {
+        /// <summary>
+        /// The description of the restore point made when the program is installed.
+        /// </summary>
+        internal const string InitialDescription = "Installation of PC Fresh from Contoso";
+
+        /// <summary>
+        /// How long to wait for a new restore point to appear after creating it.
+        /// </summary>
+        private static readonly TimeSpan _waitLimit = TimeSpan.FromMinutes(2);
+
         private readonly IAbLog _log;
 
         public RestorePointManager(IAbLog log)
@@ -20,8 +31,8 @@ namespace JalbeTro.Service
 
         /// <summary>
         /// Runs on a pool thread but waits on Result, so the caller blocks. It returns only after
-        /// the newest sequence number differs from the one seen before creation, and the wait has
-        /// no time limit.
+        /// the newest sequence number differs from the one seen before creation, or after at most
+        /// two minutes. When creation fails it does not wait.
         /// </summary>
         public long CreateRestorePoint_WMI(string strDescription, RestoreType rt)
         {
@@ -40,20 +51,22 @@ namespace JalbeTro.Service
                 else
                 {
                     _log?.Warn("System Restore Point Creation Failed.");
+                    return RebootReqd;
                 }
 
                 // 0 means no points existed or the query failed. In that case, wait for any
                 // positive id.
+                DateTime deadline = DateTime.Now + _waitLimit;
                 if (iBeginList != 0)
                 {
-                    while (iBeginList == GetNewestSystemRestorePointID())
+                    while (iBeginList == GetNewestSystemRestorePointID() && DateTime.Now < deadline)
                     {
                         Thread.Sleep(500);
                     }
                 }
                 else
                 {
-                    while (GetNewestSystemRestorePointID() <= 0)
+                    while (GetNewestSystemRestorePointID() <= 0 && DateTime.Now < deadline)
                     {
                         Thread.Sleep(500);
                     }
@@ -69,7 +82,7 @@ namespace JalbeTro.Service
         /// </summary>
         internal bool HasInitialRestorePoint()
         {
-            var restorePoints = GetAllRestorePoints("booooh");
+            var restorePoints = GetAllRestorePoints(InitialDescription);
             if (restorePoints == null)
             {
                 return false;

@@ -10,5 +10,10 @@ namespace AdjustmentsManager.Model.Interface
       /// Reports whether the adjustment backed by this registry item is currently in effect.
       /// </summary>
       bool IsActivated();
+
+      /// <summary>
+      /// Switches the adjustment on or off; false when it could not be written.
+      /// </summary>
+      bool SetActivated(bool activated);
    }
 }

@@ -74,6 +74,7 @@ public class Memory
         "TelriTec.Memory.Types.DDR",
         "TelriTec.Memory.Types.DDR2",
         "TelriTec.Memory.Types.DDR2FBDIMM",
+        "TelriTec.Memory.Types.Unknown",
         "TelriTec.Memory.Types.DDR3",
         "TelriTec.Memory.Types.FBD2",
         "TelriTec.Memory.Types.DDR4",
@@ -84,12 +85,13 @@ public class Memory
 
     private string? GetMemoryTypeTranslationKey(string value)
     {
-        // patch for error in wmi class for ddr4 value.
+        // SMBIOS code 34 (DDR5) follows DDR4 (26) in the key table.
         if (value.Equals("34"))
-            value = "26";
+            value = "27";
 
-        // little workaround to get the realy used transaltion resource key
-        return _typeResKeys[UInt16.Parse(value)];
+        // codes without a slot (other SMBIOS types such as LPDDR4 = 30) show as unknown
+        var index = UInt16.Parse(value);
+        return _typeResKeys[index < _typeResKeys.Length ? index : 0];
     }
 
     private string? _memoryType;
