@@ -40,7 +40,8 @@ namespace PrinoTia
 
         private static string _localAppDataPath;
         private static PrinoTiaTypeEnum _registrationType;
-        private static Window _registrationWindow;
+        // A Window, typed object so that the facade also loads where WPF is missing (Mono).
+        private static object _registrationWindow;
         private static CultureInfo _cultureInfo;
         private static AppInformation _appInformation;
         private static CancellationToken _cancellationToken;
@@ -124,8 +125,8 @@ namespace PrinoTia
                 }
 
                 _unlockKeyValidationProvider = new UnlockKeyValidationProvider();
-                _remoteLicenseService = new RemoteLicenseService(new RemoteLicenseEndpoint(_remoteLicenseHost, _licenseToken));
-                _remoteRegistrationService = new RemoteRegistrationService(new RemoteRegistrationEndpoint(_remoteRegistrationHost, _registrationToken));
+                _remoteLicenseService = new RemoteLicenseService(new RemoteLicenseEndpoint(ServerHost(_remoteLicenseHost), _licenseToken));
+                _remoteRegistrationService = new RemoteRegistrationService(new RemoteRegistrationEndpoint(ServerHost(_remoteRegistrationHost), _registrationToken));
 
                 // Create RegistrationManager
                 _registrationManager = new RegistrationManager(
@@ -148,6 +149,16 @@ namespace PrinoTia
                 // again.
                 _isComposed = true;
             }
+        }
+
+        /// <summary>
+        /// The environment variable PRINOTIA_SERVER (e.g. http://127.0.0.1:5000) points both servers at another
+        /// host, such as the local stand-in; unset, the hosts stay as written.
+        /// </summary>
+        private static string ServerHost(string host)
+        {
+            var server = Environment.GetEnvironmentVariable("PRINOTIA_SERVER");
+            return string.IsNullOrWhiteSpace(server) ? host : server;
         }
 
         private static void ComposeViewModels()
@@ -189,7 +200,7 @@ namespace PrinoTia
         {
             if (_registrationWindow != null)
             {
-                _registrationWindow.Close();
+                ((Window)_registrationWindow).Close();
             }
         }
 
@@ -206,8 +217,9 @@ namespace PrinoTia
             }
             
             // Create registration window based on registration type
-            _registrationWindow = RegistrationWindowFactory.GetNewRegistrationWindowInstance(_registrationType);
-            _registrationWindow.Title = _appInformation?.Title;
+            var registrationWindow = RegistrationWindowFactory.GetNewRegistrationWindowInstance(_registrationType);
+            _registrationWindow = registrationWindow;
+            registrationWindow.Title = _appInformation?.Title;
 
             // If the first check already reports Registered, no window is shown.
             registrationStatus = await _registrationViewModel.Register(_cultureInfo);
@@ -216,7 +228,7 @@ namespace PrinoTia
             {
                 // ShowDialog blocks until the window closes; the status is then read again,
                 // because the dialog may have changed it.
-                _registrationWindow.ShowDialog();
+                registrationWindow.ShowDialog();
 
                 registrationStatus = await _registrationViewModel.GetRegistrationStatus(_cultureInfo);
             }

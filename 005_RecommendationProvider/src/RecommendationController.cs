@@ -99,7 +99,7 @@ namespace RecommendationProvider
                 // swallowed so the remaining crawler entries are still searched.
                 try
                 {
-                    foundRecommendation = serviceRecommendations.FirstOrDefault(r => r.Name.Equals(service.Name));
+                    foundRecommendation = serviceRecommendations.FirstOrDefault(r => r.Name.Equals(service.Name, System.StringComparison.OrdinalIgnoreCase));
                 }
                 catch
                 { }
@@ -113,7 +113,7 @@ namespace RecommendationProvider
             // Windows defaults are only consulted when no crawler entry has a match; the result is
             // null when nothing matches.
             WindowsRecommendationService winService = new(_appInformation);
-            return winService.WindowsRecommendations.FirstOrDefault(r => r.Name.Equals(service.Name));
+            return winService.WindowsRecommendations.FirstOrDefault(r => r.Name.Equals(service.Name, System.StringComparison.OrdinalIgnoreCase));
         }
 
         private bool CheckForIgnoredItem(Recommendation entry)

@@ -75,7 +75,7 @@ namespace SystemCrawler
             var printerList = new AbInfoController(_language, _log).GetPrinter();
 
             entry.Value = null;
-            if (printerList.Capacity > 0)
+            if (printerList.Count > 0)
             {
                 entry.Value = false;
             }
@@ -275,8 +275,8 @@ namespace SystemCrawler
         }
 
         /// <summary>
-        /// Each source overwrites the one before it, so the COM result always decides. If the COM
-        /// call fails, Value is null even when a service check succeeded.
+        /// Each source overwrites the one before it, so the COM result decides when it can be read.
+        /// If the COM call fails, the service result is kept.
         /// </summary>
         public DiscoveryEntry GetFirewallBackupSolution(DiscoveryEntry entry)
         {
@@ -300,7 +300,7 @@ namespace SystemCrawler
             } 
             catch 
             {
-                entry.Value = null;
+                // No firewall COM object (e.g. no COM at all): the service result stays.
             }
             return entry;
         }
@@ -350,7 +350,6 @@ namespace SystemCrawler
                 }
             }
 
-            entry.Value = null;
             return entry;
         }
 
@@ -410,6 +409,7 @@ namespace SystemCrawler
             //WLAN
             if (AbCommons.Helper.InternetHelper.IsOnline)
             {
+                entry.Value = false;
                 NetworkInterface[] nics = NetworkInterface.GetAllNetworkInterfaces();
                 foreach (var adapter in nics)
                 {
@@ -427,9 +427,7 @@ namespace SystemCrawler
                         }
                     }
                 }
-                entry.Value = false;
             }
-            entry.Value = null;
             return entry;
         }
 

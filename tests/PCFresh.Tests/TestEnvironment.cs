@@ -3,6 +3,9 @@ using System.IO;
 using System.Reflection;
 using Xunit;
 
+// The tests share one temp registry and app-data folder: they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PCFresh.Tests
 {
     /// <summary>

@@ -249,9 +249,9 @@ namespace RecommendationProvider.Services
         /// </summary>
         private IEnumerable<Recommendation> SelectCandidate(IAutostartEntry[] entries)
         {
-            // Registry keys whose name contains this word mark an entry that has been disabled,
-            // which makes it the one to remove among equals.
-            Regex pattern = new(@"\bAutorunsDisabled\b");
+            // Registry keys whose name contains this word (in any case, as key names compare)
+            // mark an entry that has been disabled, which makes it the one to remove among equals.
+            Regex pattern = new(@"\bAutorunsDisabled\b", RegexOptions.IgnoreCase);
             List<IAutostartEntry> candidates = new();
 
             Type[] entryTypes = new Type[entries.Length];

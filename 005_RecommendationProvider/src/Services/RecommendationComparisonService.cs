@@ -7,6 +7,7 @@ using PerformanceManager.Interfaces;
 
 using RecommendationProvider.Model;
 
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -36,8 +37,9 @@ namespace RecommendationProvider.Services
                 IEnumerable<ServiceRecommendation> serviceRecommendations = recomms?.OfType<ServiceRecommendation>() ?? Enumerable.Empty<ServiceRecommendation>();
                 foreach (ServiceRecommendation recomm in serviceRecommendations)
                 {
-                    // There is no service for the service crawler entry
-                    WindowsService service = currentService.FirstOrDefault(s => s.Name == recomm.Name);
+                    // There is no service for the service crawler entry. Service names, the names
+                    // of their registry keys, compare case-insensitively.
+                    WindowsService service = currentService.FirstOrDefault(s => string.Equals(s.Name, recomm.Name, StringComparison.OrdinalIgnoreCase));
                     if (service != null)
                     {
                         // Recommendations that already match the current start mode are dropped,
@@ -45,7 +47,7 @@ namespace RecommendationProvider.Services
                         if (service.StartMode != recomm.StartTypeSuggestion)
                         {
                             // The ignore check uses the installed service's name, which equals the
-                            // recommendation name here.
+                            // recommendation name here (ignoring case).
                             recomm.Ignore = IsIgnored(service);
 
                             realRecommendations.Add(recomm);
@@ -66,7 +68,7 @@ namespace RecommendationProvider.Services
             {
                 foreach (IgnoreListItem entry in _ignoreList.Entries)
                 {
-                    if (obj is WindowsService service && entry.Name == service.Name)
+                    if (obj is WindowsService service && string.Equals(entry.Name, service.Name, StringComparison.OrdinalIgnoreCase))
                     {
                         return true;
                     }

@@ -21,12 +21,11 @@ namespace MinoDor.View.Controls.LicenseNotification
         }
 
         /// <summary>
-        /// Close is raised with the button as sender. The host must subscribe to Close before the
-        /// button can be clicked.
+        /// Close is raised with the button as sender.
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            Close(sender, e);
+            Close?.Invoke(sender, e);
         }
     }
 }

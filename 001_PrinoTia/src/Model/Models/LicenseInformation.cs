@@ -44,7 +44,7 @@ namespace PrinoTia.Model.Models
         #region ===== Methods =====
         public void UpdateValidUntil(TimeSpan timeSpan)
         {
-            if (timeSpan == TimeSpan.Zero)
+            if (timeSpan == TimeSpan.Zero || timeSpan == TimeSpan.MinValue)
             {
                 ValidUntil = null;
                 return;

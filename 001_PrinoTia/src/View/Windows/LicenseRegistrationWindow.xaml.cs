@@ -20,9 +20,17 @@ namespace PrinoTia.View.Windows
             _registrationWindowViewModel = PrinoTiaVMContainer.Get<IRegistrationWindowViewModel>();
             DataContext = _registrationWindowViewModel;
             _registrationViewModel = PrinoTiaVMContainer.Get<IRegistrationViewModel>();
-            // This subscription is never removed, so the shared view model keeps a reference to
-            // each window it has served.
+            // Only Dispose removes this subscription; until then the shared view model keeps a
+            // reference to the window.
             _registrationViewModel.CloseRegistrationWindowHandler += CloseRegistrationWindowHandler;
+        }
+
+        /// <summary>
+        /// Lets go of the shared view model's close event.
+        /// </summary>
+        public void Dispose()
+        {
+            _registrationViewModel.CloseRegistrationWindowHandler -= CloseRegistrationWindowHandler;
         }
 
         private void CloseRegistrationWindowHandler(object sender, Model.Registration.Enums.RegistrationStatus e)

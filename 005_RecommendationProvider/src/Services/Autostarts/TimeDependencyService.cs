@@ -41,8 +41,9 @@ namespace RecommendationProvider.Services.Autostarts
         public void RegisterCandidates()
         {
             // The word boundaries match RunOnce only as a whole word: a path ending in \RunOnce or
-            // containing \RunOnce\Setup matches, RunOnceEx does not.
-            Regex runonceRegex = new Regex("\\bRunOnce\\b");
+            // containing \RunOnce\Setup matches, RunOnceEx does not. Key names compare
+            // case-insensitively.
+            Regex runonceRegex = new Regex("\\bRunOnce\\b", RegexOptions.IgnoreCase);
             foreach (IAutostartEntry entry in _autostarts)
             {
                 RegistryEntry reg = entry as RegistryEntry;

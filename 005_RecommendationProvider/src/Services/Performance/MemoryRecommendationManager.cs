@@ -127,9 +127,8 @@ namespace RecommendationProvider.Services.Performance
                     {
                         var valObj = items1.GetValue();
 
-                        // Set when the current value differs from the recommended 0 as an int, or,
-                        // for a string value, when it equals "0"; the two branches test opposite
-                        // conditions.
+                        // Set when the current value differs from the recommended 0, as an int or
+                        // as a string.
                         var valueField = false;
                         if (valObj != null)
                         {
@@ -140,7 +139,7 @@ namespace RecommendationProvider.Services.Performance
                                     valueField = true;
                                 }
                             }
-                            else if (valObj is string strVal && strVal.Equals(r.RecommendedValue.ToString()))
+                            else if (valObj is string strVal && !strVal.Equals(r.RecommendedValue.ToString()))
                             {
                                 valueField = true;
                             }
@@ -162,7 +161,7 @@ namespace RecommendationProvider.Services.Performance
                                         debug.Add(items1, r.RecommendedValue);
                                     }
                                 }
-                                else if (valObj is string strVal1 && strVal1.Equals(r.RecommendedValue.ToString()))
+                                else if (valObj is string strVal1 && !strVal1.Equals(r.RecommendedValue.ToString()))
                                 {
                                     debug.Add(items1, r.RecommendedValue.ToString());
                                 }
@@ -178,7 +177,7 @@ namespace RecommendationProvider.Services.Performance
                                         debug[items1] = r.RecommendedValue;
                                     }
                                 }
-                                else if (valObj is string strVal2 && strVal2.Equals(r.RecommendedValue.ToString()))
+                                else if (valObj is string strVal2 && !strVal2.Equals(r.RecommendedValue.ToString()))
                                 {
                                     debug[items1] = r.RecommendedValue.ToString();
                                 }

@@ -286,10 +286,9 @@ namespace RecommendationProvider.Services.Performance
                             {
                                 try
                                 {
-                                    // For a string value the comparison is reversed: only values
-                                    // above 128 are flagged, e.g. "64" is kept and "200" is
-                                    // flagged.
-                                    if (int.Parse(stringVal) > (int)r.RecommendedValue)
+                                    // As for an int value, only values below 128 are flagged,
+                                    // e.g. "64" is flagged and "200" is kept.
+                                    if (int.Parse(stringVal) < (int)r.RecommendedValue)
                                     {
                                         reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
                                         debug.Add(item2, r.RecommendedValue);

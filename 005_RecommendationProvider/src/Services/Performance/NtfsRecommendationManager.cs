@@ -148,11 +148,11 @@ namespace RecommendationProvider.Services.Performance
                 {
                     try
                     {
-                        // The value is read only when the first logical disk's file system does
-                        // not equal "Ntfs" (case-sensitive); on a disk reporting "Ntfs" every item
-                        // is skipped and null is returned. An empty disk list throws here and is
-                        // caught per item.
-                        if (regKeyItem?.RegKey != null && !_infoController.GetLogicalDisks()[0].FileSystem.Equals("Ntfs"))
+                        // The value is read only when the first logical disk's file system is
+                        // NTFS (compared case-insensitively, WMI says "NTFS"); on any other disk
+                        // every item is skipped and null is returned. An empty disk list throws
+                        // here and is caught per item.
+                        if (regKeyItem?.RegKey != null && _infoController.GetLogicalDisks()[0].FileSystem.Equals("NTFS", StringComparison.OrdinalIgnoreCase))
                         {
                             var value = regKeyItem.GetValue();
                             if (value == null)
@@ -235,16 +235,15 @@ namespace RecommendationProvider.Services.Performance
                             actUser = int.Parse(s);
                         }
 
-                        // From build 17134 on, the target is 80000001, compared as hex text: a
-                        // DWORD 0x80000001 reads back as a negative int, and ToString("X") gives
-                        // "80000001", matching the decimal ToString of the int 80000001. A
-                        // non-numeric build number throws and is caught by the caller.
+                        // From build 17134 on, the target is the DWORD 0x80000001, which reads
+                        // back as a negative int. A non-numeric build number throws and is caught
+                        // by the caller.
                         if (int.Parse(_infoController.GetOperatingSystem().BuildNumber) >= 17134)
                         {
                             // RecommendedValue is overwritten inside the loop, so the value placed
                             // in the checklist depends on the build, not on the initializer.
-                            recommendation.RecommendedValue = 80000001;
-                            if (actUser.ToString("X").Equals(recommendation.RecommendedValue.ToString()))
+                            recommendation.RecommendedValue = unchecked((int)0x80000001);
+                            if (actUser == (int)recommendation.RecommendedValue)
                                 continue;
                             reason = _language.GetTranslation("RecommendationProvider.Ntfs.Reason.AccessTimeEntrySSD");
                             regKeChecklist.Add(regKeyItem, recommendation.RecommendedValue);

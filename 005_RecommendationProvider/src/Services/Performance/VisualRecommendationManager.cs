@@ -98,41 +98,41 @@ namespace RecommendationProvider.Services.Performance
         {
             // Any of these discovery entries with Value true leads to VisualFXSetting "1". Since
             // every branch returns the same value, their order does not matter.
-            foreach (var discoveryEntry in _crawlerEntries.Where(x => x.Name.Equals("DesignPerformanceHigh")
-            || x.Name.Equals("DesignPerformanceMidHigh")
-            || x.Name.Equals("DesignPerformanceMidLow")
-            || x.Name.Equals("DesignPerformanceLow")
-            || x.Name.Equals("DesignPerformanceAuto")))
+            foreach (var discoveryEntry in _crawlerEntries.Where(x => x.Name.Equals("hasDesignPerformanceHigh")
+            || x.Name.Equals("hasDesignPerformanceMidHigh")
+            || x.Name.Equals("hasDesignPerformanceMidLow")
+            || x.Name.Equals("hasDesignPerformanceLow")
+            || x.Name.Equals("hasDesignPerformanceAuto")))
             {
-                if (discoveryEntry.Name.Equals("DesignPerformanceHigh"))
+                if (discoveryEntry.Name.Equals("hasDesignPerformanceHigh"))
                 {
                     if (discoveryEntry.Value == true)
                     {
                         return GetDefaultRecommendation(entry, "VisualFXSetting", "1");
                     }
                 }
-                if (discoveryEntry.Name.Equals("DesignPerformanceMidHigh"))
+                if (discoveryEntry.Name.Equals("hasDesignPerformanceMidHigh"))
                 {
                     if (discoveryEntry.Value == true)
                     {
                         return GetDefaultRecommendation(entry, "VisualFXSetting", "1");
                     }
                 }
-                if (discoveryEntry.Name.Equals("DesignPerformanceMidLow"))
+                if (discoveryEntry.Name.Equals("hasDesignPerformanceMidLow"))
                 {
                     if (discoveryEntry.Value == true)
                     {
                         return GetDefaultRecommendation(entry, "VisualFXSetting", "1");
                     }
                 }
-                if (discoveryEntry.Name.Equals("DesignPerformanceLow"))
+                if (discoveryEntry.Name.Equals("hasDesignPerformanceLow"))
                 {
                     if (discoveryEntry.Value == true)
                     {
                         return GetDefaultRecommendation(entry, "VisualFXSetting", "1");
                     }
                 }
-                if (discoveryEntry.Name.Equals("DesignPerformanceAuto"))
+                if (discoveryEntry.Name.Equals("hasDesignPerformanceAuto"))
                 {
                     if (discoveryEntry.Value == true)
                     {
@@ -140,9 +140,9 @@ namespace RecommendationProvider.Services.Performance
                     }
                 }
             }
-            // Reached only when no design entry is true. The recommended value is then a
-            // translated display string, compared as text against the registry value.
-            return GetDefaultRecommendation(entry, "VisualFXSetting", _language.GetTranslation("PerformanceManager.ValueConverter.AdjustOptimalSetting"));
+            // Reached only when no design entry is true. The recommended value is then "0", the
+            // optimal setting Windows chooses itself.
+            return GetDefaultRecommendation(entry, "VisualFXSetting", "0");
         }
         /// <summary>
         /// Compares the registry value as text with recommendedValue: an equal value yields null,

@@ -11,10 +11,12 @@ namespace AbCommons.Extentions
 
 namespace AbCommons.Extensions
 {
-    // Imported by the licence and tip screens; nothing in it is called.
+    // Imported by the licence and tip screens; nothing in it is called. A namespace without a type is not compiled.
+    internal static class NamespaceMarker { }
 }
 
 namespace AbCommons.Delegates
 {
     // Imported by the tip screen; nothing in it is called.
+    internal static class NamespaceMarker { }
 }

@@ -4,6 +4,7 @@ namespace PrinoTia.Model.Registration.Enums
     {
         Registered,
         WaitingForActivation,
-        Unregistered
+        Unregistered,
+        Unknown
     }
 }

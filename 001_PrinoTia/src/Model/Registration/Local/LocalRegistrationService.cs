@@ -22,8 +22,6 @@ namespace PrinoTia.Model.Registration.Local
 
             this._localRegistrationEndpoint = localRegistrationEndpoint;
             this._registrationTimeProvider = registrationTimeProvider;
-
-            _localRegistrationData = new LocalRegistrationData();
         }
 
 

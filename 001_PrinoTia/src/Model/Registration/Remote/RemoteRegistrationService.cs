@@ -132,8 +132,8 @@ namespace PrinoTia.Model.Registration.Remote
     }
 
     /// <summary>
-    /// Only 201 reads the data section. 400, 403 and 429 read the meta error, and 500 copies the
-    /// raw meta into Message.
+    /// Only 201 reads the data section. 400, 403 and 429 read the meta error, 500 copies the raw
+    /// meta into Message, and any other status (0 when there is no connection) is a ServerError.
     /// </summary>
     private SendActivationLinkResponse ParseSendActivationLinkResponse(RemoteEndpointResponse response)
     {
@@ -150,7 +150,7 @@ namespace PrinoTia.Model.Registration.Remote
         case 500:
           return new SendActivationLinkResponse(ActivationLinkStatus.ServerError, ActivationLinkErrorCode.Error, response.Meta, string.Empty, string.Empty, string.Empty);
         default:
-          return new SendActivationLinkResponse(ActivationLinkStatus.Created, ActivationLinkErrorCode.None, string.Empty, string.Empty, string.Empty, string.Empty);
+          return new SendActivationLinkResponse(ActivationLinkStatus.ServerError, ActivationLinkErrorCode.Error, "Unexpected status code " + response.ResponseCode + ".", string.Empty, string.Empty, string.Empty);
       }
     }
 
