@@ -1,4 +1,3 @@
-using PCFresh.View.Resources.Converter;
 using PCFresh.ViewModel.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

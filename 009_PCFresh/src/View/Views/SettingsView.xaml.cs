@@ -1,3 +1,4 @@
+using AbCommons.Helper;
 using AbLanguage.Model;
 using AbTelemetry.Model;
 using PCFresh.Helper;

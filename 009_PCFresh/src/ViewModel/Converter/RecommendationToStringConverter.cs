@@ -34,7 +34,7 @@ namespace PCFresh.ViewModel.Converter
             // suggestion falls through to the generic "no recommendation" text.
             if (value is AutostartRecommendation autostartRecommendation)
             {
-                if (autostartRecommendation.ActionScope.ActionSuggestion == RecommendationSuggestion.DELETE)
+                if (autostartRecommendation.ActionScope.ActionSuggestion == RecommendationSuggestion.Delete)
                 {
                     if (autostartRecommendation.ActionScope.Reason.Equals(AutostartReasons.AUTOSTART_DUPLICATE))
                     {

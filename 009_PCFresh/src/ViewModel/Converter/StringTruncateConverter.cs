@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using System.Windows.Data;
 
@@ -43,22 +44,23 @@ namespace PCFresh.ViewModel.Converter
                         pathFragmentLenghts[i] = pathfragments[i].Length;
                     }
 
-                    // After sorting, indices refer to positions in the sorted array, not to
-                    // fragment positions in the path.
-                    Array.Sort(pathFragmentLenghts);
+                    // The fragment positions are sorted along with the lengths, so the longest
+                    // fragments are the ones left out.
+                    int[] pathFragmentIndices = Enumerable.Range(0, pathfragments.Length).ToArray();
+                    Array.Sort(pathFragmentLenghts, pathFragmentIndices);
 
                     List<int> truncatedFragmentIndices = new List<int>();
                     for (int i = pathFragmentLenghts.Length - 1; i >= 0; i--)
                     {
                         reductionAmount -= pathFragmentLenghts[i];
-                        truncatedFragmentIndices.Add(i);
+                        truncatedFragmentIndices.Add(pathFragmentIndices[i]);
                         if (reductionAmount <= 0)
                         {
                             break;
                         }
                     }
 
-                    outputStr.Append(pathfragments[0]);
+                    outputStr.Append(pathfragments[0]).Append("\\");
                     for (int i = 1; i < pathfragments.Length - 1; i++)
                     {
                         if (!truncatedFragmentIndices.Contains(i))

@@ -21,7 +21,7 @@ namespace PCFresh.ViewModel.Converter.AdjustmentConverter
             // value or a null parameter on a checked branch throws.
             if (value.GetType() == typeof(AdjustEntry.AdjustmentSimpleEntry))
             {
-                if (((AdjustEntry.AdjustmentSimpleEntry)value).InteractionBehaviour == InteractionBehaviour.Button && ((string)parameter).Equals("Button"))
+                if (((AdjustEntry.AdjustmentSimpleEntry)value).InteractionBehaviour == InteractionBehaviour.ClickButton && ((string)parameter).Equals("Button"))
                 {
                     return Visibility.Visible;
                 }
@@ -29,13 +29,13 @@ namespace PCFresh.ViewModel.Converter.AdjustmentConverter
                 {
                     return Visibility.Visible;
                 }
-                else if (((AdjustEntry.AdjustmentSimpleEntry)value).InteractionBehaviour == InteractionBehaviour.Combobox && ((string)parameter).Equals("Combobox"))
+                else if (((AdjustEntry.AdjustmentSimpleEntry)value).InteractionBehaviour == InteractionBehaviour.ComboBox && ((string)parameter).Equals("Combobox"))
                 {
                     return Visibility.Visible;
                 }
             }else if(value.GetType() == typeof(AdjustEntry.AdjustmentMultiEntry))
             {
-                if (((AdjustEntry.AdjustmentMultiEntry)value).InteractionBehaviour == InteractionBehaviour.Button && ((string)parameter).Equals("Button"))
+                if (((AdjustEntry.AdjustmentMultiEntry)value).InteractionBehaviour == InteractionBehaviour.ClickButton && ((string)parameter).Equals("Button"))
                 {
                     return Visibility.Visible;
                 }
@@ -43,7 +43,7 @@ namespace PCFresh.ViewModel.Converter.AdjustmentConverter
                 {
                     return Visibility.Visible;
                 }
-                else if (((AdjustEntry.AdjustmentMultiEntry)value).InteractionBehaviour == InteractionBehaviour.Combobox && ((string)parameter).Equals("Combobox"))
+                else if (((AdjustEntry.AdjustmentMultiEntry)value).InteractionBehaviour == InteractionBehaviour.ComboBox && ((string)parameter).Equals("Combobox"))
                 {
                     // not possible with multiEntry
                 }
@@ -51,7 +51,7 @@ namespace PCFresh.ViewModel.Converter.AdjustmentConverter
             }
             else if (value.GetType() == typeof(AdjustEntry.AdjustmentCombinedEntry))
             {
-                if (((AdjustEntry.AdjustmentCombinedEntry)value).InteractionBehaviour == InteractionBehaviour.Button && ((string)parameter).Equals("Button"))
+                if (((AdjustEntry.AdjustmentCombinedEntry)value).InteractionBehaviour == InteractionBehaviour.ClickButton && ((string)parameter).Equals("Button"))
                 {
                     return Visibility.Visible;
                 }
@@ -59,7 +59,7 @@ namespace PCFresh.ViewModel.Converter.AdjustmentConverter
                 {
                     return Visibility.Visible;
                 }
-                else if (((AdjustEntry.AdjustmentCombinedEntry)value).InteractionBehaviour == InteractionBehaviour.Combobox && ((string)parameter).Equals("Combobox"))
+                else if (((AdjustEntry.AdjustmentCombinedEntry)value).InteractionBehaviour == InteractionBehaviour.ComboBox && ((string)parameter).Equals("Combobox"))
                 {
                 }
             }

@@ -91,20 +91,21 @@ namespace PCFresh.ViewModel.Converter.AutorunConverter
                         pathFragmentLenghts[i] = pathfragments[i].Length;
                     }
 
-                    Array.Sort(pathFragmentLenghts);
+                    int[] pathFragmentIndices = Enumerable.Range(0, pathfragments.Length).ToArray();
+                    Array.Sort(pathFragmentLenghts, pathFragmentIndices);
 
                     List<int> truncatedFragmentIndices = new List<int>();
                     for (int i = pathFragmentLenghts.Length - 1; i >= 0; i--)
                     {
                         reductionAmount -= pathFragmentLenghts[i];
-                        truncatedFragmentIndices.Add(i);
+                        truncatedFragmentIndices.Add(pathFragmentIndices[i]);
                         if (reductionAmount <= 0)
                         {
                             break;
                         }
                     }
 
-                    outputStr.Append(pathfragments[0]);
+                    outputStr.Append(pathfragments[0]).Append("\\");
                     for (int i = 1; i < pathfragments.Length - 1; i++)
                     {
                         if (!truncatedFragmentIndices.Contains(i))

@@ -1,5 +1,5 @@
 using PerformanceManager.Models;
-using PerformanceManager.Models.ValueProvider;
+using static PerformanceManager.Models.ValueProvider;
 using System;
 using System.Globalization;
 using System.Windows.Data;

@@ -36,7 +36,7 @@ namespace PCFresh.ViewModel.Converter.ServiceViewConverter
                 }
                 else if (value.GetType() == typeof(AutostartRecommendation) || value.GetType() == typeof(AutostartRegistryRecommendation))
                 {
-                    if (((AutostartRecommendation)value).ActionScope.ActionSuggestion == RecommendationSuggestion.Disable)
+                    if (((AutostartRecommendation)value).ActionScope.ActionSuggestion == RecommendationSuggestion.Delete)
                     {
                         // Specific reasons are checked first; any other reason for disabling falls
                         // back to the generic deactivate text.

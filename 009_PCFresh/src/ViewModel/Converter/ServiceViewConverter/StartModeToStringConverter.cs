@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using MinoDor;
 using TelriTec.Models.Hardware;
-using TelriTec.Models.PSData;
 using DorraVik.Model.Enums;
 
 namespace PCFresh.ViewModel.Converter.ServiceViewConverter

@@ -22,7 +22,18 @@ namespace PCFresh.ViewModel.ViewModels.Controls
 
         private string _newEntry;
         public ObservableCollection<NewEntry> Entries { get; }
-        public string NewEntry { get => _newEntry; set => SetProperty(ref _newEntry, value); }
+        /// <summary>
+        /// The command does not hear of the text by itself, so each change tells it to ask CanExecute again.
+        /// </summary>
+        public string NewEntry
+        {
+            get => _newEntry;
+            set
+            {
+                if (SetProperty(ref _newEntry, value))
+                    ((RelayCommand)CreateNewEntryCommand).RaiseCanExecuteChanged();
+            }
+        }
 
         private string _infoText;
 
@@ -36,7 +47,7 @@ namespace PCFresh.ViewModel.ViewModels.Controls
             _controller = new ContextEditorController(MinoDor.AbstractApplication.Log);
             // The cast assumes the controller returns only NewEntry items for the desktop menu;
             // any other type throws InvalidCastException.
-            Entries = new ObservableCollection<NewEntry>(_controller.GetEntries(ContextMenuItem.Desktop).Cast<NewEntry>().ToList());
+            Entries = new ObservableCollection<NewEntry>(_controller.GetEntries(ContextMenuItem.New).Cast<NewEntry>().ToList());
 
             // Creation is enabled only while NewEntry holds non-whitespace text.
             CreateNewEntryCommand = new RelayCommand(CreateNewEntry, CheckForEmptyString);
@@ -59,7 +70,7 @@ namespace PCFresh.ViewModel.ViewModels.Controls
             try
             {
                 RegistryKey regKey = ((NewEntry)obj).RegKey;
-                if (_controller.DeleteEntry(ContextMenuItem.Desktop, regKey))
+                if (_controller.DeleteEntry(ContextMenuItem.New, regKey))
                 {
                     Entries.Remove((NewEntry)obj);
                     InfoText = "";
@@ -83,7 +94,7 @@ namespace PCFresh.ViewModel.ViewModels.Controls
             {                
                 // The entry is added to the list only if creation did not throw. NewEntry keeps
                 // its text afterwards.
-                NewEntry entry = (NewEntry)_controller.CreateEntry(ContextMenuItem.Desktop, NewEntry);
+                NewEntry entry = (NewEntry)_controller.CreateEntry(ContextMenuItem.New, NewEntry);
                 Entries.Add(entry);
                 InfoText = "";
             }

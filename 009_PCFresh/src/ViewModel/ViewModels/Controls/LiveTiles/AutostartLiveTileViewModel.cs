@@ -9,10 +9,12 @@ using AbCommons.ViewModels;
 using MinoDor;
 using RecommendationProvider;
 using RecommendationProvider.Model;
+using RecommendationProvider.Model.Autostarts;
 using RecommendationProvider.Model.Enums;
 using AbStartup;
 using AbStartup.Enums;
 using AbStartup.Interfaces;
+using AbStartup.Models;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -109,8 +111,11 @@ public class AutostartLiveTileViewModel : BaseViewModel, ILiveTile
             foreach(Recommendation? recommendation in recommendations)
             {
                 // Null when no startup entry has the recommendation's name;
-                // GetRecommendedAutostart then dereferences the path.
-                IAutostartEntry? autostartEntry = Autostarts.FirstOrDefault(a => recommendation.Name.Equals(a?.Name));
+                // GetRecommendedAutostart then dereferences the path. A registry recommendation
+                // names its key too, so the right copy of a duplicate is chosen.
+                IAutostartEntry? autostartEntry = Autostarts.FirstOrDefault(a => recommendation.Name.Equals(a?.Name)
+                    && (recommendation is not AutostartRegistryRecommendation registryRecommendation
+                        || (a is RegistryEntry entry && string.Equals(entry.RegistryKey?.Name, registryRecommendation.RegistryPath, System.StringComparison.OrdinalIgnoreCase))));
 
                 PCFresh.Model.RecommendedAutostart recommendedAutostart = GetRecommendedAutostart(autostartEntry, recommendation);
 
@@ -133,7 +138,7 @@ public class AutostartLiveTileViewModel : BaseViewModel, ILiveTile
                     recommendedAutostart.AutostartItem.ChangeStatus(Status.Deactivated);
                     AbstractApplication.Log.Info("Recommendation Deactivate Autostart executed: " + recommendedAutostart.AutostartItem.Name + " - " + recommendedAutostart.AutostartItem.Path);
                 }
-                else if(((AutostartRecommendation) recommendedAutostart.Recommendation).Suggestion == AutostartSuggestion.Delay)
+                else if(((AutostartRecommendation) recommendedAutostart.Recommendation).Suggestion == AutostartSuggestion.Delay_Autostart)
                 {
                     recommendedAutostart.AutostartItem.ChangeStatus(Status.Delayed);
                     AbstractApplication.Log.Info("Recommendation Delay Autostart executed: " + recommendedAutostart.AutostartItem.Name + " - " + recommendedAutostart.AutostartItem.Path);

@@ -10,7 +10,6 @@ using AbCommons.Commands;
 using AbCommons.ViewModels;
 using MinoDor;
 using DorraVik.Model.Enums;
-using PCFresh.Model.Extensions;
 using PerformanceManager;
 using PerformanceManager.Interfaces;
 using PerformanceManager.Models;
@@ -101,7 +100,7 @@ public class PerformanceLiveTileViewModel : BaseViewModel, ILiveTile
                 {
                     BackupEntry backupEntry = new()
                     {
-                        Type = BackupTargetType.Registry,
+                        Type = BackupTargetType.Performance,
                         Name = registryPerformanceEntry.Name,
                         NewValue = new object[]{performanceRecommendation.RecommendedValue},
                         OldValue = new object[registryPerformanceEntry.RegKeyItems.Count]

@@ -58,7 +58,7 @@ namespace PCFresh.ViewModel.ViewModels.Controls.LiveTiles {
             // Derived from Count so the two properties cannot disagree.
             IsPowerNowActive   =  Count > 0;
 
-            if (!PnViewModel.Configuration.IsActive) {
+            if (PnViewModel.Configuration.IsActive) {
                 AbTelemetryFacade.AddLocalEventTelemetry("UsageData", "PowerNowModeActivated", null, 1, DateTime.Now, false);
             } else {
                 AbTelemetryFacade.AddLocalEventTelemetry("UsageData", "PowerNowModeDeActivated", null, 0, DateTime.Now, false);

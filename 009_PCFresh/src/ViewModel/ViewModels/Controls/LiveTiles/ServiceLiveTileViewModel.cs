@@ -12,7 +12,6 @@ using DorraVik;
 using DorraVik.Model;
 using JalbeTro;
 using JalbeTro.Model;
-using PCFresh.Model.Extensions;
 using RecommendationProvider;
 using RecommendationProvider.Model;
 
@@ -97,10 +96,9 @@ public class ServiceLiveTileViewModel : BaseViewModel, ILiveTile
                 // First throws if no loaded service has the recommendation's name, which stops the
                 // rest of the batch and the backup.
                 WindowsService windowsService = WindowsServices.Where(s => s.Name == recommendation.Name).First();
-                windowsService.ChangeStartMode(((ServiceRecommendation) recommendation).StartTypeSuggestion);
 
-                // The entry is built after ChangeStartMode, so StartMode is read from the same
-                // service object after the change was requested.
+                // The entry is built before ChangeStartMode, so StartMode holds the mode from
+                // before the change.
                 BackupEntry backupEntry = new()
                 {
                     Name = windowsService.Name,
@@ -110,6 +108,7 @@ public class ServiceLiveTileViewModel : BaseViewModel, ILiveTile
                     NewValue = new object[]{((ServiceRecommendation) recommendation).StartTypeSuggestion.ToString()},
                     Type = BackupTargetType.Service
                 };
+                windowsService.ChangeStartMode(((ServiceRecommendation) recommendation).StartTypeSuggestion);
 
                 backupEntries.Add(backupEntry);
             }
