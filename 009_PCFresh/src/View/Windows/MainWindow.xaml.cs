@@ -28,12 +28,11 @@ namespace PCFresh.View.Windows
         {
             DataContext = _viewModel;
             InitializeComponent();
+            Title = AbstractApplication.AppInformation.Title;
 
             _viewModel.ViewChanged += ShowView;
             ShowView(_viewModel.CurrentView, false, null);
         }
-
-        public string Title => AbstractApplication.AppInformation.Title;
 
         private void ShowView(PcfView view, bool fullscreen, object parameter)
         {
