@@ -816,6 +816,7 @@ namespace TelriTec
                 {
                     virtualMemory.CurrentUsage = wmiObject.GetWMIObject<uint>("CurrentUsage", _log);
                     virtualMemory.AllocatedBaseSize = wmiObject.GetWMIObject<uint>("AllocatedBaseSize", _log);
+                    virtualMemory.PeakUsage = wmiObject.GetWMIObject<uint>("PeakUsage", _log);
                     virtualMemory.Caption = wmiObject.GetWMIObject<string>("Caption", _log);
                 }
 

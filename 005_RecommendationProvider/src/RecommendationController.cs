@@ -22,14 +22,14 @@ namespace RecommendationProvider
 {
     /// <summary>
     /// Builds service and autostart recommendations from the crawler configuration, Windows
-    /// defaults and the ignore list loaded once at construction.
+    /// defaults and the ignore list, read again for each batch of autostart recommendations.
     /// </summary>
     public class RecommendationController
     {
         private readonly List<DiscoveryEntry> _crawlerEntities;
         private readonly ServiceRecommendationCreator _creator;
         private readonly AppInformation _appInformation;
-        private readonly IgnoreList _ignoreList;
+        private IgnoreList _ignoreList;
         private readonly IAbLog _log;
 
         public RecommendationController(AppInformation appinfo, ILanguage language, IAbLog log)
@@ -72,6 +72,7 @@ namespace RecommendationProvider
         {
             List<Recommendation> recommendations = new();
             AutostartRecommendationAnalyzer analyzer = new(_appInformation, autostartEntries, _log);
+            _ignoreList = new IgnoreList(_appInformation);
 
             // Order of the three analyzer passes decides the order of the returned list; one entry
             // can appear more than once if it is both a duplicate and a dead reference.

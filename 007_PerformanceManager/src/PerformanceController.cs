@@ -12,6 +12,7 @@ using PerformanceManager.Models;
 
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace PerformanceManager
 {
@@ -85,6 +86,16 @@ namespace PerformanceManager
                 new WindowsServiceEntry(PerformanceCategory.Visual, PerformanceIndicator.Theme, Translate(PerformanceIndicator.Theme), new AbServiceController(_log).GetService("Themes")),
                 Registry(PerformanceCategory.Visual, PerformanceIndicator.WindowsDesignProfile, DWord(cu, VISUAL_EFFECTS, "VisualFXSetting", 0, 0, 1, 2, 3)),
             ];
+        }
+
+        /// <summary>
+        /// The entries once the state of those read by a command (Windows Recall) is in.
+        /// </summary>
+        public async Task<List<IPerformanceEntry>> GetPerformanceEntriesAsync()
+        {
+            List<IPerformanceEntry> entries = GetPerformanceEntries();
+            await Task.WhenAll(entries.OfType<PowershellEntry>().Select(e => e.StatusRead));
+            return entries;
         }
 
         /// <summary>

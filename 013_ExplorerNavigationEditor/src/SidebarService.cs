@@ -149,10 +149,10 @@ namespace ExplorerNavigationEditor
 
                 if (cloudProvider != null)
                 {
-                    // Only OneDrive and DropBox are read back as current entries; CreativeCloud
-                    // can be offered as a candidate but never shows up here.
+                    // OneDrive, DropBox and Creative Cloud, the providers offered as candidates, are read back.
                     foreach (var subKeyName in cloudProvider.GetSubKeyNames().Where(x => x.Equals(_allocationHelper.GetID(ExplorerItemType.OneDrive), StringComparison.OrdinalIgnoreCase) ||
-                         x.Equals(_allocationHelper.GetID(ExplorerItemType.DropBox), StringComparison.OrdinalIgnoreCase)).ToList())
+                         x.Equals(_allocationHelper.GetID(ExplorerItemType.DropBox), StringComparison.OrdinalIgnoreCase) ||
+                         x.Equals(_allocationHelper.GetID(ExplorerItemType.CreativeCloud), StringComparison.OrdinalIgnoreCase)).ToList())
                     {
                         // A missing pin value makes the int cast throw, which the catch turns into
                         // a null result for the whole list.

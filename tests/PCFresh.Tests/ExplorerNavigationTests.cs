@@ -20,6 +20,7 @@ namespace PCFresh.Tests
         private const string Music = "{3dfdf296-dbec-4fb4-81d1-6a3438bcf4de}";
         private const string OneDrive = "{018D5C66-4533-4307-9B53-224DE2ED1FE6}";
         private const string DropBox = "{E31EA727-12ED-4702-820C-4B6445F28E1A}";
+        private const string CreativeCloud = "{0E270DAA-1BE6-48F2-AC49-049C67CC64B2}";
         private const string Libraries = "{031E4825-7B94-4dc3-B131-E946B44C8DD5}";
         private const string Pin = "System.IsPinnedToNameSpaceTree";
 
@@ -86,14 +87,20 @@ namespace PCFresh.Tests
         {
             SeedPin(OneDrive, 1);
             SeedPin(DropBox, 0);
+            SeedPin(CreativeCloud, 0);
             SeedPin(Libraries, 1);
 
-            Assert.Equal(new[] { ExplorerItemType.OneDrive, ExplorerItemType.DropBox },
+            Assert.Equal(new[] { ExplorerItemType.OneDrive, ExplorerItemType.DropBox, ExplorerItemType.CreativeCloud },
                 _controller.GetSideBarCandidates(ExplorerCategory.CloudProvider).Select(c => c.EntryType).ToArray());
             Assert.True(IsListed(ExplorerCategory.CloudProvider, ExplorerItemType.OneDrive));
             Assert.False(IsListed(ExplorerCategory.CloudProvider, ExplorerItemType.DropBox));
             Assert.NotNull(_controller.CreateSidebarEntry(_controller.GetSideBarCandidates(ExplorerCategory.CloudProvider)[1]));
             Assert.True(IsListed(ExplorerCategory.CloudProvider, ExplorerItemType.DropBox));
+            // Creative Cloud, once added, is listed and can be removed again.
+            _controller.CreateSidebarEntry(_controller.GetSideBarCandidates(ExplorerCategory.CloudProvider)[2]);
+            _controller.RemoveSidebarEntry(_controller.GetCurrentSidebarEntries(ExplorerCategory.CloudProvider).Single(e => e.EntryType == ExplorerItemType.CreativeCloud));
+            Assert.Equal(0, Key(Registry.CurrentUser, Clsid + CreativeCloud).GetValue(Pin));
+            Assert.False(IsListed(ExplorerCategory.CloudProvider, ExplorerItemType.CreativeCloud));
 
             var library = _controller.GetCurrentSidebarEntries(ExplorerCategory.GroupFolder).Single();
             _controller.RemoveSidebarEntry(library);

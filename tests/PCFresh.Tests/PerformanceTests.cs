@@ -2,14 +2,16 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Threading;
 using System.Threading.Tasks;
+using AbCommons.Models;
 using AbLanguage;
+using AbLog.Commons;
 using Microsoft.Win32;
 using PerformanceManager;
 using PerformanceManager.Enums;
 using PerformanceManager.Interfaces;
 using PerformanceManager.Models;
+using RecommendationProvider;
 using Xunit;
 
 namespace PCFresh.Tests
@@ -23,13 +25,15 @@ namespace PCFresh.Tests
         private const string Policies = @"Software\Microsoft\Windows\CurrentVersion\Policies\Explorer";
         private const string InternetSettings = @"Software\Microsoft\Windows\CurrentVersion\Internet Settings";
         private readonly PerformanceController _controller;
+        private readonly Language _language;
 
         public PerformanceTests()
         {
             TestEnvironment.Init();
             var languageFile = Path.Combine(TestEnvironment.Root, "performance-language.json");
             File.WriteAllText(languageFile, "{ \"Translations\": { \"PerformanceManager.PerformanceIndicator.SystemMenuShowDelay\": \"Menu delay\" } }");
-            _controller = new PerformanceController(new Language(languageFile), null);
+            _language = new Language(languageFile);
+            _controller = new PerformanceController(_language, null);
         }
 
         private IPerformanceEntry Entry(PerformanceIndicator indicator) =>
@@ -94,8 +98,12 @@ namespace PCFresh.Tests
             Environment.SetEnvironmentVariable("PCFRESH_DISM_FEATURES", features);
             Environment.SetEnvironmentVariable("PATH", StubsFolder() + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
 
-            var recall = (PowershellEntry)Entry(PerformanceIndicator.WindowsRecall);
-            Assert.True(SpinWait.SpinUntil(() => recall.IsEnabled, 20000));
+            // The entries as the Performance screen and tile take them: with Recall's state read, so it is advised.
+            var entries = await _controller.GetPerformanceEntriesAsync();
+            var recall = (PowershellEntry)entries.Single(e => e.Indicator == PerformanceIndicator.WindowsRecall);
+            Assert.True(recall.IsEnabled);
+            var app = new AppInformation { CompanyName = "PCFreshTests", AppName = "Performance" + Guid.NewGuid().ToString("N") };
+            Assert.Contains(new PerformanceRecommendationController(app, _language, new FileLog(Path.Combine(TestEnvironment.Root, "performance.log"))).GetRecommendations(entries), r => r?.Name == recall.Name);
 
             await recall.ChangeAsync(false);
             Assert.False(recall.IsEnabled);

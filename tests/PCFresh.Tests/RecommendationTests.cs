@@ -81,12 +81,17 @@ namespace PCFresh.Tests
             File.WriteAllText(timeCheck, Regex.Replace(File.ReadAllText(timeCheck), "\"FirstCheck\": \"[^\"]*\"", "\"FirstCheck\": \"2000-01-01T00:00:00\""));
             controller.RegisterAutostarts();
 
-            var reasons = controller.GetAutostartRecommendations(new AbStartupController().GetAutostartEntries(false).Items.ToList())
-                .Where(r => r.Name.StartsWith("Rec")).ToDictionary(r => r.Name, r => r.ActionScope.Reason);
+            Dictionary<string, Recommendation> Advice() => controller.GetAutostartRecommendations(new AbStartupController().GetAutostartEntries(false).Items.ToList())
+                .Where(r => r.Name.StartsWith("Rec")).ToDictionary(r => r.Name);
+            var reasons = Advice().ToDictionary(r => r.Key, r => r.Value.ActionScope.Reason);
             // One of the two equal entries is to go.
             Assert.Equal(AutostartReasons.AUTOSTART_DUPLICATE, Assert.Single(reasons, r => r.Key.StartsWith("RecTool")).Value);
             Assert.Equal(AutostartReasons.AUTOSTART_UNDELETED_TEMPORARY, reasons["RecSetup"]);
             Assert.Equal(AutostartReasons.AUTOSTART_DEADREFERENCE, reasons["RecGone"]);
+
+            // Ignored on the Autorun screen, the same controller then answers it as ignored.
+            ((AutostartRecommendation)Advice()["RecGone"]).IgnoreItem();
+            Assert.True(Advice()["RecGone"].Ignore);
         }
 
         [Fact]

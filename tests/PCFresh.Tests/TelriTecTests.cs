@@ -71,7 +71,7 @@ namespace PCFresh.Tests
                 Win32_TimeZone = new[] { new { Caption = "(UTC+01:00) Berlin", DaylightName = "W. Europe Daylight Time" } },
                 Win32_ComputerSystem = new[] { new { Name = "DESKTOP-1", Manufacturer = "Contoso", Model = "Tower 5", SystemType = "x64-based PC", UserName = "DESKTOP-1\\anna", AutomaticManagedPagefile = true } },
                 Win32_CodecFile = new[] { new { Name = "C:\\Windows\\system32\\msvidc32.dll", Group = "Video", InstallDate = Cim("datetime", "20220101120000.000000+060"), LastModified = Cim("datetime", "20220301120000.000000+060"), FileSize = Cim("uint64", 39424) } },
-                Win32_PageFileUsage = new[] { new { Name = "C:\\pagefile.sys", Caption = "C:\\pagefile.sys", CurrentUsage = Cim("uint32", 512), AllocatedBaseSize = Cim("uint32", 4096) } },
+                Win32_PageFileUsage = new[] { new { Name = "C:\\pagefile.sys", Caption = "C:\\pagefile.sys", CurrentUsage = Cim("uint32", 512), AllocatedBaseSize = Cim("uint32", 4096), PeakUsage = Cim("uint32", 1024) } },
                 Win32_PageFileSetting = new[] { new { Name = "C:\\pagefile.sys", InitialSize = Cim("uint32", 0), MaximumSize = Cim("uint32", 0) } }
             });
             var info = new AbInfoController(_language, null);
@@ -85,7 +85,7 @@ namespace PCFresh.Tests
             var codec = info.GetCodecs().Single();
             Assert.Equal((new DateTime(2022, 1, 1).ToString("d"), "Video", 39424ul), (codec.InstallDate, codec.CodecGroup, codec.Size));
             var virtualMemory = info.GetVirtualMemory();
-            Assert.Equal((true, 512u, 4096u, "C:\\pagefile.sys"), (virtualMemory.AutomaticManagedPagefile, virtualMemory.CurrentUsage, virtualMemory.AllocatedBaseSize, virtualMemory.Caption));
+            Assert.Equal((true, 512u, 4096u, 1024u, "C:\\pagefile.sys"), (virtualMemory.AutomaticManagedPagefile, virtualMemory.CurrentUsage, virtualMemory.AllocatedBaseSize, virtualMemory.PeakUsage, virtualMemory.Caption));
             // automatic page-file management was switched off to read the settings, and back on afterwards
             Assert.True((bool)JObject.Parse(File.ReadAllText(file))["namespaces"][@"root\cimv2"]["Win32_ComputerSystem"][0]["AutomaticManagedPagefile"]);
         }

@@ -54,10 +54,11 @@ public sealed class PowershellEntry : BaseViewModel, IPerformanceEntry
 
         Description = description;
 
-        // The returned task is not awaited, so the constructor returns before the status is read
-        // and IsEnabled starts false until the command completes.
-        GetCurrentStatus();
+        // IsEnabled stays false until the status is read; StatusRead tells when it is.
+        StatusRead = GetCurrentStatus();
     }
+
+    public Task StatusRead { get; }
 
     public async Task GetCurrentStatus()
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -64,7 +65,7 @@ namespace PCFresh.ViewModel.ViewModels
             }
             foreach (IExplorerCandidate candidate in _controller.GetSideBarCandidates(_category) ?? new List<IExplorerCandidate>())
             {
-                if (!Entries.Any(e => e.EntryType == candidate.EntryType))
+                if (!Entries.Any(e => string.Equals(e.RegistryID, candidate.RegistryID, StringComparison.OrdinalIgnoreCase)))
                 {
                     Candidates.Add(candidate);
                 }

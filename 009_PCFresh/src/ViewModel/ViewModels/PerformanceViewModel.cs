@@ -68,9 +68,9 @@ namespace PCFresh.ViewModel.ViewModels
 
         #region Private Methods
 
-        private void UpdateEntries()
+        private async Task UpdateEntries()
         {
-            List<IPerformanceEntry> entries = _controller.GetPerformanceEntries();
+            List<IPerformanceEntry> entries = await _controller.GetPerformanceEntriesAsync();
             List<Recommendation> recommendations = _recommendationController.GetRecommendations(entries).ToList();
             Categories = entries
                 .Zip(recommendations, (entry, recommendation) => new PerformanceItem(entry, recommendation))
@@ -82,7 +82,7 @@ namespace PCFresh.ViewModel.ViewModels
         /// Registry values are backed up as the performance setting, a service's start mode as the
         /// service, so that a restore finds them again.
         /// </summary>
-        private void AcceptRecommendation(object parameter)
+        private async void AcceptRecommendation(object parameter)
         {
             PerformanceItem item = (PerformanceItem) parameter;
             object value = ((PerformanceRecommendation) item.Value).RecommendedValue;
@@ -102,14 +102,14 @@ namespace PCFresh.ViewModel.ViewModels
             }
 
             item.Key.Change(value);
-            UpdateEntries();
+            await UpdateEntries();
         }
 
-        private void IgnoreRecommendation(object parameter)
+        private async void IgnoreRecommendation(object parameter)
         {
             PerformanceItem item = (PerformanceItem) parameter;
             ((PerformanceRecommendation) item.Value).IgnoreItem(item.Key);
-            UpdateEntries();
+            await UpdateEntries();
         }
 
         #endregion Private Methods

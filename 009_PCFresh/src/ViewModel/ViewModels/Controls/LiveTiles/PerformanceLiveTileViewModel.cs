@@ -147,7 +147,8 @@ public class PerformanceLiveTileViewModel : BaseViewModel, ILiveTile
 
     private void UpdateRecommendations()
     {
-        PerformanceEntries = _controller.GetPerformanceEntries();
+        // Runs off the UI thread only, so waiting here for the Recall status blocks no view.
+        PerformanceEntries = _controller.GetPerformanceEntriesAsync().Result;
         Recommendations = _recommendationController.GetRecommendations(PerformanceEntries).ToList();
         // Null recommendations are skipped in the count.
         Count = Recommendations.Count(r => r != null && r.Ignore == false);

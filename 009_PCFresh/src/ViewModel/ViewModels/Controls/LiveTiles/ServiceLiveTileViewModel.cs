@@ -95,7 +95,7 @@ public class ServiceLiveTileViewModel : BaseViewModel, ILiveTile
             {
                 // First throws if no loaded service has the recommendation's name, which stops the
                 // rest of the batch and the backup.
-                WindowsService windowsService = WindowsServices.Where(s => s.Name == recommendation.Name).First();
+                WindowsService windowsService = WindowsServices.Where(s => s.Name.Equals(recommendation.Name, StringComparison.OrdinalIgnoreCase)).First();
 
                 // The entry is built before ChangeStartMode, so StartMode holds the mode from
                 // before the change.
