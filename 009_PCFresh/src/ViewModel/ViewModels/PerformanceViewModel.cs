@@ -101,7 +101,15 @@ namespace PCFresh.ViewModel.ViewModels
                 _backupController.Value.Backup(new List<BackupEntry> { backupEntry });
             }
 
-            item.Key.Change(value);
+            if (item.Key is PowershellEntry powershellEntry)
+            {
+                // Waits for DISM to switch the feature, so the refresh reads the new state.
+                await powershellEntry.ChangeAsync(value);
+            }
+            else
+            {
+                item.Key.Change(value);
+            }
             await UpdateEntries();
         }
 

@@ -20,8 +20,8 @@ using System;
 namespace PCFresh.ViewModel.ViewModels.Controls.LiveTiles;
 
 /// <summary>
-/// Dashboard tile for performance settings: registry values and service start modes, with registry
-/// values backed up before they are overwritten.
+/// Dashboard tile for performance settings: registry values, service start modes and Windows Recall,
+/// with registry values backed up before they are overwritten.
 /// </summary>
 public class PerformanceLiveTileViewModel : BaseViewModel, ILiveTile
 {
@@ -129,6 +129,11 @@ public class PerformanceLiveTileViewModel : BaseViewModel, ILiveTile
                     windowsServiceEntry.WindowsService.ChangeStartMode((ServiceStartType) performanceRecommendation.RecommendedValue);
                     // Keeps the selected start mode in step with the change just requested.
                     windowsServiceEntry.WindowsService.SelectedStartMode = (ServiceStartType) performanceRecommendation.RecommendedValue;
+                }
+                else if(performanceEntry is PowershellEntry powershellEntry)
+                {
+                    // No backup, as on the Performance screen; waited for so the refresh reads the new state.
+                    powershellEntry.ChangeAsync(performanceRecommendation.RecommendedValue).Wait();
                 }
             }
 
