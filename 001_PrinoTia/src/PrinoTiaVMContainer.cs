@@ -72,15 +72,20 @@ namespace PrinoTia
             else
             {
                 bool alreadyRegistered = false;
+                var receivers = _notificationReceiver[type];
 
-                foreach (var receiverMethod in _notificationReceiver[type])
+                for (int i = 0; i < receivers.Count; i++)
                 {
                     // Two callbacks count as the same when their declaring type and method name
-                    // match, ignoring the target object, so a second instance of one view
-                    // registering the same handler is not added.
+                    // match, ignoring the target object: a second instance of one view takes the
+                    // place of the first, so the view now shown receives the changes.
+                    var receiverMethod = receivers[i];
                     if (receiverMethod.Method.DeclaringType.FullName + "." + receiverMethod.Method.Name
                         == callback.Method.DeclaringType.FullName + "." + callback.Method.Name)
+                    {
+                        receivers[i] = callback;
                         alreadyRegistered = true;
+                    }
                 }
                 if (!alreadyRegistered)
                     _notificationReceiver[type].Add(callback);

@@ -145,5 +145,29 @@ namespace PCFresh.Tests
             Assert.NotEqual(RegistrationStatus.Registered, await registration.GetRegistrationStatus(Culture));
             // No fitting key is made here: the unlock check stays in force.
         }
+
+        /// <summary>A container view as the registration windows hold it: it shows the view model it is told of.</summary>
+        private class ContainerView
+        {
+            public object Shown;
+
+            public void ViewModelChanged(ViewModelEventEnum change, object viewModel) => Shown = viewModel;
+        }
+
+        [Fact]
+        public void ViewCreatedAgainReceivesTheViewModelChanges()
+        {
+            var first = new ContainerView();
+            var second = new ContainerView();
+            PrinoTiaVMContainer.RegisterForChanges<IRegistrationViewModel>(first.ViewModelChanged);
+            PrinoTiaVMContainer.RegisterForChanges<IRegistrationViewModel>(second.ViewModelChanged);
+
+            var registration = PrinoTiaVMContainer.Get<IRegistrationViewModel>();
+            PrinoTiaVMContainer.Remove<IRegistrationViewModel>();
+            PrinoTiaVMContainer.Add(registration);
+
+            Assert.Same(registration, second.Shown);
+            Assert.Null(first.Shown);
+        }
     }
 }

@@ -46,8 +46,8 @@ namespace PrinoTia.Model.Models
             if (!(obj is User objUser))
                 return false;
 
-            //die eigene Methode hash aufrufen
-            return objUser.GetHashCode().Equals(this.GetHashCode());
+            return string.Equals(Email, objUser.Email) && string.Equals(FirstName, objUser.FirstName)
+                && string.Equals(LastName, objUser.LastName) && string.Equals(AbUserId, objUser.AbUserId);
         }
 
 

@@ -16,8 +16,8 @@ namespace PrinoTia.View.Views
             // Starts from the current instance, or null before Compose; later Adds replace it
             // through the callback below.
             DataContext = PrinoTiaVMContainer.Get<IRegistrationViewModel>();
-            // Only the first instance of this view to register has its callback kept, because
-            // later ones share the same type and method name.
+            // A later instance of this view replaces the earlier one's callback, because they
+            // share the same type and method name.
             PrinoTiaVMContainer.RegisterForChanges<IRegistrationViewModel>(ViewModelChanged);
         }
 

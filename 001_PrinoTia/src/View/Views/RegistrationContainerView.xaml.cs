@@ -16,8 +16,8 @@ namespace PrinoTia.View.Views
             // The DataContext starts as the current instance, which is null if nothing is
             // registered yet; the callback below replaces it whenever a new one is added.
             DataContext = PrinoTiaVMContainer.Get<IRegistrationViewModel>();
-            // Receivers match by declaring type and method name, so later instances of this view
-            // do not register another callback.
+            // Receivers match by declaring type and method name, so a later instance of this view
+            // replaces the earlier one's callback.
             PrinoTiaVMContainer.RegisterForChanges<IRegistrationViewModel>(ViewModelChanged);
         }
 

@@ -23,8 +23,8 @@ namespace PrinoTia.View.Windows
             _registrationWindowViewModel = PrinoTiaVMContainer.Get<IRegistrationWindowViewModel>();
             DataContext = _registrationWindowViewModel;
             _registrationViewModel = PrinoTiaVMContainer.Get<IRegistrationViewModel>();
-            // This handler joins the facade's own close handler on the shared view model. It is
-            // never removed, so the view model keeps each window it has served.
+            // This handler joins the facade's own close handler on the shared view model until the
+            // window is closed.
             _registrationViewModel.CloseRegistrationWindowHandler += _registrationViewModel_CloseRegistrationWindowHandler;
         }
 
@@ -35,6 +35,7 @@ namespace PrinoTia.View.Windows
 
         private void Window_Closed(object sender, System.EventArgs e)
         {
+            _registrationViewModel.CloseRegistrationWindowHandler -= _registrationViewModel_CloseRegistrationWindowHandler;
             // The window view model is notified on every close path, whether the user closes the
             // window or the view model does.
             _registrationWindowViewModel?.Close();

@@ -20,8 +20,8 @@ namespace PrinoTia.View.Windows
             _registrationWindowViewModel = PrinoTiaVMContainer.Get<IRegistrationWindowViewModel>();
             DataContext = _registrationWindowViewModel;
             _registrationViewModel = PrinoTiaVMContainer.Get<IRegistrationViewModel>();
-            // Only Dispose removes this subscription; until then the shared view model keeps a
-            // reference to the window.
+            // Closing the window or Dispose removes this subscription; until then the shared view
+            // model keeps a reference to the window.
             _registrationViewModel.CloseRegistrationWindowHandler += CloseRegistrationWindowHandler;
         }
 
@@ -44,6 +44,7 @@ namespace PrinoTia.View.Windows
         /// </summary>
         private void Window_Closed(object sender, EventArgs e)
         {
+            Dispose();
             _registrationWindowViewModel?.Close();
         }
     }

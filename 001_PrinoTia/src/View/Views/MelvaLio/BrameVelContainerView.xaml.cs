@@ -16,8 +16,8 @@ namespace PrinoTia.View.Views.MelvaLio
             // Starts with the current instance, or null if none is stored; each later Add of the
             // view model swaps it in.
             DataContext = PrinoTiaVMContainer.Get<IRegistrationViewModel>();
-            // Callbacks are deduplicated by type and method name, so only the first view instance
-            // is ever notified.
+            // Callbacks are deduplicated by type and method name, so only the latest view instance
+            // is notified.
             PrinoTiaVMContainer.RegisterForChanges<IRegistrationViewModel>(ViewModelChanged);
         }
 

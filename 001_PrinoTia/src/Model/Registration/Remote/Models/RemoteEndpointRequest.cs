@@ -52,11 +52,9 @@ namespace PrinoTia.Model.Registration.Remote.Models
       if (!string.IsNullOrWhiteSpace(Route))
         hash = (hash * 7) + Route.GetHashCode();
 
-      if (!string.IsNullOrWhiteSpace(AccessToken))
-        hash = (hash * 7) + AccessToken.GetHashCode();
-
+      // By content and in any order, as Equals compares them; the access token is left out as there.
       if (Values != null)
-        hash = (hash * 7) + Values.GetHashCode();
+        hash = (hash * 7) + Values.Aggregate(0, (h, pair) => h ^ pair.Key.GetHashCode() ^ (pair.Value?.GetHashCode() ?? 0));
 
       return hash;
     }
