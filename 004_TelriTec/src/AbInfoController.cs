@@ -210,7 +210,7 @@ namespace TelriTec
         public DiskDrive GetDiskDrive(LogicalDisk lDisk)
         {
             // Returns the drive of the last partition found, with the DeviceId that GetDiskDrives
-            // also reports. A logical disk without a partition throws ManagementException.
+            // also reports. A logical disk without a partition gets a DiskDrive with empty values.
             return _driveManager.GetHarddiskByLogicalDisk(lDisk);
         }
     }

@@ -51,8 +51,9 @@ namespace TelriTec
             List<DiskPartition> partitions = new List<DiskPartition>();
             // Returns every partition that Win32_DiskDriveToDiskPartition links to this disk, in
             // the order WMI reports them.
-            var partQuery = new ManagementObjectSearcher("ASSOCIATORS OF {Win32_DiskDrive.DeviceID='" + dDrive.DeviceId + "'} WHERE AssocClass = Win32_DiskDriveToDiskPartition");
-            var parts = partQuery.Get().Cast<ManagementObject>();
+            using var partQuery = new ManagementObjectSearcher("ASSOCIATORS OF {Win32_DiskDrive.DeviceID='" + dDrive.DeviceId + "'} WHERE AssocClass = Win32_DiskDriveToDiskPartition");
+            using var partResults = partQuery.Get();
+            var parts = partResults.Cast<ManagementObject>();
 
             foreach (ManagementObject queryObj in parts)
             {
@@ -82,8 +83,9 @@ namespace TelriTec
             foreach (DiskPartition part in partitions)
             {
 
-                var diskQuery = new ManagementObjectSearcher("ASSOCIATORS OF {Win32_DiskPartition.DeviceID=\"" + part.DeviceId + "\"} WHERE AssocClass = Win32_LogicalDiskToPartition");
-                var disks = diskQuery.Get().Cast<ManagementObject>();
+                using var diskQuery = new ManagementObjectSearcher("ASSOCIATORS OF {Win32_DiskPartition.DeviceID=\"" + part.DeviceId + "\"} WHERE AssocClass = Win32_LogicalDiskToPartition");
+                using var diskResults = diskQuery.Get();
+                var disks = diskResults.Cast<ManagementObject>();
 
                 foreach (ManagementObject queryObj in disks)
                 {
@@ -135,7 +137,9 @@ namespace TelriTec
         private DiskDrive GetDiskDriveByPartition(DiskPartition partition)
         {
             var diskQuery = new ManagementObjectSearcher("ASSOCIATORS OF {Win32_DiskPartition.DeviceID=\"" + partition.DeviceId + "\"} WHERE AssocClass = Win32_DiskDriveToDiskPartition");
-            var disks = diskQuery.Get().Cast<ManagementObject>();
+            // A volume without a partition (a network or optical drive) has no DeviceID here and
+            // so no disk: the query with an empty key would throw, so it is not run.
+            var disks = partition.DeviceId != null ? diskQuery.Get().Cast<ManagementObject>() : Enumerable.Empty<ManagementObject>();
             string queryInfo = "";
             // As with the partition lookup, only the last associated disk is kept.
             foreach (ManagementObject queryObj in disks)

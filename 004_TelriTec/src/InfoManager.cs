@@ -98,9 +98,9 @@ namespace TelriTec
                 {
                     var memoryType = wmiObject.GetWMIObject<ushort>("MemoryType", _log);
 
-                    // When MemoryType is 0, SMBIOSMemoryType is used instead. It is read through
-                    // the indexer without the helper, so a null value there throws instead of
-                    // being logged.
+                    // When MemoryType is 0, SMBIOSMemoryType is used instead. Like the other
+                    // properties it is read through the helper, so a null or missing value is
+                    // logged and shows as unknown (0).
                     var info = new Memory(_language)
                     {
                         Size = wmiObject.GetWMIObject<ulong>("Capacity", _log),
@@ -110,7 +110,7 @@ namespace TelriTec
                         Manufacturer = wmiObject.GetWMIObject<string>("Manufacturer", _log),
                         MemoryType = memoryType > 0
                             ? memoryType.ToString()
-                            : wmiObject["SMBIOSMemoryType"].ToString(),
+                            : wmiObject.GetWMIObject<uint>("SMBIOSMemoryType", _log).ToString(),
                         Speed = wmiObject.GetWMIObject<uint>("Speed", _log),
                         Tag = wmiObject.GetWMIObject<string>("Tag", _log)
                     };
@@ -804,48 +804,53 @@ namespace TelriTec
                         wmiObject["AutomaticManagedPagefile"] = false;
                         // This writes the system setting itself, not just the in-memory object.
                         // The process needs the rights to modify Win32_ComputerSystem.
-                        wmiObject.Put(new ManagementOperationObserver());
+                        wmiObject.Put();
                     }
                 }
 
-                var pfuClass = new ManagementClass("Win32_PageFileUsage");
-
-                // With several page files, only the last instance's values remain. The same
-                // applies to the setting loop below.
-                foreach (var wmiObject in pfuClass.GetInstances().Cast<ManagementObject>())
+                try
                 {
-                    virtualMemory.CurrentUsage = wmiObject.GetWMIObject<uint>("CurrentUsage", _log);
-                    virtualMemory.AllocatedBaseSize = wmiObject.GetWMIObject<uint>("AllocatedBaseSize", _log);
-                    virtualMemory.PeakUsage = wmiObject.GetWMIObject<uint>("PeakUsage", _log);
-                    virtualMemory.Caption = wmiObject.GetWMIObject<string>("Caption", _log);
-                }
+                    var pfuClass = new ManagementClass("Win32_PageFileUsage");
 
-                // The Win32_PageFileSetting instances are read while automatic management is
-                // switched off.
-                var pfsClass = new ManagementClass("Win32_PageFileSetting");
-                
-                foreach (var wmiObject in pfsClass.GetInstances().Cast<ManagementObject>())
-                {
-                    virtualMemory.InitialSize = wmiObject.GetWMIObject<uint>("InitialSize", _log);
-                    virtualMemory.MaximumSize = wmiObject.GetWMIObject<uint>("MaximumSize", _log);
-                }
-
-                if (managedPageFile)
-                {
-                    // The instances are enumerated again, so fresh objects are changed when the
-                    // flag is restored to true.
-                    foreach (var wmiObject in csClass.GetInstances().Cast<ManagementObject>())
+                    // With several page files, only the last instance's values remain. The same
+                    // applies to the setting loop below.
+                    foreach (var wmiObject in pfuClass.GetInstances().Cast<ManagementObject>())
                     {
-                        wmiObject.Get();
-                        wmiObject["AutomaticManagedPagefile"] = true;
-                        wmiObject.Put(new ManagementOperationObserver());
+                        virtualMemory.CurrentUsage = wmiObject.GetWMIObject<uint>("CurrentUsage", _log);
+                        virtualMemory.AllocatedBaseSize = wmiObject.GetWMIObject<uint>("AllocatedBaseSize", _log);
+                        virtualMemory.PeakUsage = wmiObject.GetWMIObject<uint>("PeakUsage", _log);
+                        virtualMemory.Caption = wmiObject.GetWMIObject<string>("Caption", _log);
+                    }
+
+                    // The Win32_PageFileSetting instances are read while automatic management is
+                    // switched off.
+                    var pfsClass = new ManagementClass("Win32_PageFileSetting");
+                
+                    foreach (var wmiObject in pfsClass.GetInstances().Cast<ManagementObject>())
+                    {
+                        virtualMemory.InitialSize = wmiObject.GetWMIObject<uint>("InitialSize", _log);
+                        virtualMemory.MaximumSize = wmiObject.GetWMIObject<uint>("MaximumSize", _log);
+                    }
+                }
+                finally
+                {
+                    if (managedPageFile)
+                    {
+                        // The instances are enumerated again, so fresh objects are changed when the
+                        // flag is restored to true.
+                        foreach (var wmiObject in csClass.GetInstances().Cast<ManagementObject>())
+                        {
+                            wmiObject.Get();
+                            wmiObject["AutomaticManagedPagefile"] = true;
+                            wmiObject.Put();
+                        }
                     }
                 }
             }
             catch (ManagementException ex)
             {
                 // Only ManagementException is caught here. If it is thrown after the flag was
-                // switched off, the restoring block above is not reached.
+                // switched off, the finally block above has already switched it back on.
                 _log?.Error($"virtual memory - {ex.ErrorInformation}");
             }
 

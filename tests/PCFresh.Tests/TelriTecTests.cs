@@ -91,6 +91,16 @@ namespace PCFresh.Tests
         }
 
         [Fact]
+        public void VirtualMemory_AutomaticPageFileIsSwitchedBackOnWhenAPageFileQueryFails()
+        {
+            // the machine has no Win32_PageFileUsage class, so its query fails after the flag was switched off
+            var file = Machine(new { Win32_ComputerSystem = new[] { new { Name = "DESKTOP-1", AutomaticManagedPagefile = true } } });
+
+            Assert.True(new AbInfoController(_language, null).GetVirtualMemory().AutomaticManagedPagefile);
+            Assert.True((bool)JObject.Parse(File.ReadAllText(file))["namespaces"][@"root\cimv2"]["Win32_ComputerSystem"][0]["AutomaticManagedPagefile"]);
+        }
+
+        [Fact]
         public void Periphery_ReadsPrintersMonitorKeyboardPointingDeviceAndCdRom()
         {
             Machine(new
@@ -142,6 +152,22 @@ namespace PCFresh.Tests
             Assert.Equal("C:", info.GetLogicalDisks(disk).Single().DeviceId);
             var diskOfC = info.GetDiskDrive(logical);
             Assert.Equal((disk.DeviceId, "Samsung SSD 860"), (diskOfC.DeviceId, diskOfC.Caption));
+        }
+
+        [Fact]
+        public void Drives_VolumeWithoutPartitionHasNoDisk()
+        {
+            Machine(new
+            {
+                Win32_DiskDrive = new object[0],
+                Win32_DiskPartition = new object[0],
+                Win32_LogicalDisk = new[] { new { DeviceID = "D:", Caption = "D:", DriveType = Cim("uint32", 5) } },
+                Win32_DiskDriveToDiskPartition = new object[0],
+                Win32_LogicalDiskToPartition = new object[0]
+            });
+            var info = new AbInfoController(_language, null);
+
+            Assert.Null(info.GetDiskDrive(info.GetLogicalDisks().Single()).DeviceId);
         }
 
         [Fact]

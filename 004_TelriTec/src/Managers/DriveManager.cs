@@ -83,21 +83,21 @@ class DriveManager
                             lDisk.Caption = sub.Value.ToString()!;
                             break;
                         case LogicalDataNames.VOLUME_NAME:
-                            // Unlike InfoManager, these use ToString without a null check, so a
-                            // drive with no label or no file system throws.
-                            lDisk.VolumeName = sub.Value.ToString()!;
+                            // As in InfoManager, these allow null: a drive with no label or no file
+                            // system (unformatted or RAW) reports null, kept as empty text or 0.
+                            lDisk.VolumeName = sub.Value?.ToString();
                             break;
                         case LogicalDataNames.DRIVE_TYPE:
                             lDisk.DriveType = sub.Value.ToString()!;
                             break;
                         case LogicalDataNames.FILE_SYSTEM:
-                            lDisk.FileSystem = sub.Value.ToString()!;
+                            lDisk.FileSystem = sub.Value?.ToString();
                             break;
                         case LogicalDataNames.SIZE:
-                            lDisk.Size = ulong.Parse(sub.Value.ToString()!);
+                            lDisk.Size = (sub.Value is not null) ? ulong.Parse(sub.Value.ToString()!) : 0;
                             break;
                         case LogicalDataNames.FREE_SPACE:
-                            lDisk.FreeSpace = ulong.Parse(sub.Value.ToString()!);
+                            lDisk.FreeSpace = (sub.Value is not null) ? ulong.Parse(sub.Value.ToString()!) : 0;
                             break;
                         case LogicalDataNames.DEVICE_ID:
                             lDisk.DeviceId = sub.Value.ToString()!;
@@ -187,9 +187,9 @@ class DriveManager
                             break;
                         case DiskDataNames.DEVICE_ID:
                             var tmp = sub.Value.ToString();
-                            // The stored id is the last character of the device id plus "_0"; for
-                            // example \\.\PHYSICALDRIVE1 becomes "1_0".
-                            hdd.DeviceId = String.Format("{0}_{1}", tmp!.Substring(tmp.Length - 1), 0);
+                            // The stored id is the drive number at the end of the device id plus
+                            // "_0"; for example \\.\PHYSICALDRIVE12 becomes "12_0".
+                            hdd.DeviceId = String.Format("{0}_{1}", tmp!.Substring(tmp.TrimEnd("0123456789".ToCharArray()).Length), 0);
                             break;
                     }
                 }

@@ -227,9 +227,12 @@ namespace TelriTec.Managers
                 finally
                 {
                     // remove objects from memory
-                    objects.Dispose();
+                    item.Dispose();
                 }
             }
+
+            // remove objects from memory
+            objects.Dispose();
 
             return optical;
         }
@@ -313,17 +316,20 @@ namespace TelriTec.Managers
                 finally
                 {
                     // remove objects from memory
-                    objects.Dispose();
+                    item.Dispose();
                 }
             }
+
+            // remove objects from memory
+            objects.Dispose();
 
             return codecs;
         }
 
 
         /// <summary>
-        /// This method has no try/catch, so a failed cast on a null property ends the whole call
-        /// and skips the Dispose call at the end.
+        /// This method has no try/catch, so a failed cast on a property ends the whole call and
+        /// skips the Dispose call at the end.
         /// </summary>
         internal List<DiskDrive> GetDiskDrives()
         {
@@ -345,8 +351,8 @@ namespace TelriTec.Managers
                     {
                         case DiskDataNames.BYTES_PER_SECTOR:
                             // Direct unboxing casts: the boxed type must be exactly uint or ulong,
-                            // or an InvalidCastException is thrown.
-                            hdd.BytesPerSector = (uint)sub.Value;
+                            // or an InvalidCastException is thrown; null (no media) gives 0.
+                            hdd.BytesPerSector = (uint?)sub.Value ?? 0;
                             break;
                         case DiskDataNames.CAPTION:
                             hdd.Caption = (String)sub.Value;
@@ -373,25 +379,25 @@ namespace TelriTec.Managers
                             hdd.PNPDeviceID = (String)sub.Value;
                             break;
                         case DiskDataNames.SIZE:
-                            hdd.Size = (ulong)sub.Value;
+                            hdd.Size = (ulong?)sub.Value ?? 0;
                             break;
                         case DiskDataNames.TOTAL_CYLINDERS:
-                            hdd.TotalCylinders = (ulong)sub.Value;
+                            hdd.TotalCylinders = (ulong?)sub.Value ?? 0;
                             break;
                         case DiskDataNames.TOTAL_HEADS:
-                            hdd.TotalHeads = (uint)sub.Value;
+                            hdd.TotalHeads = (uint?)sub.Value ?? 0;
                             break;
                         case DiskDataNames.TOTAL_TRACKS:
-                            hdd.TotalTracks = (ulong)sub.Value;
+                            hdd.TotalTracks = (ulong?)sub.Value ?? 0;
                             break;
                         case DiskDataNames.TOTAL_SECTORS:
-                            hdd.TotalSectors = (ulong)sub.Value;
+                            hdd.TotalSectors = (ulong?)sub.Value ?? 0;
                             break;
                         case DiskDataNames.TRACKS_PER_CYLINDER:
-                            hdd.TracksPerCylinder = (uint)sub.Value;
+                            hdd.TracksPerCylinder = (uint?)sub.Value ?? 0;
                             break;
                         case DiskDataNames.SECTORS_PER_TRACK:
-                            hdd.SectorsPerTrack = (uint)sub.Value;
+                            hdd.SectorsPerTrack = (uint?)sub.Value ?? 0;
                             break;
                     }
                 }
@@ -639,9 +645,12 @@ namespace TelriTec.Managers
                 finally
                 {
                     // remove objects from memory
-                    objects.Dispose();
+                    item.Dispose();
                 }
             }
+
+            // remove objects from memory
+            objects.Dispose();
 
             return modules;
         }

@@ -70,9 +70,9 @@ internal class OnboardDevice
         {
             // A null value throws here, because ushort.Parse has no null check.
             var val = ushort.Parse(value!);
-            // Codes up to 7 use index N-1; larger codes fall back to index 2, the Video key. A
+            // Codes up to 7 use index N-1; larger codes fall back to index 1, the Unknown key. A
             // code of 0 passes the check, gives index -1 and throws.
-            var resKey = val <= _typeResKeys.Length ? _typeResKeys[val - 1]: _typeResKeys[2];
+            var resKey = val <= _typeResKeys.Length ? _typeResKeys[val - 1]: _typeResKeys[1];
             _type = _language.GetTranslation(resKey);
         }
     }
