@@ -49,6 +49,7 @@ namespace PCFresh.Tests
             Assert.DoesNotContain("FileFolder.SortingFiles", descriptions);
             Assert.Contains("OperatingSystem.DisableCortana", descriptions);
             Assert.Single(descriptions, "Explorer.SaveLastDocuments");
+            Assert.Contains("Explorer.FrequentlyUsedPrograms", descriptions);
         }
 
         [Fact]

@@ -597,14 +597,12 @@ namespace AdjustmentsManager.logic
             {
                 GetSaveLastDocumentsEntry(),
                 GetShowLastDocumentsEntry(),
+                GetActivateOftenUsedAppsEntry(),
                 GetDeleteUsedDocsEntry()
             };
 
             return FilterEntryForOSIncompatibility(entryList);
         }
-        /// <summary>
-        /// This is not included in the last-used group. It is only reachable through a direct call.
-        /// </summary>
         public AdjustmentSimpleEntry GetActivateOftenUsedAppsEntry()
         {
             AdjustmentSimpleEntry result = new AdjustmentSimpleEntry()

@@ -187,9 +187,7 @@ namespace AdjustmentsManager.logic
             Name = _language.GetTranslation("AdjustmentsManager.Subcategory.General"),
             Members = _entryService.GetSystemstartEntries_General()
          };
-         // This check only tests for null, so a general subcategory with an empty member list is
-         // still added and returned here, unlike the other categories.
-         if(general.Members != null)
+         if(general.Members?.Any() == true)
             result.Add(general);
 
          return FilterEmptySubcategories(result);
