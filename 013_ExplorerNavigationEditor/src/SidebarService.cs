@@ -154,9 +154,8 @@ namespace ExplorerNavigationEditor
                          x.Equals(_allocationHelper.GetID(ExplorerItemType.DropBox), StringComparison.OrdinalIgnoreCase) ||
                          x.Equals(_allocationHelper.GetID(ExplorerItemType.CreativeCloud), StringComparison.OrdinalIgnoreCase)).ToList())
                     {
-                        // A missing pin value makes the int cast throw, which the catch turns into
-                        // a null result for the whole list.
-                        if ((int)cloudProvider.OpenSubKey(subKeyName).GetValue("System.IsPinnedToNameSpaceTree") == 1)
+                        // A missing pin value counts as not pinned.
+                        if ((int)cloudProvider.OpenSubKey(subKeyName).GetValue("System.IsPinnedToNameSpaceTree", 0) == 1)
                         {
                             explorerFavorites.Add(new CloudProviderEntry(subKeyName, _language, _log));
                         }
@@ -253,7 +252,7 @@ namespace ExplorerNavigationEditor
                 {
                     foreach (var subKeyName in cloudProvider.GetSubKeyNames().Where(x => x.Equals(_allocationHelper.GetID(ExplorerItemType.Libraries), StringComparison.OrdinalIgnoreCase)).ToList())
                     {
-                        if ((int)cloudProvider.OpenSubKey(subKeyName).GetValue("System.IsPinnedToNameSpaceTree") == 1)
+                        if ((int)cloudProvider.OpenSubKey(subKeyName).GetValue("System.IsPinnedToNameSpaceTree", 0) == 1)
                         {
                             explorerFavorites.Add(new GroupFolderEntry(subKeyName, _language, _log));
                         }
@@ -295,8 +294,8 @@ namespace ExplorerNavigationEditor
 
                 // Creates the CLSID subkey under the parent of the entry's key. The entry
                 // constructor has usually created that key already, so this mainly confirms that
-                // it exists.
-                if (GetParent(explorerEntry.RegKey, hive).CreateSubKey(explorerEntry.RegistryID) != null)
+                // it exists. An entry built read-only could not be written.
+                if (explorerEntry.IsWritable && GetParent(explorerEntry.RegKey, hive).CreateSubKey(explorerEntry.RegistryID) != null)
                 {
                     return explorerEntry;
                 }

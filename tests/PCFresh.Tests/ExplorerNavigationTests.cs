@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using AbLanguage;
 using ExplorerNavigationEditor;
+using ExplorerNavigationEditor.Model.Entries;
 using ExplorerNavigationEditor.Model.Enums;
 using Microsoft.Win32;
 using Xunit;
@@ -73,6 +74,7 @@ namespace PCFresh.Tests
             var entry = _controller.GetCurrentSidebarEntries(ExplorerCategory.Favourites)
                 .Single(e => e.RegistryID.Equals(unknown, System.StringComparison.OrdinalIgnoreCase));
             Assert.Equal("Folder not found", entry.Name);
+            Assert.False(IsListed(ExplorerCategory.Favourites, ExplorerItemType.Images));
 
             var candidate = _controller.RemoveSidebarEntry(entry);
             Assert.Null(Key(Registry.LocalMachine, Namespace + unknown));
@@ -80,6 +82,19 @@ namespace PCFresh.Tests
 
             Assert.NotNull(Key(Registry.LocalMachine, Namespace + unknown));
             Assert.Null(Key(Registry.LocalMachine, Namespace + "{24ad3ad4-a569-4530-98e1-ab02f9417aa8}"));
+        }
+
+        [Fact]
+        public void Favourite_WithoutWriteAccessToTheMachineHive_IsBuiltReadOnly()
+        {
+            // The machine hive opened read-only stands for a user without administrator rights.
+            using (var readOnlyMachine = Registry.LocalMachine.OpenSubKey("SOFTWARE"))
+            {
+                var entry = new ExplorerEntry(Music, ExplorerCategory.Favourites, readOnlyMachine, Namespace.Substring("SOFTWARE\\".Length),
+                    new Language(Path.Combine(TestEnvironment.Root, "explorer-language.json")), null);
+                Assert.False(entry.IsWritable);
+            }
+            Assert.Null(Key(Registry.LocalMachine, Namespace + Music));
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace ExplorerNavigationEditor.Helper
         {
             _language = language;
 
-            // Each type must appear exactly once, or GetID throws. Keys are matched
+            // Each type but Unknown must appear exactly once, or GetID throws. Keys are matched
             // case-insensitively, like registry key names.
             _idAllocationDic = new Dictionary<string, ExplorerItemType>(StringComparer.OrdinalIgnoreCase)
             {
@@ -50,9 +50,10 @@ namespace ExplorerNavigationEditor.Helper
 
         internal ExplorerItemType GetItemType(string id)
         {
-            // An unknown ID returns default(ExplorerItemType), which is Images, so it cannot be
-            // told apart from a real Images entry.
-            _idAllocationDic.TryGetValue(id, out ExplorerItemType value);
+            if (!_idAllocationDic.TryGetValue(id, out ExplorerItemType value))
+            {
+                return ExplorerItemType.Unknown;
+            }
             return value;
         }
 

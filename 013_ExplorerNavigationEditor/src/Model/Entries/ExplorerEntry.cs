@@ -11,7 +11,7 @@ namespace ExplorerNavigationEditor.Model.Entries
 {
     /// <summary>
     /// Wraps one registry-backed navigation item. Building one opens the key, or creates it when it
-    /// is missing.
+    /// is missing and can be written.
     /// </summary>
     public class ExplorerEntry : IExplorerEntry
     {
@@ -58,10 +58,10 @@ namespace ExplorerNavigationEditor.Model.Entries
             // Paths are simple concatenation, so registryPath must end with a backslash.
             RegistryKey regKey = hive.OpenSubKey(registryPath + registryId, writeable);
 
-            if (regKey == null)
+            if (regKey == null && writeable)
             {
-                // Creating a missing key happens even in the read-only fallback, so constructing
-                // an entry can write to the registry.
+                // Only the writable attempt creates a missing key; the read-only fallback leaves
+                // RegKey null then.
                 regKey = hive.CreateSubKey(registryPath + registryId);
             }
 

@@ -1,8 +1,8 @@
 namespace ExplorerNavigationEditor.Model.Enums
 {
     /// <summary>
-    /// Values are implicit and ordered by declaration, and the first member (Images) doubles as the
-    /// default for unknown IDs.
+    /// Values are implicit and ordered by declaration; Unknown is the type of an ID the map does not
+    /// hold.
     /// </summary>
     public enum ExplorerItemType
     {
@@ -16,6 +16,7 @@ namespace ExplorerNavigationEditor.Model.Enums
         OneDrive,
         DropBox,
         Libraries,
-        CreativeCloud
+        CreativeCloud,
+        Unknown
     }
 }
