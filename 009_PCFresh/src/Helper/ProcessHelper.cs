@@ -25,6 +25,8 @@ public sealed class ProcessHelper
                 }
             }
             catch { }
+
+            p.Dispose();
         }
 
         return counter;

@@ -58,10 +58,12 @@ namespace PCFresh.View.Controls
         }
 
         /// <summary>
-        /// Base is not called, so the Initialized event is not raised for this control.
+        /// Base is called first, so the Initialized event is raised for this control.
         /// </summary>
         protected override void OnInitialized( EventArgs e )
         {
+            base.OnInitialized( e );
+
             this.Loaded += new RoutedEventHandler( this.OnLoaded );
         }
 

@@ -261,18 +261,16 @@ namespace PCFresh.View.Controls
                 return;
             }
 
-            // A handler is added only when the old value was null. A recommendation replacing
-            // another is not subscribed, and handlers are never removed, so an old recommendation
-            // keeps this control alive and still calls it.
-            if ( e.OldValue == null )
+            // The old recommendation's handler is removed and the new one's added, so only the
+            // current recommendation updates this control.
+            if ( e.OldValue is Recommendation oldRecommendation )
             {
-                if ( e.NewValue is Recommendation recommendation )
-                {
-                    recommendation.PropertyChanged += ( s, ea ) =>
-                    {
-                        control.OnRecommendationPropertyChanged( s, ea );
-                    };
-                }
+                oldRecommendation.PropertyChanged -= control.OnRecommendationPropertyChanged;
+            }
+
+            if ( e.NewValue is Recommendation recommendation )
+            {
+                recommendation.PropertyChanged += control.OnRecommendationPropertyChanged;
             }
 
             // Runs for every change, including to null, which shows AllOK.

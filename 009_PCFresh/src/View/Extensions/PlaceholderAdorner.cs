@@ -7,7 +7,8 @@ using System.Windows.Threading;
 namespace PCFresh.View.Extensions
 {
     /// <summary>
-    /// Draws placeholder content over the adorned control, offset by its margin plus padding.
+    /// Draws placeholder content over the adorned control, offset by its padding; the adorner
+    /// already starts inside the control's margin.
     /// </summary>
     internal class PlaceholderAdorner : Adorner
     {
@@ -20,15 +21,11 @@ namespace PCFresh.View.Extensions
             IsHitTestVisible = false;
             ContentPresenter contentPresenter = new ContentPresenter();
             contentPresenter.Content = placeholderContent;
-            Thickness leftMargin = AdornedControl.Margin;
-            double left = leftMargin.Left;
             Thickness leftPadding = AdornedControl.Padding;
-            // For example, margin 4 and padding 2 give a left offset of 6.
-            double offsetLeft = left + leftPadding.Left;
-            Thickness topMargin = AdornedControl.Margin;
-            double top = topMargin.Top;
+            // For example, padding 2 gives a left offset of 2, whatever the margin.
+            double offsetLeft = leftPadding.Left;
             Thickness topPadding = AdornedControl.Padding;
-            double offsetTop = top + topPadding.Top;
+            double offsetTop = topPadding.Top;
             contentPresenter.Margin = new Thickness(offsetLeft, offsetTop, 0.0, 0.0);
             _contentPresenter = contentPresenter;
             // Follows the control's IsVisible, so the hint hides together with a collapsed or

@@ -57,10 +57,10 @@ namespace PCFresh.View.Extensions
             // PasswordBox.
             if (!(d is TextBox textBox))
                 return;
-            if (e.NewValue != null)
+            if (e.NewValue != null && e.OldValue == null)
             {
-                // Setting a non-null value twice subscribes twice, so each event then adds two
-                // adorners.
+                // Handlers are added only when content is first set, so a change from one non-null
+                // value to another does not subscribe twice.
                 textBox.Loaded += InitControlPlaceholder;
                 // Mouse capture hides the hint while the user clicks into the box; losing capture
                 // shows it again if the box is still empty.
@@ -68,7 +68,7 @@ namespace PCFresh.View.Extensions
                 textBox.LostMouseCapture += InitControlPlaceholder;
                 textBox.TextChanged += TextChanged;
             }
-            else
+            else if (e.NewValue == null)
             {
                 textBox.Loaded -= InitControlPlaceholder;
                 textBox.GotMouseCapture -= InvalidateControlPlaceholder;
@@ -120,7 +120,8 @@ namespace PCFresh.View.Extensions
             AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer((Visual)control);
             if (adornerLayer == null)
                 return;
-            // Each call adds a new adorner without checking for an existing one.
+            // A hint already shown is removed first, so the box never holds more than one.
+            RemovePlaceholder(control);
             adornerLayer.Add(new PlaceholderAdorner(control, GetPlaceholderContent(control)));
         }
 

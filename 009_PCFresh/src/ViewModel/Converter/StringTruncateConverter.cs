@@ -18,7 +18,7 @@ namespace PCFresh.ViewModel.Converter
             // reductionAmount of 10.
             int reductionAmount = inputStr.Length - int.Parse(parameter.ToString());
             
-            if (reductionAmount >= 0)
+            if (reductionAmount > 0)
             {
                 // Inputs with fewer than two backslashes are shortened in the middle; longer paths
                 // have whole inner folders replaced.
@@ -83,7 +83,7 @@ namespace PCFresh.ViewModel.Converter
                 }
             }
 
-            // Inputs shorter than the limit come back unchanged.
+            // Inputs no longer than the limit come back unchanged.
             return truncated ? outputStr.ToString() : (string)value;
         }
 

@@ -23,8 +23,8 @@ namespace PCFresh.View.Controls.Menu
 
         public static DependencyProperty IsOpenProperty = DependencyProperty.Register("IsOpen", typeof(bool), typeof(CustomSideMenu));
         /// <summary>
-        /// Any change of IsForceOpen, to true or to false, runs ApplyForceOpen; the width and
-        /// IsOpen are left untouched.
+        /// Setting IsForceOpen to true runs ApplyForceOpen; setting it back to false restores the
+        /// visibility of the current IsOpen state. The width and IsOpen are left untouched.
         /// </summary>
         public static DependencyProperty IsForceOpenProperty = DependencyProperty.Register("IsForceOpen", typeof(bool), typeof(CustomSideMenu), new PropertyMetadata(new PropertyChangedCallback(IsForceOpenCallback)));
         public static DependencyProperty OpenCloseMenuCommandProperty = DependencyProperty.Register("OpenCloseMenuCommand", typeof(ICommand), typeof(CustomSideMenu));
@@ -233,7 +233,13 @@ namespace PCFresh.View.Controls.Menu
         private static void IsForceOpenCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is CustomSideMenu menu)
-                menu.ApplyForceOpen();
+                if ((bool)e.NewValue)
+                    menu.ApplyForceOpen();
+                else
+                {
+                    menu.ButtomItemsVisible = !menu.IsOpen;
+                    menu.CloseMenuButtonVisible = menu.IsOpen;
+                }
         }
     }
 

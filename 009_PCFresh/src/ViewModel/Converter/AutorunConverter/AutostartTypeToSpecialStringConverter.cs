@@ -66,7 +66,7 @@ namespace PCFresh.ViewModel.Converter.AutorunConverter
             {
                 return path;
             }
-            if (reductionAmount >= 0)
+            if (reductionAmount > 0)
             {
                 var pathfragments = inputStr.Split('\\');
                 if (pathfragments.Length < 3)
@@ -126,7 +126,7 @@ namespace PCFresh.ViewModel.Converter.AutorunConverter
                     outputStr.Append(pathfragments[pathfragments.Length - 1]);
                 }
             }
-            // Paths under 60 characters come back unchanged.
+            // Paths of up to 60 characters come back unchanged.
             return truncated ? outputStr.ToString() : path;
 
         }

@@ -33,8 +33,8 @@ namespace PCFresh.ViewModel.Converter.ServiceViewConverter
                 }
             }
 
-            // A null value that is not a start type throws here.
-            value.ToString();
+            // A null value, like any other value that is not a start type, yields null.
+            value?.ToString();
             
             return null;
         }

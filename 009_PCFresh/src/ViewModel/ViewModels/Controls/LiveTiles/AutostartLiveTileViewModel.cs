@@ -102,6 +102,12 @@ public class AutostartLiveTileViewModel : BaseViewModel, ILiveTile
 
     private async void AcceptRecommendations(object? parameter)
     {
+        // Guards a click that arrives before the background load has set Recommendations.
+        if(Recommendations == null)
+        {
+            return;
+        }
+
         InProgress = true;
         await Task.Run(() =>
         {
@@ -159,8 +165,8 @@ public class AutostartLiveTileViewModel : BaseViewModel, ILiveTile
     private PCFresh.Model.RecommendedAutostart GetRecommendedAutostart(IAutostartEntry? autostartEntry, Recommendation recommendation)
     {
         PCFresh.Model.RecommendedAutostart recommendedAutostart = null;
-        // Bitmap sources must be made on the UI thread, so icon creation is posted to the
-        // application dispatcher.
+        // Bitmap sources must be made on the UI thread, so icon creation runs on the
+        // application dispatcher and is waited for.
         Dispatcher dispatcher = Application.Current.Dispatcher;
 
         ImageSource? image = null;
@@ -174,9 +180,9 @@ public class AutostartLiveTileViewModel : BaseViewModel, ILiveTile
 
                     if (icon != null)
                     {
-                        // BeginInvoke does not wait, so image is usually still null when it is
-                        // passed to the constructor below.
-                        dispatcher.BeginInvoke(() =>
+                        // Invoke waits, so image is set before it is passed to the constructor
+                        // below.
+                        dispatcher.Invoke(() =>
                         {
                             image = Imaging.CreateBitmapSourceFromHIcon(
                                 icon.Handle,
@@ -194,8 +200,8 @@ public class AutostartLiveTileViewModel : BaseViewModel, ILiveTile
         }
         else
         {
-            // Missing files fall back to the shared defaultIcon resource, also set asynchronously.
-            dispatcher.BeginInvoke(() =>
+            // Missing files fall back to the shared defaultIcon resource, also set on the dispatcher.
+            dispatcher.Invoke(() =>
                 {
                     image = (BitmapImage) Application.Current.FindResource("defaultIcon");
                 });

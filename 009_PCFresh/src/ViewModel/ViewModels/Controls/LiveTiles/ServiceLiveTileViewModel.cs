@@ -82,6 +82,12 @@ public class ServiceLiveTileViewModel : BaseViewModel, ILiveTile
     /// </summary>
     private async void AcceptRecommendations(object? parameter)
     {
+        // Guards a click that arrives before the background load has set Recommendations.
+        if(Recommendations == null)
+        {
+            return;
+        }
+
         InProgress = true;
         await Task.Run(() =>
         {
