@@ -31,7 +31,7 @@ namespace ContextMenuEditor
 
             if(contextMenu == ContextMenuItem.New)
             {
-                var classesRoot = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.ClassesRoot, RegistryView.Default);
+                using var classesRoot = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.ClassesRoot, RegistryView.Default);
 
                 // Only keys starting with a dot are file extensions; ProgID and other class keys
                 // are skipped.
@@ -41,7 +41,7 @@ namespace ContextMenuEditor
                 {
                     // OpenSubKey returns null when the key cannot be opened, and HasKey would then
                     // throw, ending the whole listing.
-                    var currentKey = classesRoot.OpenSubKey(extension);
+                    using var currentKey = classesRoot.OpenSubKey(extension);
                     if (RegistryHelper.HasKey(currentKey, "ShellNew"))
                     {
                         var newEntry = new NewEntry
@@ -56,7 +56,8 @@ namespace ContextMenuEditor
                             // ShellNew may sit below the extension key, so it is found by a
                             // recursive search. A missing key or a non-string ItemName throws,
                             // which only logs a warning and leaves the path unset.
-                            newEntry.DefaultApplicationPath = (string)RegistryHelper.FindAndGetKey(classesRoot.OpenSubKey(extension), "ShellNew").GetValue("ItemName", "");
+                            using var shellNewKey = RegistryHelper.FindAndGetKey(currentKey, "ShellNew");
+                            newEntry.DefaultApplicationPath = (string)shellNewKey.GetValue("ItemName", "");
                         }
                         catch (Exception ex)
                         {

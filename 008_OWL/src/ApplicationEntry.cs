@@ -121,7 +121,7 @@ namespace OWL
             else if (string.IsNullOrEmpty(other.Name))
                 return 1;
             else
-                return string.Compare(other.Name, this.Name, ignoreCase: true, culture: CultureInfo.InvariantCulture);
+                return string.Compare(this.Name, other.Name, ignoreCase: true, culture: CultureInfo.InvariantCulture);
         }
 
         public override string ToString()

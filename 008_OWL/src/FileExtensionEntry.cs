@@ -253,11 +253,9 @@ namespace OWL
             {
                 return -1;
             }
-            // Returning -1 when only the other name is empty means two comparisons of the same
-            // pair can both return -1.
             if (String.IsNullOrEmpty(other.Name))
             {
-                return -1;
+                return 1;
             }
 
             return String.Compare(this.Name, other.Name, StringComparison.InvariantCultureIgnoreCase);
@@ -602,6 +600,13 @@ namespace OWL
                             anApp = OpenWithListLogic.DeterminePathFromProgId(aStrApplication);
                         }
 
+                        // The command may quote the executable and carry arguments; only the
+                        // executable is kept as the path.
+                        string newPath;
+                        string arguments;
+                        PathHelper.GetPathAndArguments(anApp, out newPath, out arguments);
+                        anApp = newPath;
+
                         if (!String.IsNullOrEmpty(anApp))
                         {
                             string key = Path.GetFileNameWithoutExtension(anApp);
@@ -616,6 +621,7 @@ namespace OWL
                         }
                     }
                 }
+                aKey.Close();
             }
 
             #region GET STANDARD APP
@@ -627,6 +633,10 @@ namespace OWL
                 if (anApplication2 != null && !string.IsNullOrEmpty(anApplication2.ToString()))
                 {
                     string anApp2 = OpenWithListLogic.DeterminePathFromProgId(anApplication2.ToString());
+                    string newPath;
+                    string arguments;
+                    PathHelper.GetPathAndArguments(anApp2, out newPath, out arguments);
+                    anApp2 = newPath;
                     if (!String.IsNullOrEmpty(anApp2))
                     {
                         string key = Path.GetFileNameWithoutExtension(anApp2);
@@ -641,6 +651,7 @@ namespace OWL
                         anEntries.Add(aEntry2);
                     }
                 }
+                aKey2.Close();
             }
 
             #endregion GET STANDARD APP
@@ -673,13 +684,11 @@ namespace OWL
                     anEntry.Delete(simulation);
                 }
 
-                // No simulation, additionally remove empty entries, that remained
+                // No simulation, additionally drop the removed entries from the additional entries
                 if (!simulation)
                 {
                     foreach (ApplicationEntry anEntry in anInvisibleEntries)
                     {
-                        // Was already removed during the first step, this is just to ensure that it is really gone
-                        anEntry.Delete(false);
                         // Remove from additional entries as well
                         if ((_additionalEntries != null) && (_additionalEntries.Contains(anEntry)))
                         {

@@ -91,11 +91,11 @@ namespace OWL
                 _log?.Info("Completing AdditionalApplications for file extension entries...");
                 foreach (FileExtensionEntry entry in this.Entries)
                 {
-                    // Capability keys are stored lower-cased, so this lookup only matches entry
-                    // names that are themselves lower-case.
-                    if (additionalApplications.ContainsKey(entry.Name))
+                    // Capability keys are stored lower-cased, so the entry name is lower-cased
+                    // for the lookup.
+                    if (additionalApplications.ContainsKey(entry.Name.ToLower()))
                     {
-                        foreach (ApplicationEntry additionalApp in additionalApplications[entry.Name])
+                        foreach (ApplicationEntry additionalApp in additionalApplications[entry.Name.ToLower()])
                         {
                             entry.AddAdditionalApplication(additionalApp);
                         }
@@ -184,7 +184,19 @@ namespace OWL
                         if (!subKeyName.Equals("Classes", StringComparison.OrdinalIgnoreCase)
                             && !subKeyName.Equals("Wow6432Node", StringComparison.OrdinalIgnoreCase))
                         {
-                            this.ReadCapabilitiesRecursive(backWorker, localMachineKey.OpenSubKey(subKeyName), entries, entryType);
+                            // A key the process may not read throws here; it is skipped like the
+                            // protected keys below, so the capability reading still finishes.
+                            try
+                            {
+                                using (Microsoft.Win32.RegistryKey subKey = localMachineKey.OpenSubKey(subKeyName))
+                                {
+                                    this.ReadCapabilitiesRecursive(backWorker, subKey, entries, entryType);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                _log?.Debug($"Inconsequential(?) error accessing {localMachineKey.Name}\\{subKeyName}.", ex);
+                            }
                         }
                     }
                 }
@@ -268,7 +280,10 @@ namespace OWL
                             // like "HKEY_CLASSES_ROOT\Applications\XboxGamingOverlay"
                             try
                             {
-                                this.ReadCapabilitiesRecursive(backWorker, rkey.OpenSubKey(subkeyName), entries, entryType);
+                                using (Microsoft.Win32.RegistryKey subKey = rkey.OpenSubKey(subkeyName))
+                                {
+                                    this.ReadCapabilitiesRecursive(backWorker, subKey, entries, entryType);
+                                }
                             }
                             catch (Exception ex)
                             {

@@ -54,14 +54,17 @@ namespace ContextMenuEditor.Helper
             {
                 foreach (var keyName in key.GetSubKeyNames())
                 {
-                    if (keyName.Equals(keyWord, StringComparison.OrdinalIgnoreCase) && key.OpenSubKey(keyName).ValueCount > 0)
+                    using (var subKey = key.OpenSubKey(keyName))
                     {
-                        return true;
-                    }
+                        if (keyName.Equals(keyWord, StringComparison.OrdinalIgnoreCase) && subKey.ValueCount > 0)
+                        {
+                            return true;
+                        }
 
-                    if (HasKey(key.OpenSubKey(keyName), keyWord))
-                    {
-                        return true;
+                        if (HasKey(subKey, keyWord))
+                        {
+                            return true;
+                        }
                     }
                 }
             }
@@ -82,10 +85,13 @@ namespace ContextMenuEditor.Helper
 
                 }
 
-                var foundKey = FindAndGetKey(original.OpenSubKey(name, true), keyName);
-                if (foundKey != null)
+                using (var subKey = original.OpenSubKey(name, true))
                 {
-                    return foundKey;
+                    var foundKey = FindAndGetKey(subKey, keyName);
+                    if (foundKey != null)
+                    {
+                        return foundKey;
+                    }
                 }
             }
 
@@ -105,7 +111,13 @@ namespace ContextMenuEditor.Helper
                     return original;
                 }
 
-                var foundKey = FindAndGetParent(original.OpenSubKey(name, true), keyName);
+                var subKey = original.OpenSubKey(name, true);
+                var foundKey = FindAndGetParent(subKey, keyName);
+                // Kept open only when it is the parent returned.
+                if (foundKey != subKey)
+                {
+                    subKey.Close();
+                }
                 if (foundKey != null)
                 {
                     return foundKey;

@@ -176,19 +176,16 @@ public class FileExtensionEntry : IComparable<FileExtensionEntry>, IEquatable<Fi
         }
         if (string.IsNullOrEmpty(other.Name))
         {
-            // Both empty-name branches return -1, so the comparison is not symmetric when exactly
-            // one name is empty.
-            return -1;
+            return 1;
         }
         return string.Compare(Name, other.Name, StringComparison.InvariantCultureIgnoreCase);
     }
     /// <summary>
-    /// Uses case-sensitive hashing while Equals ignores case; ".TXT" and ".txt" compare equal but
-    /// may hash differently.
+    /// Hashes the name ignoring case, as Equals compares it; a null name hashes like an empty one.
     /// </summary>
     public override int GetHashCode()
     {
-        return Name.GetHashCode();
+        return StringComparer.InvariantCultureIgnoreCase.GetHashCode(Name ?? string.Empty);
     }
     public bool Equals(FileExtensionEntry other)
     {
@@ -485,7 +482,6 @@ public class FileExtensionEntry : IComparable<FileExtensionEntry>, IEquatable<Fi
             {
                 foreach (ApplicationEntry entry in entriesToDelete)
                 {
-                    entry.Delete(false);
                     if (_additionalEntries.Contains(entry))
                     {
                         _additionalEntries.Remove(entry);
