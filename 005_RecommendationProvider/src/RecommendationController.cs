@@ -96,11 +96,11 @@ namespace RecommendationProvider
                 Recommendation[] serviceRecommendations = _creator.GetServiceRecommendation(entity);
                 Recommendation foundRecommendation = null;
 
-                // Exceptions from the lookup, for example a recommendation with a null Name, are
-                // swallowed so the remaining crawler entries are still searched.
+                // A recommendation with a null Name is passed over; other exceptions from the
+                // lookup are swallowed so the remaining crawler entries are still searched.
                 try
                 {
-                    foundRecommendation = serviceRecommendations.FirstOrDefault(r => r.Name.Equals(service.Name, System.StringComparison.OrdinalIgnoreCase));
+                    foundRecommendation = serviceRecommendations.FirstOrDefault(r => string.Equals(r.Name, service.Name, System.StringComparison.OrdinalIgnoreCase));
                 }
                 catch
                 { }

@@ -101,6 +101,7 @@ namespace PCFresh.Tests
             MachineFile("\"Win32_OperatingSystem\": [ { \"BuildNumber\": \"19045\", \"Locale\": \"0409\" } ], \"Win32_TimeZone\": []");
             Set(Registry.LocalMachine, @"SYSTEM\CurrentControlSet\Control", "WaitToKillServiceTimeout", "20000");
             Set(Registry.CurrentUser, @"Control Panel\Desktop", "MenuShowDelay", "400");
+            Set(Registry.CurrentUser, @"Control Panel\Desktop", "LowLevelHooksTimeout", 5000);
             Set(Registry.LocalMachine, @"SYSTEM\CurrentControlSet\Control\Session Manager\Memory Management\PrefetchParameters", "EnableSuperFetch", 0);
             Set(Registry.LocalMachine, @"SYSTEM\CurrentControlSet\Control\Session Manager\Memory Management\PrefetchParameters", "EnablePrefetcher", "3");
             Set(Registry.CurrentUser, @"Software\Microsoft\Windows\CurrentVersion\Internet Settings", "MaxConnectionsPerServer", 128);
@@ -117,6 +118,7 @@ namespace PCFresh.Tests
             }
 
             Assert.Equal(new Dictionary<string, object> { { "WaitToKillServiceTimeout", 5000 } }, Advice(PerformanceIndicator.ForceClosingOfProcesses));
+            Assert.Equal(new Dictionary<string, object> { { "LowLevelHooksTimeout", 3000 } }, Advice(PerformanceIndicator.ClosingTaskTime));
             Assert.Equal(new Dictionary<string, object> { { "MenuShowDelay", 200 } }, Advice(PerformanceIndicator.SystemMenuShowDelay));
             Assert.Equal(new Dictionary<string, object> { { "EnablePrefetcher", "0" } }, Advice(PerformanceIndicator.Prefetching));
             Assert.Equal(new Dictionary<string, object> { { "MaxConnectionsPer1_0Server", 128 } }, Advice(PerformanceIndicator.MaximumConnection));

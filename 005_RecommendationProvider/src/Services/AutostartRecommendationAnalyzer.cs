@@ -74,7 +74,7 @@ namespace RecommendationProvider.Services
                 TimeSpan uptime;
                 try
                 {
-                    PerformanceCounter upTime = new("System", "System Up Time");
+                    using PerformanceCounter upTime = new("System", "System Up Time");
 
                     // The first read of this counter returns 0, so the value is sampled twice and
                     // only the second read is used.
@@ -200,7 +200,7 @@ namespace RecommendationProvider.Services
                     _log?.Info($"{path} Length: {path?.Length}");
 
                     // If it is not found maybe it is a env variable 
-                    if (!File.Exists(NormalizePath(path)))
+                    if (!File.Exists(NormalizePath(path)) && !Directory.Exists(NormalizePath(path)))
                     {
                         // Registry entries get their key path in the recommendation so the caller
                         // can locate the value to delete.

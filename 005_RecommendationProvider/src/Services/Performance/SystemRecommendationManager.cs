@@ -161,11 +161,11 @@ namespace RecommendationProvider.Services.Performance
                         RecommendedValues = regKeChecklist
                     };
                 }
-                catch (FormatException ex)
+                catch (Exception ex) when (ex is FormatException || ex is ArgumentNullException)
                 {
                     // A non-numeric or null value ends in FormatException or
-                    // ArgumentNullException; only FormatException returns null here.
-                    _log.Error($"{"FormatException: Type: "}{regvalue.GetType()}", ex);
+                    // ArgumentNullException; both return null here.
+                    _log.Error($"{"FormatException: Type: "}{regvalue?.GetType().ToString() ?? "null"}", ex);
                     return null;
                 }
                 catch (Exception ex)

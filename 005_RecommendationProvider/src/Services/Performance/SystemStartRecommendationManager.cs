@@ -303,6 +303,7 @@ namespace RecommendationProvider.Services.Performance
                         // currentValue is > 3000
                         // smaller than 3000 is recommendet
                         reason = _language.GetTranslation("RecommendationProvider.Systemstart.Reason.ClosingTaskTime.TooHigh");
+                        itemsToModify.Add(currentRegItem, recommendation.RecommendedValue);
                     }
                     else if (currentValue < (int)recommendation.RecommendedValue)
                     {
@@ -315,6 +316,10 @@ namespace RecommendationProvider.Services.Performance
                         // currentValue is 3000
                         return null;
                     }
+                }
+                else
+                {
+                    return null;
                 }
                 recommendation.ActionScope = new PerformanceActionScope
                 {
