@@ -116,7 +116,8 @@ namespace JalbeTro.Service
             foreach (BackupEntry entry in container.Entries)
             {
                 string name = entry?.OldValue[0]?.ToString();
-                // An empty value is only logged, and the entry is still applied.
+                // An empty value is logged; a service entry with it is skipped, any other entry
+                // is still applied.
                 if (String.IsNullOrEmpty(name))
                 {
                     _log?.Info("Old value for '" + entry?.Name + "' was empty/null.");
@@ -126,6 +127,10 @@ namespace JalbeTro.Service
                 switch (targetType)
                 {
                     case BackupTargetType.Service:
+                        if (String.IsNullOrEmpty(name))
+                        {
+                            break;
+                        }
                         // The stored text must be a ServiceStartType member name. Otherwise
                         // Enum.Parse throws, the loop ends, and the entries before it stay
                         // restored.

@@ -202,7 +202,9 @@ namespace JalbeTro.Service
                 , escapedFilter));
                 }
 
-                foreach (ManagementObject item in utilFinder.Get().Cast<ManagementObject>())
+                using (utilFinder)
+                using (ManagementObjectCollection found = utilFinder.Get())
+                foreach (ManagementObject item in found.Cast<ManagementObject>())
                 {
                     // The display text prefixes the description with the raw CreationTime in
                     // brackets.
