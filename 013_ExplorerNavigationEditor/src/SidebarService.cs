@@ -137,8 +137,9 @@ namespace ExplorerNavigationEditor
         }
 
         /// <summary>
-        /// Any registry failure yields null instead of a partial list, so one unreadable provider
-        /// key hides every provider.
+        /// A provider key that is gone, or whose pin value is missing or not a DWORD, counts as
+        /// unpinned; any other registry failure, such as a key that may not be read, yields null
+        /// instead of a partial list.
         /// </summary>
         private List<IExplorerEntry> GetCurrentCloudProvider()
         {
@@ -154,8 +155,8 @@ namespace ExplorerNavigationEditor
                          x.Equals(_allocationHelper.GetID(ExplorerItemType.DropBox), StringComparison.OrdinalIgnoreCase) ||
                          x.Equals(_allocationHelper.GetID(ExplorerItemType.CreativeCloud), StringComparison.OrdinalIgnoreCase)).ToList())
                     {
-                        // A missing pin value counts as not pinned.
-                        if ((int)cloudProvider.OpenSubKey(subKeyName).GetValue("System.IsPinnedToNameSpaceTree", 0) == 1)
+                        // A missing key or pin value, or one that is not a DWORD, counts as not pinned.
+                        if (cloudProvider.OpenSubKey(subKeyName)?.GetValue("System.IsPinnedToNameSpaceTree", 0) is 1)
                         {
                             explorerFavorites.Add(new CloudProviderEntry(subKeyName, _language, _log));
                         }
@@ -252,7 +253,7 @@ namespace ExplorerNavigationEditor
                 {
                     foreach (var subKeyName in cloudProvider.GetSubKeyNames().Where(x => x.Equals(_allocationHelper.GetID(ExplorerItemType.Libraries), StringComparison.OrdinalIgnoreCase)).ToList())
                     {
-                        if ((int)cloudProvider.OpenSubKey(subKeyName).GetValue("System.IsPinnedToNameSpaceTree", 0) == 1)
+                        if (cloudProvider.OpenSubKey(subKeyName)?.GetValue("System.IsPinnedToNameSpaceTree", 0) is 1)
                         {
                             explorerFavorites.Add(new GroupFolderEntry(subKeyName, _language, _log));
                         }

@@ -32,7 +32,7 @@ namespace PCFresh.ViewModel.ViewModels
             Application.Current.Dispatcher.Invoke(
                            async () =>
                            {
-                               if (await AbMessageBox.ShowInternalAsync(new DeleteBackupDialog { DataContext = new DeleteBackupDialogViewModel() }, null, MessageBoxButton.OK) == MessageBoxResult.Yes)
+                               if (await AbMessageBox.ShowInternalAsync(new DeleteBackupDialog { DataContext = new DeleteBackupDialogViewModel() }, null, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                                {
                                    MessageBox.Show("You pressed YES");
                                }
