@@ -19,39 +19,39 @@ namespace TelriTec.Helper
             if (drive != null)
             {
                 var searcher = new ManagementObjectSearcher("root\\WMI", "SELECT * FROM MSStorageDriver_ATAPISmartData");
-                var searcher1 = new ManagementObjectSearcher("root\\WMI", "SELECT * FROM MSStorageDriver_FailurePredictThresholds");
+                var thresholdSearcher = new ManagementObjectSearcher("root\\WMI", "SELECT * FROM MSStorageDriver_FailurePredictThresholds");
 
                 var results = searcher.Get();
-                var results1 = searcher1.Get();
+                var thresholdResults = thresholdSearcher.Get();
 
                 var enumerator = results.GetEnumerator();
-                var enumerator1 = results1.GetEnumerator();
+                var thresholdEnumerator = thresholdResults.GetEnumerator();
 
                 List<SmartAttribute>? smartAttribs = null;
 
                 // Data and threshold objects are paired by their position in the two result sets;
                 // the loop ends when either runs out.
-                while (enumerator.MoveNext() && enumerator1.MoveNext())
+                while (enumerator.MoveNext() && thresholdEnumerator.MoveNext())
                 {
                     // Any exception other than ManagementException, such as one from a null
                     // PNPDeviceID, only skips this pair.
                     try
                     {
                         var queryObj = (ManagementObject)enumerator.Current;
-                        var queryObj1 = (ManagementObject)enumerator1.Current;
+                        var thresholdObj = (ManagementObject)thresholdEnumerator.Current;
 
-                        var vendorspecific = (byte[])queryObj.GetPropertyValue("VendorSpecific");
-                        var vendorSpecific1 = (byte[])queryObj1.GetPropertyValue("VendorSpecific");
+                        var vendorSpecific = (byte[])queryObj.GetPropertyValue("VendorSpecific");
+                        var thresholdVendorSpecific = (byte[])thresholdObj.GetPropertyValue("VendorSpecific");
 
-						smartAttribs = GetSmartData(vendorspecific, vendorSpecific1);
+						smartAttribs = GetSmartData(vendorSpecific, thresholdVendorSpecific);
 
 						var instanceName = (string)queryObj["InstanceName"];
-                        var moIndex = drive.PNPDeviceID;
+                        var pnpDeviceId = drive.PNPDeviceID;
 
                         instanceName = instanceName.ToLower();
-                        moIndex = moIndex.ToLower();
+                        pnpDeviceId = pnpDeviceId.ToLower();
 
-                        if (instanceName.Contains(moIndex))
+                        if (instanceName.Contains(pnpDeviceId))
                         {
                             drive.SmartAttributes = smartAttribs;
                         }
@@ -70,7 +70,7 @@ namespace TelriTec.Helper
             return null;
         }
 
-        private static List<SmartAttribute> GetSmartData(byte[] arrVendorSpecific, byte[] arrVendorSpecific1)
+        private static List<SmartAttribute> GetSmartData(byte[] arrVendorSpecific, byte[] arrThresholdVendorSpecific)
         {
             const int SMART_ATTRIBUTTE_SIZE_COUNT = 12;
             List<SmartAttribute> smartAttributes = new List<SmartAttribute>();
@@ -78,9 +78,9 @@ namespace TelriTec.Helper
             // Attribute entries start after the two-byte revision field of the ATA SMART data
             // block and are 12 bytes each. FromBytes advances the offset, so the loop moves on
             // even when an entry is skipped.
-            for (int i = 2; i < arrVendorSpecific.Length && i < arrVendorSpecific1.Length;)
+            for (int i = 2; i < arrVendorSpecific.Length && i < arrThresholdVendorSpecific.Length;)
             {
-                SmartAttribute smartAttr = FromBytes(arrVendorSpecific, arrVendorSpecific1, ref i, SMART_ATTRIBUTTE_SIZE_COUNT);
+                SmartAttribute smartAttr = FromBytes(arrVendorSpecific, arrThresholdVendorSpecific, ref i, SMART_ATTRIBUTTE_SIZE_COUNT);
 
                 if (smartAttr != null) smartAttributes.Add(smartAttr);
             }
@@ -88,7 +88,7 @@ namespace TelriTec.Helper
             return smartAttributes;
         }
 
-        private static SmartAttribute FromBytes(byte[] arrVendorSpecific, byte[] arrVendorSpecific1, ref int offset, int count)
+        private static SmartAttribute FromBytes(byte[] arrVendorSpecific, byte[] arrThresholdVendorSpecific, ref int offset, int count)
         {
             try
             {
@@ -99,7 +99,7 @@ namespace TelriTec.Helper
                     return null;
                 }
 
-                if (offset + 5 >= arrVendorSpecific1.Length)
+                if (offset + 5 >= arrThresholdVendorSpecific.Length)
                 {
                     return null;
                 }
@@ -129,20 +129,20 @@ namespace TelriTec.Helper
 
                 if(Enum.IsDefined(typeof(SmartAttributeType), id))
                 {
-                    object d = Enum.ToObject(typeof(SmartAttributeType), id);
+                    object attributeType = Enum.ToObject(typeof(SmartAttributeType), id);
 
-                    if(d != null)
+                    if(attributeType != null)
                     {
-                        attr.Name = Convert.ToString((SmartAttributeType)d);
+                        attr.Name = Convert.ToString((SmartAttributeType)attributeType);
                     }
                 }
 
                 //check the second table for the threshold value
-                if (id == arrVendorSpecific1[offset]) 
+                if (id == arrThresholdVendorSpecific[offset]) 
                 {
                     // The threshold table holds the same id at the same offset, followed by its
                     // threshold byte. On a mismatch, Threshold keeps its default.
-                    attr.Threshold = arrVendorSpecific1[offset + 1];
+                    attr.Threshold = arrThresholdVendorSpecific[offset + 1];
                 }
                 else
                 {
