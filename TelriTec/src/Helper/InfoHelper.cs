@@ -90,19 +90,19 @@ namespace TelriTec.Helper
 		{
 			// The input is taken as milliwatts, the first unit in the key table. Each step divides
 			// by 1000 and truncates, so 45999 becomes "45" with the Watt key.
-			uint num = input;
+			uint value = input;
 			int indexUnit = 0;
 
-			while (num / 1000 > 0)
+			while (value / 1000 > 0)
 			{
 				indexUnit++;
-				num = num / 1000;
+				value = value / 1000;
 			}
 
 			if (indexUnit >= _wattResKeys.Length)
 				return string.Empty;
 
-			return $"{num} {language.GetTranslation(_wattResKeys[indexUnit])}";
+			return $"{value} {language.GetTranslation(_wattResKeys[indexUnit])}";
 		}
 
 		/// <summary>
@@ -117,23 +117,23 @@ namespace TelriTec.Helper
 			// The unit argument is the starting index into the bytes key table: 0 means the input
 			// is in bytes, 2 means megabytes.
 			uint indexUnit = unit;
-			ulong num = input;
+			ulong wholeValue = input;
 			// The integer copy only counts the steps, while this float copy keeps the fraction.
 			// For example, 1536 with unit 0 gives 1.5 with the KiloByte key.
-			float convert = input;
+			float scaledValue = input;
 
-			while (num / 1024 > 0)
+			while (wholeValue / 1024 > 0)
 			{
 				indexUnit++;
-				num = num / 1024;
-				convert = convert / 1024.0F;
+				wholeValue = wholeValue / 1024;
+				scaledValue = scaledValue / 1024.0F;
 			}
 
 			// Once the scaled unit passes the last key, "-" is returned instead of a size.
 			if (indexUnit >= _bytesResKeys.Length)
 				return "-";
 
-			return $"{Math.Round(convert, 2)} {language.GetTranslation(_bytesResKeys[indexUnit])}";
+			return $"{Math.Round(scaledValue, 2)} {language.GetTranslation(_bytesResKeys[indexUnit])}";
 		}
 
 		/// <summary>
@@ -165,26 +165,24 @@ namespace TelriTec.Helper
 		/// </summary>
 		/// <typeparam name="T">The return type.</typeparam>
 		/// <param name="obj">The object.</param>
-		/// <param name="wmi_string">The wmi string.</param>
+		/// <param name="propertyName">The name of the WMI property.</param>
 		/// <param name="log">The log.</param>
 		/// <returns>
 		/// If any <see cref="Exception"/> occurs, null is returned.
 		/// Otherwise the value is returned.
 		/// </returns>
-		public static T GetWMIObject<T>(this ManagementObject obj, string wmi_string, IAbLog log)
+		public static T GetWMIObject<T>(this ManagementObject obj, string propertyName, IAbLog log)
 		{
 			if(obj == null)
 			{
 				// A null instance is logged as a warning and yields default instead of throwing.
-				log?.Warn("Instance passed to GetWMIObject for '" + wmi_string + "' property access was null.");
+				log?.Warn("Instance passed to GetWMIObject for '" + propertyName + "' property access was null.");
 				return default(T);
 			}
 
 			try
 			{
-				object value;
-
-				value = obj.GetPropertyValue(wmi_string);
+				object value = obj.GetPropertyValue(propertyName);
 
 				// ChangeType to the value's own type leaves it unchanged, so the cast only
 				// succeeds when T matches the WMI type exactly. A mismatch throws, is logged and
@@ -193,7 +191,7 @@ namespace TelriTec.Helper
 			}
 			catch (Exception ex)
 			{
-				log?.Error(wmi_string, ex);
+				log?.Error(propertyName, ex);
 				return default(T);
 			}
 		}
