@@ -342,7 +342,6 @@ namespace TelriTec
                     // AdapterRAM is read as uint, so it can never be above 4294967295. Widening to
                     // ulong here lets the registry value replace it below without overflow.
                     ulong ram = wmiObject.GetWMIObject<uint>("AdapterRAM", _log);
-                    GraphicController adapter;
                     // The threshold sits just under the uint ceiling. A reading of 4294967295
                     // triggers the registry lookup, while a 2 GB card (2147483648) keeps its WMI
                     // value and starts no PowerShell process.
@@ -374,7 +373,7 @@ namespace TelriTec
                                     _log?.Info($"Video adapter memory size could not be retrieved from Registry: {error}");
                                 }
                             }
-                            catch (System.Exception ex)
+                            catch (Exception ex)
                             {
                                 _log?.Error("Error while trying to receive video adapter memory size from Registry", ex);
                             }
@@ -384,20 +383,20 @@ namespace TelriTec
                             // Matching uses an exact, case-sensitive string comparison of the
                             // registry model text with the WMI Caption. Any difference in spelling
                             // or whitespace leaves the capped WMI value in place.
-                            var adapter2 = adapters.FirstOrDefault<HardwareInformationVideoAdapter>(x => x.Model.Equals(caption));
-                            if (adapter2 != null)
+                            var registryAdapter = adapters.FirstOrDefault(x => x.Model.Equals(caption));
+                            if (registryAdapter != null)
                             {
-                                if (adapter2.RAM.HasValue)
+                                if (registryAdapter.RAM.HasValue)
                                 {
                                     // This is only reached for adapters at or above the threshold.
                                     // Every other adapter reports the plain AdapterRAM value.
-                                    ram = adapter2.RAM.Value;
+                                    ram = registryAdapter.RAM.Value;
                                 }
                             }
                         }
                     }
 
-                    adapter = new GraphicController(_language)
+                    var adapter = new GraphicController(_language)
                     {
                         Caption = caption,
                         Architecture = wmiObject.GetWMIObject<ushort>("VideoArchitecture", _log).ToString(),
