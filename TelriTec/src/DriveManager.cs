@@ -32,8 +32,7 @@ namespace TelriTec
         public DiskDrive GetHarddiskByLogicalDisk(LogicalDisk ldisk)
         {
             DiskPartition partition = GetPartitionByLogicalDisk(ldisk);
-            DiskDrive dDrive = GetDiskDriveByPartition(partition);
-            return dDrive;
+            return GetDiskDriveByPartition(partition);
         }
 
         /// <summary>
@@ -59,9 +58,8 @@ namespace TelriTec
             {
                 // ToString on a ManagementObject gives its object path. A fresh ManagementObject
                 // is then bound to that path, and the helper reads each property through it.
-                var part = queryObj.ToString();
                 ManagementObject partQueryObj = new ManagementObject();
-                partQueryObj.Path = new ManagementPath(part);
+                partQueryObj.Path = new ManagementPath(queryObj.ToString());
 
                 DiskPartition dPartition = new DiskPartition
                 {
@@ -89,9 +87,8 @@ namespace TelriTec
 
                 foreach (ManagementObject queryObj in disks)
                 {
-                    var disk = queryObj.ToString();
                     ManagementObject diskQueryObj = new ManagementObject();
-                    diskQueryObj.Path = new ManagementPath(disk);
+                    diskQueryObj.Path = new ManagementPath(queryObj.ToString());
                     LogicalDisk ldisk = new LogicalDisk(_language)
                     {
                         Caption = InfoHelper.GetWMIObject<string>(diskQueryObj, "Caption", _log),
@@ -113,16 +110,16 @@ namespace TelriTec
         {
             var diskQuery = new ManagementObjectSearcher("ASSOCIATORS OF {Win32_LogicalDisk.DeviceID=\"" + ldisk.DeviceId + "\"} WHERE AssocClass = Win32_LogicalDiskToPartition");
             var disks = diskQuery.Get().Cast<ManagementObject>();
-            string queryInfo = "";
+            string partitionPath = "";
             // Only the last associated partition is kept. If a volume spans several partitions,
             // the earlier ones are dropped.
             foreach (ManagementObject queryObj in disks)
             {
-                queryInfo = queryObj.ToString();
+                partitionPath = queryObj.ToString();
             }
 
             ManagementObject partQueryObj = new ManagementObject();
-            partQueryObj.Path = new ManagementPath(queryInfo);
+            partQueryObj.Path = new ManagementPath(partitionPath);
             DiskPartition partition = new DiskPartition
             {
                 Name = InfoHelper.GetWMIObject<string>(partQueryObj, "Name", _log),
@@ -140,15 +137,15 @@ namespace TelriTec
             // A volume without a partition (a network or optical drive) has no DeviceID here and
             // so no disk: the query with an empty key would throw, so it is not run.
             var disks = partition.DeviceId != null ? diskQuery.Get().Cast<ManagementObject>() : Enumerable.Empty<ManagementObject>();
-            string queryInfo = "";
+            string diskPath = "";
             // As with the partition lookup, only the last associated disk is kept.
             foreach (ManagementObject queryObj in disks)
             {
-                queryInfo = queryObj.ToString();
+                diskPath = queryObj.ToString();
             }
 
             ManagementObject diskQueryObj = new ManagementObject();
-            diskQueryObj.Path = new ManagementPath(queryInfo);
+            diskQueryObj.Path = new ManagementPath(diskPath);
 
             DiskDrive dDrive = new DiskDrive
             {
