@@ -122,10 +122,10 @@ public class GraphicController
         {
             if (value != null)
             {
-                int status = ushort.Parse(value);
+                int code = ushort.Parse(value);
                 // Code 160 selects index 12, the PC98 key; code 0 selects index 0; any other N
                 // uses N-1, so a code above 13 throws.
-                string resKey = (status == 160) ? _architectureResKeys[12] : _architectureResKeys[status > 0 ? status - 1 : 0];
+                string resKey = (code == 160) ? _architectureResKeys[12] : _architectureResKeys[code > 0 ? code - 1 : 0];
                 _architecture = _language.GetTranslation( resKey );
             } 
             else

@@ -69,10 +69,10 @@ internal class OnboardDevice
         set
         {
             // A null value throws here, because ushort.Parse has no null check.
-            var val = ushort.Parse(value!);
+            var code = ushort.Parse(value!);
             // Codes up to 7 use index N-1; larger codes fall back to index 1, the Unknown key. A
             // code of 0 passes the check, gives index -1 and throws.
-            var resKey = val <= _typeResKeys.Length ? _typeResKeys[val - 1]: _typeResKeys[1];
+            var resKey = code <= _typeResKeys.Length ? _typeResKeys[code - 1]: _typeResKeys[1];
             _type = _language.GetTranslation(resKey);
         }
     }

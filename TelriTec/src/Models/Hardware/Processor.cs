@@ -75,11 +75,11 @@ public class Processor
         {
             if (value != null)
             {
-                var tmp = ushort.Parse(value);
+                var code = ushort.Parse(value);
                 // Codes past the table end (10 and up) fall back to index 4, the Empty key,
                 // instead of throwing.
-                var status = tmp < _architectureResKeys.Length ? _architectureResKeys[tmp] : _architectureResKeys[4];
-                _architecture = _language.GetTranslation(status);
+                var resKey = code < _architectureResKeys.Length ? _architectureResKeys[code] : _architectureResKeys[4];
+                _architecture = _language.GetTranslation(resKey);
             }
             else
                 _architecture= string.Empty;
