@@ -2,7 +2,6 @@ using System;
 using System.Management;
 using AbLanguage.Interface;
 using AbLog.Commons.Interfaces;
-using Math = System.Math;
 
 namespace TelriTec.Helper
 {

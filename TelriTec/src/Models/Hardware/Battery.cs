@@ -64,7 +64,7 @@ public class Battery
         get => _capacity;
         // The value is divided by 1000 on write, so reading it back returns a different number;
         // for example 45000 gives 45.
-        set => _capacity = (uint)(value / 1000);
+        set => _capacity = value / 1000;
     }
 
     /// <summary>
