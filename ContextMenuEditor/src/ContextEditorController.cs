@@ -31,7 +31,7 @@ namespace ContextMenuEditor
 
             if(contextMenu == ContextMenuItem.New)
             {
-                using var classesRoot = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.ClassesRoot, RegistryView.Default);
+                using var classesRoot = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Default);
 
                 // Only keys starting with a dot are file extensions; ProgID and other class keys
                 // are skipped.
@@ -149,7 +149,7 @@ namespace ContextMenuEditor
                 targetExtension = "." + targetExtension.ToLower();
             }
 
-            var classesRoot = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.ClassesRoot, RegistryView.Default);
+            var classesRoot = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Default);
 
             var extensions = classesRoot.GetSubKeyNames();
 
