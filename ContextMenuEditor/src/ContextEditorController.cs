@@ -153,8 +153,8 @@ namespace ContextMenuEditor
 
             var extensions = classesRoot.GetSubKeyNames();
 
-            var existingKey = extensions.Any(entry => entry.Equals(targetExtension, StringComparison.OrdinalIgnoreCase));
-            if (existingKey)
+            var extensionExists = extensions.Any(entry => entry.Equals(targetExtension, StringComparison.OrdinalIgnoreCase));
+            if (extensionExists)
             {
                 return classesRoot.OpenSubKey(targetExtension, true);
             }

@@ -48,9 +48,9 @@ namespace ContextMenuEditor.Helper
         /// </summary>
         public static bool HasKey(RegistryKey key, string keyWord)
         {
-            var subKeyNames = key.SubKeyCount;
+            var subKeyCount = key.SubKeyCount;
 
-            if (subKeyNames > 0)
+            if (subKeyCount > 0)
             {
                 foreach (var keyName in key.GetSubKeyNames())
                 {
