@@ -51,11 +51,11 @@ namespace PerformanceManager.Helper
                     // entry differs.
                     returnItem = item.Values.FirstOrDefault(s => !s.ToString().Equals(strValue));
                 }
-                else if (item.CurrentValue is int longValue)
+                else if (item.CurrentValue is int intValue)
                 {
                     // Assumes every entry in Values is a boxed int; a string or null entry makes
                     // the cast throw instead of being skipped.
-                    returnItem = item.Values.FirstOrDefault(i => (int)i != longValue);
+                    returnItem = item.Values.FirstOrDefault(i => (int)i != intValue);
                 }
             }
             // Stays null when the current value is neither string nor int.
