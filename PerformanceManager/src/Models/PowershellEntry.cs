@@ -116,9 +116,9 @@ public sealed class PowershellEntry : BaseViewModel, IPerformanceEntry
         IsInProgress = true;
 
         // Values that are not bool are ignored, and the busy flag is still cleared.
-        if (value is bool result)
+        if (value is bool enable)
         {
-            if (result)
+            if (enable)
             {
                 await EnableWindowsRecall();
             }
