@@ -9,7 +9,7 @@ namespace PCFresh.ViewModel.Dialogs
 {
     public class CloseDialogViewModel : BaseViewModel, IAbMessageBoxResultCommand
     {
-        private bool _notifyOnCloseWhileWatcherActive;
+        private bool _doNotShowAgain;
 
         #region commands
         /// <summary>
@@ -45,15 +45,15 @@ namespace PCFresh.ViewModel.Dialogs
             {
                 // The stored setting is the inverse: "do not show again" is true when closing to
                 // the tray should not notify.
-                _notifyOnCloseWhileWatcherActive = !App.Settings.NotifyOnCloseToTray;
-                return _notifyOnCloseWhileWatcherActive;
+                _doNotShowAgain = !App.Settings.NotifyOnCloseToTray;
+                return _doNotShowAgain;
             }
 
             set
             {
                 // The setting is written only when the value actually changes, keeping the two
                 // inverted values in step.
-                if (SetProperty(ref _notifyOnCloseWhileWatcherActive, value))
+                if (SetProperty(ref _doNotShowAgain, value))
                 {
                     App.Settings.NotifyOnCloseToTray = !value;
                 }
