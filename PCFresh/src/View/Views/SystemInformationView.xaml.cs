@@ -18,11 +18,11 @@ namespace PCFresh.View.Views
         {
             // Assumes an ancestor MainWindow whose DataContext is a MainViewModel. A null result
             // or any other type makes the cast chain below throw.
-            var main_window = ViewHelper.FindVisualParent<Window>(this);
+            var window = ViewHelper.FindVisualParent<Window>(this);
             // The false and null arguments below are passed to InvokeViewChanged as they stand.
-            PcfView targetTabStr = PcfView.MiniTools;
+            PcfView view = PcfView.MiniTools;
 
-            ((MainViewModel)((MainWindow)main_window).DataContext).InvokeViewChanged(targetTabStr, false, null);
+            ((MainViewModel)((MainWindow)window).DataContext).InvokeViewChanged(view, false, null);
         }
     }
 }
