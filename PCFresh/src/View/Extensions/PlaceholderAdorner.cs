@@ -21,19 +21,15 @@ namespace PCFresh.View.Extensions
             IsHitTestVisible = false;
             ContentPresenter contentPresenter = new ContentPresenter();
             contentPresenter.Content = placeholderContent;
-            Thickness leftPadding = AdornedControl.Padding;
             // For example, padding 2 gives a left offset of 2, whatever the margin.
-            double offsetLeft = leftPadding.Left;
-            Thickness topPadding = AdornedControl.Padding;
-            double offsetTop = topPadding.Top;
-            contentPresenter.Margin = new Thickness(offsetLeft, offsetTop, 0.0, 0.0);
+            contentPresenter.Margin = new Thickness(AdornedControl.Padding.Left, AdornedControl.Padding.Top, 0.0, 0.0);
             _contentPresenter = contentPresenter;
             // Follows the control's IsVisible, so the hint hides together with a collapsed or
             // hidden control.
-            SetBinding(VisibilityProperty, (BindingBase)new Binding("IsVisible")
+            SetBinding(VisibilityProperty, new Binding("IsVisible")
             {
-                Source = (object)adornedElement,
-                Converter = (IValueConverter)new BooleanToVisibilityConverter()
+                Source = adornedElement,
+                Converter = new BooleanToVisibilityConverter()
             });
         }
 
@@ -53,7 +49,7 @@ namespace PCFresh.View.Extensions
             return finalSize;
         }
 
-        protected override Visual GetVisualChild(int index) => (Visual)_contentPresenter;
+        protected override Visual GetVisualChild(int index) => _contentPresenter;
 
         protected override Size MeasureOverride(Size constraint)
         {

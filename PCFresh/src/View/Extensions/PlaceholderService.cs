@@ -23,7 +23,7 @@ namespace PCFresh.View.Extensions
                 "PlaceholderContent",
                 typeof(object),
                 typeof(PlaceholderService),
-                (PropertyMetadata)new FrameworkPropertyMetadata(null, PlaceholderTextChanged));
+                new FrameworkPropertyMetadata(null, PlaceholderTextChanged));
 
         public static readonly DependencyProperty PlaceholderTextProperty = DependencyProperty.RegisterAttached(
             "PlaceholderText",
@@ -33,7 +33,7 @@ namespace PCFresh.View.Extensions
 
         public static object GetPlaceholderContent(DependencyObject obj)
         {
-            return (object)obj.GetValue(PlaceholderContentProperty);
+            return obj.GetValue(PlaceholderContentProperty);
         }
 
         public static void SetPlaceholderContent(DependencyObject obj, object value)
@@ -117,7 +117,7 @@ namespace PCFresh.View.Extensions
         {
             // No adorner layer exists before the control is in a decorated visual tree, so the
             // hint is silently skipped then.
-            AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer((Visual)control);
+            AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(control);
             if (adornerLayer == null)
                 return;
             // A hint already shown is removed first, so the box never holds more than one.
@@ -127,13 +127,13 @@ namespace PCFresh.View.Extensions
 
         private static void RemovePlaceholder(Control control)
         {
-            AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer((Visual)control);
+            AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(control);
             // A missing layer yields an empty sequence, so the loop runs zero times.
-            foreach (PlaceholderAdorner placeholderAdorner in (adornerLayer?.GetAdorners((UIElement)control) ?? Array.Empty<PlaceholderAdorner>()).OfType<PlaceholderAdorner>())
+            foreach (PlaceholderAdorner placeholderAdorner in (adornerLayer?.GetAdorners(control) ?? Array.Empty<PlaceholderAdorner>()).OfType<PlaceholderAdorner>())
             {
                 // Hidden first so the hint disappears even if removal from the layer is deferred.
                 placeholderAdorner.Visibility = Visibility.Hidden;
-                adornerLayer?.Remove((Adorner)placeholderAdorner);
+                adornerLayer?.Remove(placeholderAdorner);
             }
         }
     }
