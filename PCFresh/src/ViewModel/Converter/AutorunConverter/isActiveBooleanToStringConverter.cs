@@ -30,9 +30,9 @@ namespace PCFresh.ViewModel.Converter.AutorunConverter
         {
             if(((string)value).Equals((string)Application.Current.FindResource("PCFresh.Converter.Enabled")))
             {
-                return (bool)true;
+                return true;
             }
-            return (bool)false;
+            return false;
         }
     }
 }

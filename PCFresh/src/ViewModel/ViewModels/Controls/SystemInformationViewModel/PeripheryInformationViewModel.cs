@@ -31,7 +31,7 @@ namespace PCFresh.ViewModel.ViewModels.Controls.SystemInformationViewModel
         /// </summary>
         public PeripheryInformationViewModel()
         {
-            _infoController = new AbInfoController((ILanguage)AbstractApplication.Language, AbstractApplication.Log);
+            _infoController = new AbInfoController(AbstractApplication.Language, AbstractApplication.Log);
             // The lists are fetched on a separate thread so the constructor returns before the
             // queries finish; until then every list property stays null.
             var thread = new System.Threading.Thread(RequestSysteminformation);
