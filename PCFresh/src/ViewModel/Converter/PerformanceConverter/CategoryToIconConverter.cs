@@ -11,7 +11,6 @@ namespace PCFresh.ViewModel.Converter.PerformanceConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            {
             // The cast is unboxing, so a null value or a boxed value of any other type throws here
             // instead of falling through to null.
             switch ((PerformanceCategory)value)
@@ -37,7 +36,6 @@ namespace PCFresh.ViewModel.Converter.PerformanceConverter
             // Any category without a case of its own ends here, and the binding receives null, so
             // no icon is shown.
             return null;
-        }
         }
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
