@@ -34,8 +34,6 @@ namespace PCFresh.ViewModel.Converter.ServiceViewConverter
             }
 
             // A null value, like any other value that is not a start type, yields null.
-            value?.ToString();
-            
             return null;
         }
 
