@@ -14,7 +14,7 @@ namespace PCFresh.ViewModel.Converter.PerformanceConverter
         {
             // Enum.Parse throws on null or on a string that names no category, so the bound value
             // must be an exact member name.
-            PerformanceManager.Enums.PerformanceCategory selectCategory = (PerformanceManager.Enums.PerformanceCategory)System.Enum.Parse(typeof(PerformanceManager.Enums.PerformanceCategory), (string)value);
+            PerformanceManager.Enums.PerformanceCategory selectCategory = (PerformanceManager.Enums.PerformanceCategory)Enum.Parse(typeof(PerformanceManager.Enums.PerformanceCategory), (string)value);
 
             switch (selectCategory)
             {
