@@ -77,8 +77,7 @@ namespace PCFresh.ViewModel.ViewModels.Controls
 
             // DiskDrives stays the same collection instance for the object's lifetime, so bindings
             // survive reloads that clear and refill it.
-            var driveList = new ObservableCollection<DiskDriveInfo>();
-            DiskDrives = driveList;
+            DiskDrives = new ObservableCollection<DiskDriveInfo>();
             // Drives must be loaded before the saved hidden flags are applied, because the flags
             // are matched against this list.
             LoadAllDiskDrives();
@@ -193,7 +192,7 @@ namespace PCFresh.ViewModel.ViewModels.Controls
                             result |= diskDrive.HideCode;
                         }
                     }
-                    regKey?.SetValue(_noDrivesKey, result, RegistryValueKind.DWord);
+                    regKey.SetValue(_noDrivesKey, result, RegistryValueKind.DWord);
                     SaveHiddenDrives();
                 }
             }
