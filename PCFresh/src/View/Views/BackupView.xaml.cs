@@ -14,6 +14,7 @@ namespace PCFresh.View.Views
         /// </summary>
         public BackupView() => 
             this.InitializeComponent();
-    }
+
         #endregion
+    }
 }
