@@ -20,7 +20,7 @@ namespace PCFresh.View.Views
             this.InitializeComponent();
             // Forwards wheel input from the category list to its parent, so the outer container
             // scrolls instead of the list.
-            this.CatergoryList.PreviewMouseWheel += new MouseWheelEventHandler((sender, e) =>
+            this.CategoryList.PreviewMouseWheel += new MouseWheelEventHandler((sender, e) =>
             {
                 if (!e.Handled)
                 {
