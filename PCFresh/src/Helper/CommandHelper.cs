@@ -11,9 +11,6 @@ public static class CommandHelper
     /// </summary>
     public static readonly CloseApplicationCommand CloseApplication = new();
     public static readonly ShowApplicationCommand ShowApplication = new();
-    /// <summary>
-    /// Field name is spelled MinimzeApplication; bindings must use it as written.
-    /// </summary>
-    public static readonly MinimizeApplicationCommand MinimzeApplication = new();
+    public static readonly MinimizeApplicationCommand MinimizeApplication = new();
     public static readonly ToggleApplicationSizeCommand ToggleApplication = new();
 }
