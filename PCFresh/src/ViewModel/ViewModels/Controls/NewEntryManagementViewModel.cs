@@ -50,12 +50,12 @@ namespace PCFresh.ViewModel.ViewModels.Controls
             Entries = new ObservableCollection<NewEntry>(_controller.GetEntries(ContextMenuItem.New).Cast<NewEntry>().ToList());
 
             // Creation is enabled only while NewEntry holds non-whitespace text.
-            CreateNewEntryCommand = new RelayCommand(CreateNewEntry, CheckForEmptyString);
+            CreateNewEntryCommand = new RelayCommand(CreateNewEntry, CanCreateNewEntry);
             RemoveEntryCommand = new RelayCommand(DeleteNewEntry);
             InfoText = "";
         }
 
-        private bool CheckForEmptyString(object obj)
+        private bool CanCreateNewEntry(object obj)
         {
             return !string.IsNullOrWhiteSpace(NewEntry);
         }
