@@ -95,16 +95,16 @@ namespace PCFresh.ViewModel.ViewModels
                 case MinitoolType.DiskspaceConsumption:
                     // The visualizer runs as a separate process from the application folder; on
                     // success the user stays on this page.
-                    var folderPath = Path.Combine(ApplicationPathHelper.GetApplicationPath(), @"FolderVisualizer\FolderVisualizer.exe");
+                    var visualizerPath = Path.Combine(ApplicationPathHelper.GetApplicationPath(), @"FolderVisualizer\FolderVisualizer.exe");
 
                     try
                     {
-                        Process.Start(folderPath);
+                        Process.Start(visualizerPath);
                         view = PcfView.MiniTools;
                     }
                     catch (Exception e)
                     {
-                        AbstractApplication.Log.Error(folderPath, e);
+                        AbstractApplication.Log.Error(visualizerPath, e);
                         view = PcfView.ErrorPage;
                     }
 
