@@ -29,7 +29,7 @@ namespace PCFresh.ViewModel.Converter.PerformanceConverter
                         {
                             // Keys listed in InverseLogic mean off when set, so the state is
                             // flipped.
-                            if (inverseValueLogic((RegistryPerformanceEntry)value))
+                            if (HasInverseValueLogic((RegistryPerformanceEntry)value))
                             {
                                 return false;
                             }
@@ -37,7 +37,7 @@ namespace PCFresh.ViewModel.Converter.PerformanceConverter
                         }
                         else if (toEvaluate.Equals("N") || toEvaluate.Equals("0"))
                         {
-                            if (inverseValueLogic((RegistryPerformanceEntry)value))
+                            if (HasInverseValueLogic((RegistryPerformanceEntry)value))
                             {
                                 return true;
                             }
@@ -66,7 +66,7 @@ namespace PCFresh.ViewModel.Converter.PerformanceConverter
         /// <summary>
         /// True when any RegKeyItem of the entry, not only the first, is listed in InverseLogic.
         /// </summary>
-        private bool inverseValueLogic(RegistryPerformanceEntry entry)
+        private bool HasInverseValueLogic(RegistryPerformanceEntry entry)
         {
             foreach (RegKeyItem regItem in entry.RegKeyItems)
             {
