@@ -25,10 +25,10 @@ namespace PCFresh.ViewModel.Converter
                 var pathfragments = inputStr.Split('\\');
                 if (pathfragments.Length < 3)
                 {
-                    int branch = inputStr.Length / 2;
+                    int middle = inputStr.Length / 2;
                     // Cuts reductionAmount characters around the centre, then puts "..." halfway
                     // into the rest, so the result is three characters longer than the limit.
-                    var truncatedPath = inputStr.Remove(branch - reductionAmount / 2, reductionAmount);
+                    var truncatedPath = inputStr.Remove(middle - reductionAmount / 2, reductionAmount);
                     outputStr.Append(truncatedPath.Substring(0, truncatedPath.Length / 2))
                         .Append("...")
                         .Append(truncatedPath.Substring(truncatedPath.Length / 2));

@@ -72,10 +72,10 @@ namespace PCFresh.ViewModel.Converter.AutorunConverter
                 if (pathfragments.Length < 3)
                 {
                    
-                    int branch = inputStr.Length / 2;
+                    int middle = inputStr.Length / 2;
                     // A cut in the middle with "..." added, which leaves the result three
                     // characters over 60.
-                    var truncatedPath = inputStr.Remove(branch - reductionAmount / 2, reductionAmount);
+                    var truncatedPath = inputStr.Remove(middle - reductionAmount / 2, reductionAmount);
                     outputStr.Append(truncatedPath.Substring(0, truncatedPath.Length / 2))
                         .Append("...")
                         .Append(truncatedPath.Substring(truncatedPath.Length / 2));
