@@ -52,9 +52,9 @@ namespace PCFresh.ViewModel.ViewModels.Controls.LiveTiles {
             // configuration after the switch.
             PnViewModel.ExecutePowerNowCommand.Execute(false);
 
-            PowerNowBoolToIntConverter pn = new PowerNowBoolToIntConverter();
+            PowerNowBoolToIntConverter converter = new PowerNowBoolToIntConverter();
 
-            Count              = (int) pn.Convert(PnViewModel.Configuration.IsActive, typeof(int), null, CultureInfo.CurrentCulture);
+            Count              = (int) converter.Convert(PnViewModel.Configuration.IsActive, typeof(int), null, CultureInfo.CurrentCulture);
             // Derived from Count so the two properties cannot disagree.
             IsPowerNowActive   =  Count > 0;
 
