@@ -33,8 +33,8 @@ namespace PCFresh.ViewModel.Converter.PerformanceConverter
                         if (currentValue is Int32) {
                             // Every entry in Values is cast to int here, so a non-int entry
                             // throws.
-                            int i = ((RegistryPerformanceEntry)value).RegKeyItems[0].Values.Where(o => (Int32)o == (Int32)currentValue).Count();
-                            if (i == 0)
+                            int matches = ((RegistryPerformanceEntry)value).RegKeyItems[0].Values.Where(o => (Int32)o == (Int32)currentValue).Count();
+                            if (matches == 0)
                             {
                                 ((RegistryPerformanceEntry)value).RegKeyItems[0].Values.Add(currentValue);
                             }
@@ -42,7 +42,7 @@ namespace PCFresh.ViewModel.Converter.PerformanceConverter
                         }
                         else if(currentValue is String)
                         {
-                            int i = 0;
+                            int matches = 0;
                             foreach (object item in ((RegistryPerformanceEntry)value).RegKeyItems[0].Values)
                             {
                                 if (item is Int32)
@@ -50,13 +50,13 @@ namespace PCFresh.ViewModel.Converter.PerformanceConverter
                                     // A string current value is compared to int entries by parsing
                                     // it; a string that is not a number throws FormatException.
                                     if ((Int32)item == Int32.Parse(currentValue as string))
-                                        i++;
+                                        matches++;
                                 }
                                 else if(item is String)
                                     if ((String)item == (String)currentValue)
-                                        i++;
+                                        matches++;
                             }
-                            if (i == 0)
+                            if (matches == 0)
                             {
                                 ((RegistryPerformanceEntry)value).RegKeyItems[0].Values.Add(currentValue);
                             }
