@@ -22,7 +22,7 @@ namespace PCFresh.View.Views
         /// Puts the filter back to All whenever this handler fires. Comparing with false leaves a
         /// null (indeterminate) IsChecked untouched.
         /// </summary>
-        private void ResetText(object sender, System.Windows.RoutedEventArgs eventArgs)
+        private void SearchBox_LostFocus(object sender, System.Windows.RoutedEventArgs eventArgs)
         {
             if (this.AllFilterRadioButton.IsChecked == false)
             {
@@ -31,9 +31,9 @@ namespace PCFresh.View.Views
         }
 
         /// <summary>
-        /// Same rule as ResetText: any call forces the All filter.
+        /// Same rule as SearchBox_LostFocus: any call forces the All filter.
         /// </summary>
-        private void SetText(object sender, System.Windows.RoutedEventArgs eventArgs)
+        private void SearchBox_GotFocus(object sender, System.Windows.RoutedEventArgs eventArgs)
         {
             if (this.AllFilterRadioButton.IsChecked == false)
             {

@@ -28,7 +28,7 @@ namespace PCFresh.View.Views
         /// Any call puts the filter back to All. Comparing with false leaves a null (indeterminate)
         /// IsChecked alone.
         /// </summary>
-        private void ResetText(object sender, RoutedEventArgs eventArgs)
+        private void SearchBox_LostFocus(object sender, RoutedEventArgs eventArgs)
         {
             if (this.AllFilterRadioButton.IsChecked == false)
             {
@@ -37,9 +37,9 @@ namespace PCFresh.View.Views
         }
 
         /// <summary>
-        /// Identical to ResetText; both events force the All filter.
+        /// Identical to SearchBox_LostFocus; both events force the All filter.
         /// </summary>
-        private void SetText(object sender, RoutedEventArgs eventArgs)
+        private void SearchBox_GotFocus(object sender, RoutedEventArgs eventArgs)
         {
             if (this.AllFilterRadioButton.IsChecked == false)
             {
