@@ -4,7 +4,6 @@ using MinoDor;
 using TelriTec;
 using TelriTec.Models.Hardware;
 using TelriTec.Models.Periphery;
-using AbLanguage.Interface;
 using PCFresh.ViewModel.ViewModels.Controls.SystemInformationViewModel;
 
 namespace PCFresh.ViewModel.ViewModels.Controls.SystemInformationViewModel
