@@ -119,7 +119,7 @@ namespace RecommendationProvider.Services.Performance
             if (entry is RegistryPerformanceEntry p)
             {
                 var items = p.RegKeyItems;
-                var debug = new Dictionary<RegKeyItem, dynamic?>();
+                var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                 foreach (var items1 in items.Where(r => r.KeyName.Equals("EnableSuperFetch") ||
                                                         r.KeyName.Equals("EnablePrefetcher")))
                 {
@@ -158,12 +158,12 @@ namespace RecommendationProvider.Services.Performance
                                         // Add throws on a duplicate key; each key is visited only
                                         // once per loop, so the OS branch is the only place that
                                         // adds and the SSD branch uses the indexer.
-                                        debug.Add(items1, r.RecommendedValue);
+                                        itemsToModify.Add(items1, r.RecommendedValue);
                                     }
                                 }
                                 else if (valObj is string strVal1 && !strVal1.Equals(r.RecommendedValue.ToString()))
                                 {
-                                    debug.Add(items1, r.RecommendedValue.ToString());
+                                    itemsToModify.Add(items1, r.RecommendedValue.ToString());
                                 }
                             }
 
@@ -174,12 +174,12 @@ namespace RecommendationProvider.Services.Performance
                                 {
                                     if (val2 != (int)r.RecommendedValue)
                                     {
-                                        debug[items1] = r.RecommendedValue;
+                                        itemsToModify[items1] = r.RecommendedValue;
                                     }
                                 }
                                 else if (valObj is string strVal2 && !strVal2.Equals(r.RecommendedValue.ToString()))
                                 {
-                                    debug[items1] = r.RecommendedValue.ToString();
+                                    itemsToModify[items1] = r.RecommendedValue.ToString();
                                 }
                             }
                         }
@@ -194,14 +194,14 @@ namespace RecommendationProvider.Services.Performance
 
                 // No differing value means nothing to suggest, so null is returned rather than an
                 // empty recommendation.
-                if (debug.Any() == false)
+                if (itemsToModify.Any() == false)
                     return null;
 
                 r.ActionScope = new PerformanceActionScope
                 {
                     Reason = reasons,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                    RecommendedValues = debug
+                    RecommendedValues = itemsToModify
                 };
                 return r;
             }
@@ -227,7 +227,7 @@ namespace RecommendationProvider.Services.Performance
             if (entry is RegistryPerformanceEntry p)
             {
                 var item = p.RegKeyItems;
-                var debug = new Dictionary<RegKeyItem, dynamic?>();
+                var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                 foreach (var items1 in item.Where(r => r.KeyName.Equals("AlwaysUnloadDLL")))
                 {
                     // Installed memory is summed in bytes and divided by 1 GiB using integer
@@ -244,7 +244,7 @@ namespace RecommendationProvider.Services.Performance
                             if (value != (int)r.RecommendedValue)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.UnloadDLL");
-                                debug.Add(items1, r.RecommendedValue);
+                                itemsToModify.Add(items1, r.RecommendedValue);
                             }
                         }
                         else if (items1?.GetValue() is string strValue)
@@ -257,7 +257,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (iVal != (int)r.RecommendedValue)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.UnloadDLL");
-                                    debug.Add(items1, r.RecommendedValue);
+                                    itemsToModify.Add(items1, r.RecommendedValue);
                                 }
                             }
                             catch (FormatException fe)
@@ -272,14 +272,14 @@ namespace RecommendationProvider.Services.Performance
                     }
                 }
 
-                if (debug.Any() == false)
+                if (itemsToModify.Any() == false)
                     return null;
 
                 r.ActionScope = new PerformanceActionScope
                 {
                     Reason = reasons,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                    RecommendedValues = debug
+                    RecommendedValues = itemsToModify
                 };
                 return r;
             }
@@ -309,7 +309,7 @@ namespace RecommendationProvider.Services.Performance
                 {
                     var reasons = "";
                     var items = p.RegKeyItems;
-                    var debug = new Dictionary<RegKeyItem, dynamic?>();
+                    var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                     foreach (var items1 in items.Where(r => r.KeyName.Equals("DisablePagingExecutive")))
                     {
                         if (items1?.RegKey != null)
@@ -336,7 +336,7 @@ namespace RecommendationProvider.Services.Performance
                                             // Only this low-memory branch uses Add; the SSD branch
                                             // below uses the indexer, so a key flagged by both is
                                             // overwritten instead of throwing.
-                                            debug.Add(items1, r.RecommendedValue);
+                                            itemsToModify.Add(items1, r.RecommendedValue);
                                         }
                                     }
                                     else if (val is string strVal)
@@ -344,7 +344,7 @@ namespace RecommendationProvider.Services.Performance
                                         if (strVal.Equals(r.RecommendedValue.ToString()) == false)
                                         {
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.LowMemory");
-                                            debug.Add(items1, r.RecommendedValue);
+                                            itemsToModify.Add(items1, r.RecommendedValue);
                                         }
                                     }
                                 }
@@ -370,7 +370,7 @@ namespace RecommendationProvider.Services.Performance
                                         {
                                             r.RecommendedValue = r.RecommendedValue;
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.SSD");
-                                            debug[items1] = r.RecommendedValue;
+                                            itemsToModify[items1] = r.RecommendedValue;
                                         }
                                     }
                                     else if (val is string strVal)
@@ -379,7 +379,7 @@ namespace RecommendationProvider.Services.Performance
                                         {
                                             r.RecommendedValue = r.RecommendedValue;
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.SSD");
-                                            debug[items1] = r.RecommendedValue;
+                                            itemsToModify[items1] = r.RecommendedValue;
                                         }
                                     }
                                 }
@@ -391,14 +391,14 @@ namespace RecommendationProvider.Services.Performance
                         }
                     }
 
-                    if (debug.Any() == false)
+                    if (itemsToModify.Any() == false)
                         return null;
 
                     r.ActionScope = new PerformanceActionScope
                     {
                         Reason = reasons,
                         ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                        RecommendedValues = debug
+                        RecommendedValues = itemsToModify
                     };
                     return r;
                 }

@@ -89,7 +89,7 @@ namespace RecommendationProvider.Services.Performance
             if (entry is RegistryPerformanceEntry p)
             {
                 var items = p.RegKeyItems;
-                var debug = new Dictionary<RegKeyItem, dynamic?>();
+                var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                 foreach (var items1 in items.Where(r => r.KeyName.Equals("LinkResolveIgnoreLinkInfo")))
                 {
                     if (items1?.RegKey != null)
@@ -103,7 +103,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (value != (int)r.RecommendedValue)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NetworkMapping");
-                                    debug.Add(items1, r.RecommendedValue);
+                                    itemsToModify.Add(items1, r.RecommendedValue);
                                 }
                             }
                             else if (iniCmp is string strValue)
@@ -113,7 +113,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (strValue.Equals(r.RecommendedValue.ToString()) == false)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NetworkMapping");
-                                    debug.Add(items1, r.RecommendedValue.ToString());
+                                    itemsToModify.Add(items1, r.RecommendedValue.ToString());
                                 }
                             }
                         }
@@ -127,14 +127,14 @@ namespace RecommendationProvider.Services.Performance
                     }
                 }
 
-                if (debug.Any() == false)
+                if (itemsToModify.Any() == false)
                     return null;
 
                 r.ActionScope = new PerformanceActionScope
                 {
                     Reason = reasons,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                    RecommendedValues = debug
+                    RecommendedValues = itemsToModify
                 };
                 return r;
             }
@@ -160,7 +160,7 @@ namespace RecommendationProvider.Services.Performance
             if (entry is RegistryPerformanceEntry p)
             {
                 var items = p.RegKeyItems;
-                var debug = new Dictionary<RegKeyItem, dynamic?>();
+                var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                 foreach (var items1 in items.Where(r => r.KeyName.Equals("NoNetCrawling")))
                 {
                     if (items1?.RegKey != null)
@@ -174,7 +174,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (value != (int)r.RecommendedValue)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NoNetCrawling");
-                                    debug.Add(items1, r.RecommendedValue);
+                                    itemsToModify.Add(items1, r.RecommendedValue);
                                 }
                             }
                             else if (iniCmp is string strValue)
@@ -182,7 +182,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (strValue.Equals(r.RecommendedValue.ToString()) == false)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NoNetCrawling");
-                                    debug.Add(items1, r.RecommendedValue.ToString());
+                                    itemsToModify.Add(items1, r.RecommendedValue.ToString());
                                 }
                             }
                         }
@@ -193,14 +193,14 @@ namespace RecommendationProvider.Services.Performance
                     }
                 }
 
-                if (debug.Any() == false)
+                if (itemsToModify.Any() == false)
                     return null;
 
                 r.ActionScope = new PerformanceActionScope
                 {
                     Reason = reasons,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                    RecommendedValues = debug
+                    RecommendedValues = itemsToModify
                 };
                 return r;
             }
@@ -224,7 +224,7 @@ namespace RecommendationProvider.Services.Performance
             if (entry is RegistryPerformanceEntry p)
             {
                 var items = p.RegKeyItems;
-                var debug = new Dictionary<RegKeyItem, dynamic?>();
+                var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                 // First() throws if either key name is absent from the entry; the caller's catch
                 // turns that into null.
                 var item1 = items.Where(r => r.KeyName.Equals("MaxConnectionsPerServer")).First();
@@ -245,7 +245,7 @@ namespace RecommendationProvider.Services.Performance
                             if (value != (int)r.RecommendedValue)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                                debug.Add(item1, r.RecommendedValue);
+                                itemsToModify.Add(item1, r.RecommendedValue);
                             }
                         }
                         else if (iniCmp is string strValue)
@@ -253,14 +253,14 @@ namespace RecommendationProvider.Services.Performance
                             if (strValue.Equals(r.RecommendedValue.ToString()) == false)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                                debug.Add(item1, r.RecommendedValue.ToString());
+                                itemsToModify.Add(item1, r.RecommendedValue.ToString());
                             }
                         }
                     }
                     else
                     {
                         reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                        debug.Add(item1, r.RecommendedValue);
+                        itemsToModify.Add(item1, r.RecommendedValue);
                     }
                 }
 
@@ -277,7 +277,7 @@ namespace RecommendationProvider.Services.Performance
                             if (intVal < (int)r.RecommendedValue)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                                debug.Add(item2, r.RecommendedValue);
+                                itemsToModify.Add(item2, r.RecommendedValue);
                             }
                         }
                         else if (iniCmp is string stringVal)
@@ -291,7 +291,7 @@ namespace RecommendationProvider.Services.Performance
                                     if (int.Parse(stringVal) < (int)r.RecommendedValue)
                                     {
                                         reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                                        debug.Add(item2, r.RecommendedValue);
+                                        itemsToModify.Add(item2, r.RecommendedValue);
                                     }
                                 }
                                 catch (Exception e)
@@ -305,27 +305,27 @@ namespace RecommendationProvider.Services.Performance
                             {
                                 // An empty string is treated like a missing value and flagged.
                                 reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                                debug.Add(item2, r.RecommendedValue);
+                                itemsToModify.Add(item2, r.RecommendedValue);
                             }
                         }
                     }
                     else
                     {
                         reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                        debug.Add(item2, r.RecommendedValue);
+                        itemsToModify.Add(item2, r.RecommendedValue);
                     }
                 }
 
                 // Both keys may be flagged; they are distinct dictionary keys, so the two Add
                 // calls do not collide.
-                if (debug.Any() == false)
+                if (itemsToModify.Any() == false)
                     return null;
 
                 r.ActionScope = new PerformanceActionScope
                 {
                     Reason = reasons,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                    RecommendedValues = debug
+                    RecommendedValues = itemsToModify
                 };
                 return r;
             }
