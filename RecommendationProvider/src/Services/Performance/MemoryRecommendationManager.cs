@@ -120,12 +120,12 @@ namespace RecommendationProvider.Services.Performance
             {
                 var items = p.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
-                foreach (var items1 in items.Where(r => r.KeyName.Equals("EnableSuperFetch") ||
+                foreach (var item in items.Where(r => r.KeyName.Equals("EnableSuperFetch") ||
                                                         r.KeyName.Equals("EnablePrefetcher")))
                 {
-                    if (items1?.RegKey != null)
+                    if (item?.RegKey != null)
                     {
-                        var valObj = items1.GetValue();
+                        var valObj = item.GetValue();
 
                         // Set when the current value differs from the recommended 0, as an int or
                         // as a string.
@@ -158,12 +158,12 @@ namespace RecommendationProvider.Services.Performance
                                         // Add throws on a duplicate key; each key is visited only
                                         // once per loop, so the OS branch is the only place that
                                         // adds and the SSD branch uses the indexer.
-                                        itemsToModify.Add(items1, r.RecommendedValue);
+                                        itemsToModify.Add(item, r.RecommendedValue);
                                     }
                                 }
                                 else if (valObj is string strVal1 && !strVal1.Equals(r.RecommendedValue.ToString()))
                                 {
-                                    itemsToModify.Add(items1, r.RecommendedValue.ToString());
+                                    itemsToModify.Add(item, r.RecommendedValue.ToString());
                                 }
                             }
 
@@ -174,12 +174,12 @@ namespace RecommendationProvider.Services.Performance
                                 {
                                     if (val2 != (int)r.RecommendedValue)
                                     {
-                                        itemsToModify[items1] = r.RecommendedValue;
+                                        itemsToModify[item] = r.RecommendedValue;
                                     }
                                 }
                                 else if (valObj is string strVal2 && !strVal2.Equals(r.RecommendedValue.ToString()))
                                 {
-                                    itemsToModify[items1] = r.RecommendedValue.ToString();
+                                    itemsToModify[item] = r.RecommendedValue.ToString();
                                 }
                             }
                         }
@@ -226,28 +226,28 @@ namespace RecommendationProvider.Services.Performance
             var reasons = "";
             if (entry is RegistryPerformanceEntry p)
             {
-                var item = p.RegKeyItems;
+                var items = p.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
-                foreach (var items1 in item.Where(r => r.KeyName.Equals("AlwaysUnloadDLL")))
+                foreach (var item in items.Where(r => r.KeyName.Equals("AlwaysUnloadDLL")))
                 {
                     // Installed memory is summed in bytes and divided by 1 GiB using integer
                     // division, so 2.9 GiB counts as 2 and still qualifies; 3 GiB or more skips
                     // the key.
-                    if (items1?.RegKey != null && _infoController.GetMemory().Aggregate(0ul, (sum, memory) => sum + memory.Size) / (1024 * 1024 * 1024) <= 2)
+                    if (item?.RegKey != null && _infoController.GetMemory().Aggregate(0ul, (sum, memory) => sum + memory.Size) / (1024 * 1024 * 1024) <= 2)
                     {
                         // GetValue is read once here and again in the string branch below; both
                         // reads must yield the same type for the parse to run.
-                        var iniCmp = items1?.GetValue();
+                        var iniCmp = item?.GetValue();
 
                         if (iniCmp is int value)
                         {
                             if (value != (int)r.RecommendedValue)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.UnloadDLL");
-                                itemsToModify.Add(items1, r.RecommendedValue);
+                                itemsToModify.Add(item, r.RecommendedValue);
                             }
                         }
-                        else if (items1?.GetValue() is string strValue)
+                        else if (item?.GetValue() is string strValue)
                         {
                             try
                             {
@@ -257,7 +257,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (iVal != (int)r.RecommendedValue)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.UnloadDLL");
-                                    itemsToModify.Add(items1, r.RecommendedValue);
+                                    itemsToModify.Add(item, r.RecommendedValue);
                                 }
                             }
                             catch (FormatException fe)
@@ -310,9 +310,9 @@ namespace RecommendationProvider.Services.Performance
                     var reasons = "";
                     var items = p.RegKeyItems;
                     var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
-                    foreach (var items1 in items.Where(r => r.KeyName.Equals("DisablePagingExecutive")))
+                    foreach (var item in items.Where(r => r.KeyName.Equals("DisablePagingExecutive")))
                     {
-                        if (items1?.RegKey != null)
+                        if (item?.RegKey != null)
                         {
                             ulong memSize = 0;
                             foreach (var memory in _infoController.GetMemory())
@@ -324,7 +324,7 @@ namespace RecommendationProvider.Services.Performance
                             // as low memory.
                             if (memSize / (1024 * 1024 * 1024) <= 2)
                             {
-                                var val = items1.GetValue();
+                                var val = item.GetValue();
 
                                 if (val != null)
                                 {
@@ -336,7 +336,7 @@ namespace RecommendationProvider.Services.Performance
                                             // Only this low-memory branch uses Add; the SSD branch
                                             // below uses the indexer, so a key flagged by both is
                                             // overwritten instead of throwing.
-                                            itemsToModify.Add(items1, r.RecommendedValue);
+                                            itemsToModify.Add(item, r.RecommendedValue);
                                         }
                                     }
                                     else if (val is string strVal)
@@ -344,7 +344,7 @@ namespace RecommendationProvider.Services.Performance
                                         if (strVal.Equals(r.RecommendedValue.ToString()) == false)
                                         {
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.LowMemory");
-                                            itemsToModify.Add(items1, r.RecommendedValue);
+                                            itemsToModify.Add(item, r.RecommendedValue);
                                         }
                                     }
                                 }
@@ -360,7 +360,7 @@ namespace RecommendationProvider.Services.Performance
                             // the SSD reason wins because it is assigned last.
                             if (isSsd.Value == true)
                             {
-                                var val = items1.GetValue();
+                                var val = item.GetValue();
 
                                 if (val != null)
                                 {
@@ -370,7 +370,7 @@ namespace RecommendationProvider.Services.Performance
                                         {
                                             r.RecommendedValue = r.RecommendedValue;
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.SSD");
-                                            itemsToModify[items1] = r.RecommendedValue;
+                                            itemsToModify[item] = r.RecommendedValue;
                                         }
                                     }
                                     else if (val is string strVal)
@@ -379,7 +379,7 @@ namespace RecommendationProvider.Services.Performance
                                         {
                                             r.RecommendedValue = r.RecommendedValue;
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.SSD");
-                                            itemsToModify[items1] = r.RecommendedValue;
+                                            itemsToModify[item] = r.RecommendedValue;
                                         }
                                     }
                                 }

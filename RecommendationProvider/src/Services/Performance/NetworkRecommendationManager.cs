@@ -90,11 +90,11 @@ namespace RecommendationProvider.Services.Performance
             {
                 var items = p.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
-                foreach (var items1 in items.Where(r => r.KeyName.Equals("LinkResolveIgnoreLinkInfo")))
+                foreach (var item in items.Where(r => r.KeyName.Equals("LinkResolveIgnoreLinkInfo")))
                 {
-                    if (items1?.RegKey != null)
+                    if (item?.RegKey != null)
                     {
-                        var iniCmp = items1.GetValue();
+                        var iniCmp = item.GetValue();
 
                         if (iniCmp != null)
                         {
@@ -103,7 +103,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (value != (int)r.RecommendedValue)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NetworkMapping");
-                                    itemsToModify.Add(items1, r.RecommendedValue);
+                                    itemsToModify.Add(item, r.RecommendedValue);
                                 }
                             }
                             else if (iniCmp is string strValue)
@@ -113,7 +113,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (strValue.Equals(r.RecommendedValue.ToString()) == false)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NetworkMapping");
-                                    itemsToModify.Add(items1, r.RecommendedValue.ToString());
+                                    itemsToModify.Add(item, r.RecommendedValue.ToString());
                                 }
                             }
                         }
@@ -161,11 +161,11 @@ namespace RecommendationProvider.Services.Performance
             {
                 var items = p.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
-                foreach (var items1 in items.Where(r => r.KeyName.Equals("NoNetCrawling")))
+                foreach (var item in items.Where(r => r.KeyName.Equals("NoNetCrawling")))
                 {
-                    if (items1?.RegKey != null)
+                    if (item?.RegKey != null)
                     {
-                        var iniCmp = items1.GetValue();
+                        var iniCmp = item.GetValue();
 
                         if (iniCmp != null)
                         {
@@ -174,7 +174,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (value != (int)r.RecommendedValue)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NoNetCrawling");
-                                    itemsToModify.Add(items1, r.RecommendedValue);
+                                    itemsToModify.Add(item, r.RecommendedValue);
                                 }
                             }
                             else if (iniCmp is string strValue)
@@ -182,7 +182,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (strValue.Equals(r.RecommendedValue.ToString()) == false)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NoNetCrawling");
-                                    itemsToModify.Add(items1, r.RecommendedValue.ToString());
+                                    itemsToModify.Add(item, r.RecommendedValue.ToString());
                                 }
                             }
                         }
