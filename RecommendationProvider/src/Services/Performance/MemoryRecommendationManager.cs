@@ -237,9 +237,9 @@ namespace RecommendationProvider.Services.Performance
                     {
                         // GetValue is read once here and again in the string branch below; both
                         // reads must yield the same type for the parse to run.
-                        var iniCmp = item?.GetValue();
+                        var currentValue = item?.GetValue();
 
-                        if (iniCmp is int value)
+                        if (currentValue is int value)
                         {
                             if (value != (int)r.RecommendedValue)
                             {

@@ -94,11 +94,11 @@ namespace RecommendationProvider.Services.Performance
                 {
                     if (item?.RegKey != null)
                     {
-                        var iniCmp = item.GetValue();
+                        var currentValue = item.GetValue();
 
-                        if (iniCmp != null)
+                        if (currentValue != null)
                         {
-                            if (iniCmp is int value)
+                            if (currentValue is int value)
                             {
                                 if (value != (int)r.RecommendedValue)
                                 {
@@ -106,7 +106,7 @@ namespace RecommendationProvider.Services.Performance
                                     itemsToModify.Add(item, r.RecommendedValue);
                                 }
                             }
-                            else if (iniCmp is string strValue)
+                            else if (currentValue is string strValue)
                             {
                                 // String values are compared by text, so "01" counts as different
                                 // from "1" and is flagged.
@@ -165,11 +165,11 @@ namespace RecommendationProvider.Services.Performance
                 {
                     if (item?.RegKey != null)
                     {
-                        var iniCmp = item.GetValue();
+                        var currentValue = item.GetValue();
 
-                        if (iniCmp != null)
+                        if (currentValue != null)
                         {
-                            if (iniCmp is int value)
+                            if (currentValue is int value)
                             {
                                 if (value != (int)r.RecommendedValue)
                                 {
@@ -177,7 +177,7 @@ namespace RecommendationProvider.Services.Performance
                                     itemsToModify.Add(item, r.RecommendedValue);
                                 }
                             }
-                            else if (iniCmp is string strValue)
+                            else if (currentValue is string strValue)
                             {
                                 if (strValue.Equals(r.RecommendedValue.ToString()) == false)
                                 {
@@ -232,13 +232,13 @@ namespace RecommendationProvider.Services.Performance
 
                 if (item1?.RegKey != null)
                 {
-                    var iniCmp = item1.GetValue();
+                    var currentValue = item1.GetValue();
 
                     // Here a missing value is not an abort: it is flagged so the recommended 128
                     // gets written.
-                    if (iniCmp != null)
+                    if (currentValue != null)
                     {
-                        if (iniCmp is int value)
+                        if (currentValue is int value)
                         {
                             // This key must equal 128 exactly; any other value, higher or lower,
                             // is flagged.
@@ -248,7 +248,7 @@ namespace RecommendationProvider.Services.Performance
                                 itemsToModify.Add(item1, r.RecommendedValue);
                             }
                         }
-                        else if (iniCmp is string strValue)
+                        else if (currentValue is string strValue)
                         {
                             if (strValue.Equals(r.RecommendedValue.ToString()) == false)
                             {
@@ -266,11 +266,11 @@ namespace RecommendationProvider.Services.Performance
 
                 if (item2?.RegKey != null)
                 {
-                    var iniCmp = item2.GetValue();
+                    var currentValue = item2.GetValue();
 
-                    if (iniCmp != null)
+                    if (currentValue != null)
                     {
-                        if (iniCmp is int intVal)
+                        if (currentValue is int intVal)
                         {
                             // For the second key only an int value below 128 is flagged; e.g. 200
                             // is left as is.
@@ -280,7 +280,7 @@ namespace RecommendationProvider.Services.Performance
                                 itemsToModify.Add(item2, r.RecommendedValue);
                             }
                         }
-                        else if (iniCmp is string stringVal)
+                        else if (currentValue is string stringVal)
                         {
                             if (string.IsNullOrEmpty(stringVal) == false)
                             {
