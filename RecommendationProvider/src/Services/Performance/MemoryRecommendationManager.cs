@@ -104,7 +104,7 @@ namespace RecommendationProvider.Services.Performance
         /// <returns>A possibly not null recommendation</returns>
         private Recommendation? GetPrefetchingRecommendation(IPerformanceEntry entry)
         {
-            var r = new PerformanceRecommendation(_appInfo)
+            var recommendation = new PerformanceRecommendation(_appInfo)
             {
                 Name = entry.Name,
                 Category = RecommendationCategory.Performance,
@@ -116,9 +116,9 @@ namespace RecommendationProvider.Services.Performance
             // all.
             var isSsd = _crawlerEntries.Where(d => d.Name == "isSSD").First();
             var reasons = "";
-            if (entry is RegistryPerformanceEntry p)
+            if (entry is RegistryPerformanceEntry reg)
             {
-                var items = p.RegKeyItems;
+                var items = reg.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                 foreach (var item in items.Where(r => r.KeyName.Equals("EnableSuperFetch") ||
                                                         r.KeyName.Equals("EnablePrefetcher")))
@@ -134,12 +134,12 @@ namespace RecommendationProvider.Services.Performance
                         {
                             if (valObj is int val)
                             {
-                                if (val != (int)r.RecommendedValue)
+                                if (val != (int)recommendation.RecommendedValue)
                                 {
                                     valueField = true;
                                 }
                             }
-                            else if (valObj is string strVal && !strVal.Equals(r.RecommendedValue.ToString()))
+                            else if (valObj is string strVal && !strVal.Equals(recommendation.RecommendedValue.ToString()))
                             {
                                 valueField = true;
                             }
@@ -153,17 +153,17 @@ namespace RecommendationProvider.Services.Performance
                                 reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.Superfetch.OS");
                                 if (valObj is int val1)
                                 {
-                                    if (val1 != (int)r.RecommendedValue)
+                                    if (val1 != (int)recommendation.RecommendedValue)
                                     {
                                         // Add throws on a duplicate key; each key is visited only
                                         // once per loop, so the OS branch is the only place that
                                         // adds and the SSD branch uses the indexer.
-                                        itemsToModify.Add(item, r.RecommendedValue);
+                                        itemsToModify.Add(item, recommendation.RecommendedValue);
                                     }
                                 }
-                                else if (valObj is string strVal1 && !strVal1.Equals(r.RecommendedValue.ToString()))
+                                else if (valObj is string strVal1 && !strVal1.Equals(recommendation.RecommendedValue.ToString()))
                                 {
-                                    itemsToModify.Add(item, r.RecommendedValue.ToString());
+                                    itemsToModify.Add(item, recommendation.RecommendedValue.ToString());
                                 }
                             }
 
@@ -172,14 +172,14 @@ namespace RecommendationProvider.Services.Performance
                                 reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.Superfetch.SSD");
                                 if (valObj is int val2)
                                 {
-                                    if (val2 != (int)r.RecommendedValue)
+                                    if (val2 != (int)recommendation.RecommendedValue)
                                     {
-                                        itemsToModify[item] = r.RecommendedValue;
+                                        itemsToModify[item] = recommendation.RecommendedValue;
                                     }
                                 }
-                                else if (valObj is string strVal2 && !strVal2.Equals(r.RecommendedValue.ToString()))
+                                else if (valObj is string strVal2 && !strVal2.Equals(recommendation.RecommendedValue.ToString()))
                                 {
-                                    itemsToModify[item] = r.RecommendedValue.ToString();
+                                    itemsToModify[item] = recommendation.RecommendedValue.ToString();
                                 }
                             }
                         }
@@ -197,13 +197,13 @@ namespace RecommendationProvider.Services.Performance
                 if (itemsToModify.Any() == false)
                     return null;
 
-                r.ActionScope = new PerformanceActionScope
+                recommendation.ActionScope = new PerformanceActionScope
                 {
                     Reason = reasons,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
                     RecommendedValues = itemsToModify
                 };
-                return r;
+                return recommendation;
             }
             return null;
         }
@@ -216,7 +216,7 @@ namespace RecommendationProvider.Services.Performance
         /// <returns>A possibly not null recommendation</returns>
         private Recommendation? GetUnloadDllRecommendation(IPerformanceEntry entry)
         {
-            var r = new PerformanceRecommendation(_appInfo)
+            var recommendation = new PerformanceRecommendation(_appInfo)
             {
                 Name = entry.Name,
                 Category = RecommendationCategory.Performance,
@@ -224,9 +224,9 @@ namespace RecommendationProvider.Services.Performance
             };
 
             var reasons = "";
-            if (entry is RegistryPerformanceEntry p)
+            if (entry is RegistryPerformanceEntry reg)
             {
-                var items = p.RegKeyItems;
+                var items = reg.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                 foreach (var item in items.Where(r => r.KeyName.Equals("AlwaysUnloadDLL")))
                 {
@@ -241,10 +241,10 @@ namespace RecommendationProvider.Services.Performance
 
                         if (currentValue is int value)
                         {
-                            if (value != (int)r.RecommendedValue)
+                            if (value != (int)recommendation.RecommendedValue)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.UnloadDLL");
-                                itemsToModify.Add(item, r.RecommendedValue);
+                                itemsToModify.Add(item, recommendation.RecommendedValue);
                             }
                         }
                         else if (item?.GetValue() is string strValue)
@@ -254,10 +254,10 @@ namespace RecommendationProvider.Services.Performance
                                 // A value such as "1" matches and gives no suggestion; a
                                 // non-numeric string is logged and the key is skipped.
                                 int iVal = int.Parse(strValue);
-                                if (iVal != (int)r.RecommendedValue)
+                                if (iVal != (int)recommendation.RecommendedValue)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.UnloadDLL");
-                                    itemsToModify.Add(item, r.RecommendedValue);
+                                    itemsToModify.Add(item, recommendation.RecommendedValue);
                                 }
                             }
                             catch (FormatException fe)
@@ -275,13 +275,13 @@ namespace RecommendationProvider.Services.Performance
                 if (itemsToModify.Any() == false)
                     return null;
 
-                r.ActionScope = new PerformanceActionScope
+                recommendation.ActionScope = new PerformanceActionScope
                 {
                     Reason = reasons,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
                     RecommendedValues = itemsToModify
                 };
-                return r;
+                return recommendation;
             }
 
             return null;
@@ -299,16 +299,16 @@ namespace RecommendationProvider.Services.Performance
             var isSsd = _crawlerEntries.Where(d => d.Name == "isSSD").FirstOrDefault();
             if (isSsd != null)
             {
-                var r = new PerformanceRecommendation(_appInfo)
+                var recommendation = new PerformanceRecommendation(_appInfo)
                 {
                     Name = entry.Name,
                     Category = RecommendationCategory.Performance,
                     RecommendedValue = isSsd.Value == true ? 0 : 1
                 };
-                if (entry is RegistryPerformanceEntry p)
+                if (entry is RegistryPerformanceEntry reg)
                 {
                     var reasons = "";
-                    var items = p.RegKeyItems;
+                    var items = reg.RegKeyItems;
                     var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                     foreach (var item in items.Where(r => r.KeyName.Equals("DisablePagingExecutive")))
                     {
@@ -330,21 +330,21 @@ namespace RecommendationProvider.Services.Performance
                                 {
                                     if (val is int intVal)
                                     {
-                                        if (intVal != (int)r.RecommendedValue)
+                                        if (intVal != (int)recommendation.RecommendedValue)
                                         {
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.LowMemory");
                                             // Only this low-memory branch uses Add; the SSD branch
                                             // below uses the indexer, so a key flagged by both is
                                             // overwritten instead of throwing.
-                                            itemsToModify.Add(item, r.RecommendedValue);
+                                            itemsToModify.Add(item, recommendation.RecommendedValue);
                                         }
                                     }
                                     else if (val is string strVal)
                                     {
-                                        if (strVal.Equals(r.RecommendedValue.ToString()) == false)
+                                        if (strVal.Equals(recommendation.RecommendedValue.ToString()) == false)
                                         {
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.LowMemory");
-                                            itemsToModify.Add(item, r.RecommendedValue);
+                                            itemsToModify.Add(item, recommendation.RecommendedValue);
                                         }
                                     }
                                 }
@@ -366,20 +366,20 @@ namespace RecommendationProvider.Services.Performance
                                 {
                                     if (val is int intVal)
                                     {
-                                        if (intVal != (int)r.RecommendedValue)
+                                        if (intVal != (int)recommendation.RecommendedValue)
                                         {
-                                            r.RecommendedValue = r.RecommendedValue;
+                                            recommendation.RecommendedValue = recommendation.RecommendedValue;
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.SSD");
-                                            itemsToModify[item] = r.RecommendedValue;
+                                            itemsToModify[item] = recommendation.RecommendedValue;
                                         }
                                     }
                                     else if (val is string strVal)
                                     {
-                                        if (strVal.Equals(r.RecommendedValue.ToString()) == false)
+                                        if (strVal.Equals(recommendation.RecommendedValue.ToString()) == false)
                                         {
-                                            r.RecommendedValue = r.RecommendedValue;
+                                            recommendation.RecommendedValue = recommendation.RecommendedValue;
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.SSD");
-                                            itemsToModify[item] = r.RecommendedValue;
+                                            itemsToModify[item] = recommendation.RecommendedValue;
                                         }
                                     }
                                 }
@@ -394,13 +394,13 @@ namespace RecommendationProvider.Services.Performance
                     if (itemsToModify.Any() == false)
                         return null;
 
-                    r.ActionScope = new PerformanceActionScope
+                    recommendation.ActionScope = new PerformanceActionScope
                     {
                         Reason = reasons,
                         ActionSuggestion = RecommendationSuggestion.ChangeValue,
                         RecommendedValues = itemsToModify
                     };
-                    return r;
+                    return recommendation;
                 }
             }
 

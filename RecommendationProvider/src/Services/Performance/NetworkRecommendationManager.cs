@@ -78,7 +78,7 @@ namespace RecommendationProvider.Services.Performance
         /// <returns>A possibly not null recommendation</returns>
         private Recommendation? GetNetworkMappingRecommendation(IPerformanceEntry entry)
         {
-            var r = new PerformanceRecommendation(_appInfo)
+            var recommendation = new PerformanceRecommendation(_appInfo)
             {
                 Name = entry.Name,
                 Category = RecommendationCategory.Performance,
@@ -86,9 +86,9 @@ namespace RecommendationProvider.Services.Performance
             };
 
             var reasons = "";
-            if (entry is RegistryPerformanceEntry p)
+            if (entry is RegistryPerformanceEntry reg)
             {
-                var items = p.RegKeyItems;
+                var items = reg.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                 foreach (var item in items.Where(r => r.KeyName.Equals("LinkResolveIgnoreLinkInfo")))
                 {
@@ -100,20 +100,20 @@ namespace RecommendationProvider.Services.Performance
                         {
                             if (currentValue is int value)
                             {
-                                if (value != (int)r.RecommendedValue)
+                                if (value != (int)recommendation.RecommendedValue)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NetworkMapping");
-                                    itemsToModify.Add(item, r.RecommendedValue);
+                                    itemsToModify.Add(item, recommendation.RecommendedValue);
                                 }
                             }
                             else if (currentValue is string strValue)
                             {
                                 // String values are compared by text, so "01" counts as different
                                 // from "1" and is flagged.
-                                if (strValue.Equals(r.RecommendedValue.ToString()) == false)
+                                if (strValue.Equals(recommendation.RecommendedValue.ToString()) == false)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NetworkMapping");
-                                    itemsToModify.Add(item, r.RecommendedValue.ToString());
+                                    itemsToModify.Add(item, recommendation.RecommendedValue.ToString());
                                 }
                             }
                         }
@@ -130,13 +130,13 @@ namespace RecommendationProvider.Services.Performance
                 if (itemsToModify.Any() == false)
                     return null;
 
-                r.ActionScope = new PerformanceActionScope
+                recommendation.ActionScope = new PerformanceActionScope
                 {
                     Reason = reasons,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
                     RecommendedValues = itemsToModify
                 };
-                return r;
+                return recommendation;
             }
             return null;
         }
@@ -149,7 +149,7 @@ namespace RecommendationProvider.Services.Performance
         /// <returns>A possibly not null recommendation</returns>
         private Recommendation? GetNoNetRecommendation(IPerformanceEntry entry)
         {
-            var r = new PerformanceRecommendation(_appInfo)
+            var recommendation = new PerformanceRecommendation(_appInfo)
             {
                 Name = entry.Name,
                 Category = RecommendationCategory.Performance,
@@ -157,9 +157,9 @@ namespace RecommendationProvider.Services.Performance
             };
 
             var reasons = "";
-            if (entry is RegistryPerformanceEntry p)
+            if (entry is RegistryPerformanceEntry reg)
             {
-                var items = p.RegKeyItems;
+                var items = reg.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                 foreach (var item in items.Where(r => r.KeyName.Equals("NoNetCrawling")))
                 {
@@ -171,18 +171,18 @@ namespace RecommendationProvider.Services.Performance
                         {
                             if (currentValue is int value)
                             {
-                                if (value != (int)r.RecommendedValue)
+                                if (value != (int)recommendation.RecommendedValue)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NoNetCrawling");
-                                    itemsToModify.Add(item, r.RecommendedValue);
+                                    itemsToModify.Add(item, recommendation.RecommendedValue);
                                 }
                             }
                             else if (currentValue is string strValue)
                             {
-                                if (strValue.Equals(r.RecommendedValue.ToString()) == false)
+                                if (strValue.Equals(recommendation.RecommendedValue.ToString()) == false)
                                 {
                                     reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.NoNetCrawling");
-                                    itemsToModify.Add(item, r.RecommendedValue.ToString());
+                                    itemsToModify.Add(item, recommendation.RecommendedValue.ToString());
                                 }
                             }
                         }
@@ -196,13 +196,13 @@ namespace RecommendationProvider.Services.Performance
                 if (itemsToModify.Any() == false)
                     return null;
 
-                r.ActionScope = new PerformanceActionScope
+                recommendation.ActionScope = new PerformanceActionScope
                 {
                     Reason = reasons,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
                     RecommendedValues = itemsToModify
                 };
-                return r;
+                return recommendation;
             }
             return null;
         }
@@ -213,7 +213,7 @@ namespace RecommendationProvider.Services.Performance
         /// </summary>
         private Recommendation? GetMaxConnectionRecommendation(IPerformanceEntry entry)
         {
-            var r = new PerformanceRecommendation(_appInfo)
+            var recommendation = new PerformanceRecommendation(_appInfo)
             {
                 Name = entry.Name,
                 Category = RecommendationCategory.Performance,
@@ -221,9 +221,9 @@ namespace RecommendationProvider.Services.Performance
             };
 
             var reasons = "";
-            if (entry is RegistryPerformanceEntry p)
+            if (entry is RegistryPerformanceEntry reg)
             {
-                var items = p.RegKeyItems;
+                var items = reg.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, dynamic?>();
                 // First() throws if either key name is absent from the entry; the caller's catch
                 // turns that into null.
@@ -242,25 +242,25 @@ namespace RecommendationProvider.Services.Performance
                         {
                             // This key must equal 128 exactly; any other value, higher or lower,
                             // is flagged.
-                            if (value != (int)r.RecommendedValue)
+                            if (value != (int)recommendation.RecommendedValue)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                                itemsToModify.Add(item1, r.RecommendedValue);
+                                itemsToModify.Add(item1, recommendation.RecommendedValue);
                             }
                         }
                         else if (currentValue is string strValue)
                         {
-                            if (strValue.Equals(r.RecommendedValue.ToString()) == false)
+                            if (strValue.Equals(recommendation.RecommendedValue.ToString()) == false)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                                itemsToModify.Add(item1, r.RecommendedValue.ToString());
+                                itemsToModify.Add(item1, recommendation.RecommendedValue.ToString());
                             }
                         }
                     }
                     else
                     {
                         reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                        itemsToModify.Add(item1, r.RecommendedValue);
+                        itemsToModify.Add(item1, recommendation.RecommendedValue);
                     }
                 }
 
@@ -274,10 +274,10 @@ namespace RecommendationProvider.Services.Performance
                         {
                             // For the second key only an int value below 128 is flagged; e.g. 200
                             // is left as is.
-                            if (intVal < (int)r.RecommendedValue)
+                            if (intVal < (int)recommendation.RecommendedValue)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                                itemsToModify.Add(item2, r.RecommendedValue);
+                                itemsToModify.Add(item2, recommendation.RecommendedValue);
                             }
                         }
                         else if (currentValue is string stringVal)
@@ -288,10 +288,10 @@ namespace RecommendationProvider.Services.Performance
                                 {
                                     // As for an int value, only values below 128 are flagged,
                                     // e.g. "64" is flagged and "200" is kept.
-                                    if (int.Parse(stringVal) < (int)r.RecommendedValue)
+                                    if (int.Parse(stringVal) < (int)recommendation.RecommendedValue)
                                     {
                                         reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                                        itemsToModify.Add(item2, r.RecommendedValue);
+                                        itemsToModify.Add(item2, recommendation.RecommendedValue);
                                     }
                                 }
                                 catch (Exception e)
@@ -305,14 +305,14 @@ namespace RecommendationProvider.Services.Performance
                             {
                                 // An empty string is treated like a missing value and flagged.
                                 reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                                itemsToModify.Add(item2, r.RecommendedValue);
+                                itemsToModify.Add(item2, recommendation.RecommendedValue);
                             }
                         }
                     }
                     else
                     {
                         reasons = _language.GetTranslation("RecommendationProvider.Network.Reason.MaxConnection");
-                        itemsToModify.Add(item2, r.RecommendedValue);
+                        itemsToModify.Add(item2, recommendation.RecommendedValue);
                     }
                 }
 
@@ -321,13 +321,13 @@ namespace RecommendationProvider.Services.Performance
                 if (itemsToModify.Any() == false)
                     return null;
 
-                r.ActionScope = new PerformanceActionScope
+                recommendation.ActionScope = new PerformanceActionScope
                 {
                     Reason = reasons,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
                     RecommendedValues = itemsToModify
                 };
-                return r;
+                return recommendation;
             }
             return null;
         }
