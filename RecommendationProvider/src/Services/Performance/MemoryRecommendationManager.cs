@@ -368,7 +368,6 @@ namespace RecommendationProvider.Services.Performance
                                     {
                                         if (intVal != (int)recommendation.RecommendedValue)
                                         {
-                                            recommendation.RecommendedValue = recommendation.RecommendedValue;
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.SSD");
                                             itemsToModify[item] = recommendation.RecommendedValue;
                                         }
@@ -377,7 +376,6 @@ namespace RecommendationProvider.Services.Performance
                                     {
                                         if (strVal.Equals(recommendation.RecommendedValue.ToString()) == false)
                                         {
-                                            recommendation.RecommendedValue = recommendation.RecommendedValue;
                                             reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.DisablePagingExecutive.SSD");
                                             itemsToModify[item] = recommendation.RecommendedValue;
                                         }
