@@ -86,7 +86,7 @@ namespace RecommendationProvider.Services.Performance
                     case PerformanceIndicator.UnloadDLL:
                         return GetUnloadDllRecommendation(entry);
                     case PerformanceIndicator.DisablePagingExecutive:
-                        return DisablePagingExecutiveRecommendation(entry);
+                        return GetDisablePagingExecutiveRecommendation(entry);
                 }
             }
             catch (Exception e)
@@ -292,7 +292,7 @@ namespace RecommendationProvider.Services.Performance
         /// </summary>
         /// <param name="entry">Entry for what the recommendation is</param>
         /// <returns>A possibly not null recommendation</returns>
-        private Recommendation? DisablePagingExecutiveRecommendation(IPerformanceEntry entry)
+        private Recommendation? GetDisablePagingExecutiveRecommendation(IPerformanceEntry entry)
         {
             // Unlike prefetching, a missing "isSSD" entry is tolerated here and simply produces no
             // recommendation.
