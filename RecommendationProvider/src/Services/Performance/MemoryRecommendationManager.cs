@@ -129,26 +129,26 @@ namespace RecommendationProvider.Services.Performance
 
                         // Set when the current value differs from the recommended 0, as an int or
                         // as a string.
-                        var valueField = false;
+                        var valueDiffers = false;
                         if (valObj != null)
                         {
                             if (valObj is int val)
                             {
                                 if (val != (int)recommendation.RecommendedValue)
                                 {
-                                    valueField = true;
+                                    valueDiffers = true;
                                 }
                             }
                             else if (valObj is string strVal && !strVal.Equals(recommendation.RecommendedValue.ToString()))
                             {
-                                valueField = true;
+                                valueDiffers = true;
                             }
                             
                             // The OS check runs before the SSD check, so on an SSD system the SSD
                             // reason overwrites the OS reason and the indexer assignment below
                             // replaces any entry added here.
                             if ((WindowsVersionHelper.Version == WindowsVersion.Windows8_1 ||
-                                 WindowsVersionHelper.Version == WindowsVersion.Windows7) && valueField)
+                                 WindowsVersionHelper.Version == WindowsVersion.Windows7) && valueDiffers)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.Superfetch.OS");
                                 if (valObj is int val1)
@@ -167,7 +167,7 @@ namespace RecommendationProvider.Services.Performance
                                 }
                             }
 
-                            if (isSsd.Value == true && valueField)
+                            if (isSsd.Value == true && valueDiffers)
                             {
                                 reasons = _language.GetTranslation("RecommendationProvider.Memory.Reason.Superfetch.SSD");
                                 if (valObj is int val2)
