@@ -72,7 +72,7 @@ namespace RecommendationProvider.Services.Performance
             if (reg != null)
             {
                 var items = reg.RegKeyItems;
-                var regKeChecklist = new Dictionary<RegKeyItem, object>();
+                var itemsToModify = new Dictionary<RegKeyItem, object>();
                 // Only items named NtfsDisable8dot3NameCreation are checked; an entry with none of
                 // them yields an empty checklist and so no recommendation.
                 foreach (var regKeyItem in items.Where(r => r.KeyName.Equals("NtfsDisable8dot3NameCreation")))
@@ -92,7 +92,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (i == (int)recommendation.RecommendedValue)
                                     continue;
                                 reason = _language.GetTranslation("RecommendationProvider.Ntfs.Reason.Dot3Name");
-                                regKeChecklist.Add(regKeyItem, recommendation.RecommendedValue);
+                                itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
                             }
                             else if (value is string s)
                             {
@@ -101,7 +101,7 @@ namespace RecommendationProvider.Services.Performance
                                 if (int.Parse(s) == int.Parse(((int)recommendation.RecommendedValue).ToString()))
                                     continue;
                                 reason = _language.GetTranslation("RecommendationProvider.Ntfs.Reason.Dot3Name");
-                                regKeChecklist.Add(regKeyItem, recommendation.RecommendedValue);
+                                itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
                             }
                             else
                                 return null;
@@ -114,14 +114,14 @@ namespace RecommendationProvider.Services.Performance
 
                 // No differing item means the setting already matches, so no recommendation is
                 // produced.
-                if (!regKeChecklist.Any())
+                if (!itemsToModify.Any())
                     return null;
 
                 recommendation.ActionScope = new PerformanceActionScope()
                 {
                     Reason = reason,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                    RecommendedValues = regKeChecklist
+                    RecommendedValues = itemsToModify
                 };
 
                 return recommendation;
@@ -142,7 +142,7 @@ namespace RecommendationProvider.Services.Performance
             if (reg != null)
             {
                 var items = reg.RegKeyItems;
-                var regKeChecklist = new Dictionary<RegKeyItem, object>();
+                var itemsToModify = new Dictionary<RegKeyItem, object>();
                 var actUser = 0;
                 foreach (var regKeyItem in items.Where(r => r.KeyName.Equals("NoResolveTrack") || r.KeyName.Equals("NoResolveSearch")))
                 {
@@ -178,7 +178,7 @@ namespace RecommendationProvider.Services.Performance
 
                             _log?.Info($"shortcutSearchRecommendation is {recommendation.RecommendedValue} but actual value is {actUser}");
                             reason = _language.GetTranslation("RecommendationProvider.Ntfs.Reason.ShortcutSearch");
-                            regKeChecklist.Add(regKeyItem, recommendation.RecommendedValue);
+                            itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
                         }
 
                     }
@@ -188,14 +188,14 @@ namespace RecommendationProvider.Services.Performance
                     }
                 }
 
-                if (!regKeChecklist.Any())
+                if (!itemsToModify.Any())
                     return null;
 
                 recommendation.ActionScope = new PerformanceActionScope()
                 {
                     Reason = reason,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                    RecommendedValues = regKeChecklist
+                    RecommendedValues = itemsToModify
                 };
 
                 return recommendation;
@@ -216,7 +216,7 @@ namespace RecommendationProvider.Services.Performance
             if (reg != null)
             {
                 var items = reg.RegKeyItems;
-                var regKeChecklist = new Dictionary<RegKeyItem, object>();
+                var itemsToModify = new Dictionary<RegKeyItem, object>();
                 var actUser = 0;
                 foreach (var regKeyItem in items.Where(r => r.KeyName.Equals("NtfsDisableLastAccessUpdate")))
                 {
@@ -246,7 +246,7 @@ namespace RecommendationProvider.Services.Performance
                             if (actUser == (int)recommendation.RecommendedValue)
                                 continue;
                             reason = _language.GetTranslation("RecommendationProvider.Ntfs.Reason.AccessTimeEntrySSD");
-                            regKeChecklist.Add(regKeyItem, recommendation.RecommendedValue);
+                            itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
                         }
                         else
                         {
@@ -255,19 +255,19 @@ namespace RecommendationProvider.Services.Performance
                             if (actUser == (int)recommendation.RecommendedValue)
                                 continue;
                             reason = _language.GetTranslation("RecommendationProvider.Ntfs.Reason.AccessTimeEntrySSD");
-                            regKeChecklist.Add(regKeyItem, recommendation.RecommendedValue);
+                            itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
                         }
                     }
                 }
 
-                if (!regKeChecklist.Any())
+                if (!itemsToModify.Any())
                     return null;
 
                 recommendation.ActionScope = new PerformanceActionScope()
                 {
                     Reason = reason,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                    RecommendedValues = regKeChecklist
+                    RecommendedValues = itemsToModify
                 };
 
                 return recommendation;

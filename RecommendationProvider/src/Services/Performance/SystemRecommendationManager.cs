@@ -75,7 +75,7 @@ namespace RecommendationProvider.Services.Performance
             if (reg != null)
             {
                 var items = reg.RegKeyItems;
-                var regKeChecklist = new Dictionary<RegKeyItem, object>();
+                var itemsToModify = new Dictionary<RegKeyItem, object>();
                 RegKeyItem regKeyItem = null;
                 var regValue = "";
                 // First() throws when no "Logging" item exists, and the exception reaches the
@@ -92,12 +92,12 @@ namespace RecommendationProvider.Services.Performance
                 if (regValue?.Equals("All") == true)
                 {
                     reason = _language.GetTranslation("RecommendationProvider.System.Reason.WinEventLogFilter.All");
-                    regKeChecklist.Add(regKeyItem, recommendation.RecommendedValue);
+                    itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
                 }
                 else if (regValue?.Equals("Nothing") == true)
                 {
                     reason = _language.GetTranslation("RecommendationProvider.System.Reason.WinEventLogFilter.Nothing");
-                    regKeChecklist.Add(regKeyItem, recommendation.RecommendedValue);
+                    itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
                 }
                 else
                     return null;
@@ -106,7 +106,7 @@ namespace RecommendationProvider.Services.Performance
                 {
                     Reason = reason,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                    RecommendedValues = regKeChecklist
+                    RecommendedValues = itemsToModify
                 };
                 return recommendation;
             }
@@ -133,7 +133,7 @@ namespace RecommendationProvider.Services.Performance
                 try
                 {
                     var items = reg.RegKeyItems;
-                    var regKeChecklist = new Dictionary<RegKeyItem, object>();
+                    var itemsToModify = new Dictionary<RegKeyItem, object>();
                     var regKey = items.FirstOrDefault(r => r.KeyName.Equals("MenuShowDelay"));
                     if (regKey != null)
                         regvalue = regKey.GetValue()?.ToString();
@@ -144,12 +144,12 @@ namespace RecommendationProvider.Services.Performance
                     if (int.Parse(regvalue) > (int)recommendation.RecommendedValue) //max 200
                     {
                         reason = _language.GetTranslation("RecommendationProvider.System.Reason.MenuDelay.TooHigh");
-                        regKeChecklist.Add(regKey, recommendation.RecommendedValue);
+                        itemsToModify.Add(regKey, recommendation.RecommendedValue);
                     }
                     else if (int.Parse(regvalue) < (int)recommendation.RecommendedValue)
                     {
                         reason = _language.GetTranslation("RecommendationProvider.System.Reason.MenuDelay.TooLow");
-                        regKeChecklist.Add(regKey, recommendation.RecommendedValue);
+                        itemsToModify.Add(regKey, recommendation.RecommendedValue);
                     }
                     else
                         return null;
@@ -158,7 +158,7 @@ namespace RecommendationProvider.Services.Performance
                     {
                         Reason = reason,
                         ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                        RecommendedValues = regKeChecklist
+                        RecommendedValues = itemsToModify
                     };
                 }
                 catch (Exception ex) when (ex is FormatException || ex is ArgumentNullException)
@@ -200,7 +200,7 @@ namespace RecommendationProvider.Services.Performance
             if (reg != null)
             {
                 var items = reg.RegKeyItems;
-                var regKeChecklist = new Dictionary<RegKeyItem, object>();
+                var itemsToModify = new Dictionary<RegKeyItem, object>();
                 RegKeyItem regKeyItem = null;
                 // Same lookup rule as for "Logging": a missing item throws from First(), and
                 // duplicates leave the value empty, which then fails parsing and returns null.
@@ -221,7 +221,7 @@ namespace RecommendationProvider.Services.Performance
                         if (int.Parse(regvalue) > (int)recommendation.RecommendedValue)
                         {
                             reason = _language.GetTranslation("RecommendationProvider.System.Reason.WinEventLog");
-                            regKeChecklist.Add(regKeyItem, recommendation.RecommendedValue);
+                            itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
                         }
                         else
                             return null;
@@ -239,7 +239,7 @@ namespace RecommendationProvider.Services.Performance
                 {
                     Reason = reason,
                     ActionSuggestion = RecommendationSuggestion.ChangeValue,
-                    RecommendedValues = regKeChecklist
+                    RecommendedValues = itemsToModify
                 };
                 return recommendation;
             }
