@@ -143,7 +143,7 @@ namespace RecommendationProvider.Services.Performance
             {
                 var items = reg.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, object>();
-                var actUser = 0;
+                var currentValue = 0;
                 foreach (var regKeyItem in items.Where(r => r.KeyName.Equals("NoResolveTrack") || r.KeyName.Equals("NoResolveSearch")))
                 {
                     try
@@ -158,25 +158,25 @@ namespace RecommendationProvider.Services.Performance
                             if (value == null)
                                 return null;
 
-                            // A value of any other type leaves actUser holding the previous item's
+                            // A value of any other type leaves currentValue holding the previous item's
                             // value (or 0 for the first item), which is then compared as if it
                             // were read.
                             if (value is int i)
                             {
-                                actUser = i;
+                                currentValue = i;
                             }
                             else if (value is string s)
                             {
-                                actUser = int.Parse(s);
+                                currentValue = int.Parse(s);
                             }
 
                             // Both NoResolveTrack and NoResolveSearch must be 1; each one that
                             // differs is added separately, and the reason text is the same for
                             // both.
-                            if (actUser == (int)recommendation.RecommendedValue)
+                            if (currentValue == (int)recommendation.RecommendedValue)
                                 continue;
 
-                            _log?.Info($"shortcutSearchRecommendation is {recommendation.RecommendedValue} but actual value is {actUser}");
+                            _log?.Info($"shortcutSearchRecommendation is {recommendation.RecommendedValue} but actual value is {currentValue}");
                             reason = _language.GetTranslation("RecommendationProvider.Ntfs.Reason.ShortcutSearch");
                             itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
                         }
@@ -217,7 +217,7 @@ namespace RecommendationProvider.Services.Performance
             {
                 var items = reg.RegKeyItems;
                 var itemsToModify = new Dictionary<RegKeyItem, object>();
-                var actUser = 0;
+                var currentValue = 0;
                 foreach (var regKeyItem in items.Where(r => r.KeyName.Equals("NtfsDisableLastAccessUpdate")))
                 {
                     if (regKeyItem?.RegKey != null)
@@ -228,11 +228,11 @@ namespace RecommendationProvider.Services.Performance
 
                         if (value is int i)
                         {
-                            actUser = i;
+                            currentValue = i;
                         }
                         else if (value is string s)
                         {
-                            actUser = int.Parse(s);
+                            currentValue = int.Parse(s);
                         }
 
                         // From build 17134 on, the target is the DWORD 0x80000001, which reads
@@ -243,7 +243,7 @@ namespace RecommendationProvider.Services.Performance
                             // RecommendedValue is overwritten inside the loop, so the value placed
                             // in the checklist depends on the build, not on the initializer.
                             recommendation.RecommendedValue = unchecked((int)0x80000001);
-                            if (actUser == (int)recommendation.RecommendedValue)
+                            if (currentValue == (int)recommendation.RecommendedValue)
                                 continue;
                             reason = _language.GetTranslation("RecommendationProvider.Ntfs.Reason.AccessTimeEntrySSD");
                             itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
@@ -252,7 +252,7 @@ namespace RecommendationProvider.Services.Performance
                         {
                             // On older builds the plain value 1 is the target.
                             recommendation.RecommendedValue = 1;
-                            if (actUser == (int)recommendation.RecommendedValue)
+                            if (currentValue == (int)recommendation.RecommendedValue)
                                 continue;
                             reason = _language.GetTranslation("RecommendationProvider.Ntfs.Reason.AccessTimeEntrySSD");
                             itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
