@@ -31,7 +31,7 @@ namespace RecommendationProvider.Services.Performance
             _log = log;
             _appInfo = appInfo;
             _language = language;
-            _infoController = new TelriTec.AbInfoController(language, log);
+            _infoController = new AbInfoController(language, log);
         }
 
         /// <summary>

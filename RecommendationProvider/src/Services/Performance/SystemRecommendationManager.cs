@@ -19,7 +19,7 @@ namespace RecommendationProvider.Services.Performance
     internal class SystemRecommendationManager : ICategoryManager
     {
         private readonly AppInformation _appInfo;
-        private readonly SystemCrawler.SystemCrawlerController _crawler;
+        private readonly SystemCrawlerController _crawler;
         private readonly List<DiscoveryEntry> _crawlerEntries;
         private readonly AbLog.Commons.Interfaces.IAbLog _log;
         private readonly AbLanguage.Interface.ILanguage _language;
