@@ -98,7 +98,7 @@ namespace RecommendationProvider.Services.Performance
                             {
                                 // A non-numeric string throws FormatException here, which the
                                 // outer catch in GetItemRecommendation logs before returning null.
-                                if (int.Parse(s) == int.Parse(((int)recommendation.RecommendedValue).ToString()))
+                                if (int.Parse(s) == (int)recommendation.RecommendedValue)
                                     continue;
                                 reason = _language.GetTranslation("RecommendationProvider.Ntfs.Reason.Dot3Name");
                                 itemsToModify.Add(regKeyItem, recommendation.RecommendedValue);
