@@ -165,7 +165,7 @@ namespace RecommendationProvider.Services.Performance
                 {
                     // A non-numeric or null value ends in FormatException or
                     // ArgumentNullException; both return null here.
-                    _log.Error($"{"FormatException: Type: "}{regvalue?.GetType().ToString() ?? "null"}", ex);
+                    _log.Error($"FormatException: Type: {regvalue?.GetType().ToString() ?? "null"}", ex);
                     return null;
                 }
                 catch (Exception ex)
@@ -228,7 +228,7 @@ namespace RecommendationProvider.Services.Performance
                     }
                     catch (FormatException ex)
                     {
-                        _log.Error($"{"FormatException: Type: "}{regvalue?.GetType().ToString() ?? "null"}", ex);
+                        _log.Error($"FormatException: Type: {regvalue?.GetType().ToString() ?? "null"}", ex);
                         return null;
                     }
                 }
