@@ -255,14 +255,14 @@ namespace RecommendationProvider.Services.Performance
                 RecommendedValue = false
             };
 
-            var se = entry as PowershellEntry;
-            if (se != null)
+            var powershellEntry = entry as PowershellEntry;
+            if (powershellEntry != null)
             {
                 try
                 {
                     // Recommends disabling whenever the feature reports enabled; the action
                     // carries no RecommendedValues, unlike the registry checks.
-                    if (!((bool)recommendation.RecommendedValue).Equals(se.IsEnabled))                    
+                    if (!((bool)recommendation.RecommendedValue).Equals(powershellEntry.IsEnabled))                    
                     {
                         var reason = _language.GetTranslation("RecommendationProvider.Visualisation.Reason.Default");
 
