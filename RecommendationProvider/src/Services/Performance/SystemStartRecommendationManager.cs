@@ -12,7 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using RecommendationProviderModel = RecommendationProvider.Model.Performance;
+using RecommendationProvider.Model.Performance;
 
 namespace RecommendationProvider.Services.Performance
 {
@@ -20,7 +20,7 @@ namespace RecommendationProvider.Services.Performance
     /// Produces startup and shutdown recommendations from registry-backed performance entries. It
     /// returns null when a setting already matches the recommended value or cannot be read.
     /// </summary>
-    internal class SystemStartRecommendationManager : RecommendationProviderModel.ICategoryManager
+    internal class SystemStartRecommendationManager : ICategoryManager
     {
         private readonly AppInformation _appInfo;
         private readonly SystemCrawler.SystemCrawlerController _crawler;

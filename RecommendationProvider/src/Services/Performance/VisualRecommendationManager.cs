@@ -14,11 +14,11 @@ using SystemCrawler.Model;
 using System.Collections.Generic;
 using System.Linq;
 
-using RecommendationProviderModel = RecommendationProvider.Model.Performance;
+using RecommendationProvider.Model.Performance;
 
 namespace RecommendationProvider.Services.Performance
 {
-    internal partial class VisualRecommendationManager : RecommendationProviderModel.ICategoryManager
+    internal partial class VisualRecommendationManager : ICategoryManager
     {
         /// <summary>
         /// Produces visual-effect recommendations from registry entries and from the Theme service
