@@ -74,13 +74,13 @@ namespace RecommendationProvider.Services
                 TimeSpan uptime;
                 try
                 {
-                    using PerformanceCounter upTime = new("System", "System Up Time");
+                    using PerformanceCounter upTimeCounter = new("System", "System Up Time");
 
                     // The first read of this counter returns 0, so the value is sampled twice and
                     // only the second read is used.
-                    upTime.NextValue();
+                    upTimeCounter.NextValue();
 
-                    uptime = TimeSpan.FromSeconds(upTime.NextValue());
+                    uptime = TimeSpan.FromSeconds(upTimeCounter.NextValue());
                 }
                 catch (Exception ex)
                 {
@@ -92,10 +92,10 @@ namespace RecommendationProvider.Services
                 // Example: at 12:00 with an uptime of 3600 seconds, bootTime is 11:00.
                 DateTime bootTime = new(DateTime.Now.Ticks - uptime.Ticks);
 
-                AutostartRunOnceEntry[] RunOnceEntries;
+                AutostartRunOnceEntry[] runOnceEntries;
                 try
                 {
-                    RunOnceEntries = SerializationHelper.JsonDeserializeFromFile<AutostartRunOnceEntry[]>(Path.Combine(ApplicationPathHelper.GetApplicationLocalAppDataPath(_appInfo), StaticStrings.RunOnceJSONFileName));
+                    runOnceEntries = SerializationHelper.JsonDeserializeFromFile<AutostartRunOnceEntry[]>(Path.Combine(ApplicationPathHelper.GetApplicationLocalAppDataPath(_appInfo), StaticStrings.RunOnceJSONFileName));
                 }
                 catch (Exception ex)
                 {
@@ -104,9 +104,9 @@ namespace RecommendationProvider.Services
                 }
 
 
-                if (RunOnceEntries != null)
+                if (runOnceEntries != null)
                 {
-                    foreach (var entry in RunOnceEntries)
+                    foreach (var entry in runOnceEntries)
                     {
                         foreach (var autostartEntry in _autostarts)
                         {
