@@ -154,9 +154,9 @@ namespace RecommendationProvider.Services
                 }
             }
 
-            foreach (IAutostartEntry[] can in candidateEntries)
+            foreach (IAutostartEntry[] group in candidateEntries)
             {
-                realRecommendations.AddRange(SelectCandidate(can));
+                realRecommendations.AddRange(SelectCandidate(group));
             }
 
             return realRecommendations;
@@ -262,16 +262,16 @@ namespace RecommendationProvider.Services
                 // Go up until the min of 1
                 if (i > 0)
                 {
-                    _ = _typePriorities.TryGetValue(entryTypes[i - 1], out int currentTypePriority);
-                    _ = _typePriorities.TryGetValue(entryTypes[i], out int nextTypePriority);
+                    _ = _typePriorities.TryGetValue(entryTypes[i - 1], out int previousTypePriority);
+                    _ = _typePriorities.TryGetValue(entryTypes[i], out int typePriority);
 
                     // The predecessor ranks higher, so the current, lower-ranked entry is the one
                     // to delete. Example: registry (3) then task scheduler (2) removes the task.
-                    if (currentTypePriority > nextTypePriority) // Current has higher priority
+                    if (previousTypePriority > typePriority) // Previous has higher priority
                     {
                         candidates.Add(entries[i]);
                     }
-                    else if (currentTypePriority == nextTypePriority && currentTypePriority == PRIORITY_HIGH && pattern.IsMatch(((RegistryEntry)entries[i]).RegistryKey.Name))
+                    else if (previousTypePriority == typePriority && previousTypePriority == PRIORITY_HIGH && pattern.IsMatch(((RegistryEntry)entries[i]).RegistryKey.Name))
                     {
                         candidates.Add(entries[i]);
                     }
