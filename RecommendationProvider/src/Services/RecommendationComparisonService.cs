@@ -26,7 +26,7 @@ namespace RecommendationProvider.Services
             _ignoreList = new IgnoreList(appInfo);
         }
 
-        public IEnumerable<Recommendation> CompareRecommendation(List<WindowsService> currentService, List<Recommendation[]> recommendations)
+        public IEnumerable<Recommendation> CompareRecommendation(List<WindowsService> currentServices, List<Recommendation[]> recommendations)
         {
             List<Recommendation> realRecommendations = new();
 
@@ -39,7 +39,7 @@ namespace RecommendationProvider.Services
                 {
                     // There is no service for the service crawler entry. Service names, the names
                     // of their registry keys, compare case-insensitively.
-                    WindowsService service = currentService.FirstOrDefault(s => string.Equals(s.Name, recomm.Name, StringComparison.OrdinalIgnoreCase));
+                    WindowsService service = currentServices.FirstOrDefault(s => string.Equals(s.Name, recomm.Name, StringComparison.OrdinalIgnoreCase));
                     if (service != null)
                     {
                         // Recommendations that already match the current start mode are dropped,
