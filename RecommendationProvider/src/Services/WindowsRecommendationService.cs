@@ -22,7 +22,7 @@ namespace RecommendationProvider.Services
 				GetApplicationCompatibilityRecommendation(appInfo),
 				GetFaxRecommendation(appInfo),
 				GetEnumeratorRecommendation(appInfo),
-				GetMediaPlayerFreigabeRecommendation(appInfo)
+				GetDiagnosticPolicyRecommendation(appInfo)
 			};
 		}
 
@@ -60,9 +60,9 @@ namespace RecommendationProvider.Services
 			return rec;
 		}
 		/// <summary>
-		/// This method targets the DPS service, despite its name.
+		/// Sets DPS to Manual and also changes its current state.
 		/// </summary>
-		private Recommendation GetMediaPlayerFreigabeRecommendation(AppInformation appInfo)
+		private Recommendation GetDiagnosticPolicyRecommendation(AppInformation appInfo)
 		{
 			var rec = new ServiceRecommendation(appInfo)
 			{
