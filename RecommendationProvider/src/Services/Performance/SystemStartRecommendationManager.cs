@@ -294,7 +294,7 @@ namespace RecommendationProvider.Services.Performance
                         // Parse throws on a non-numeric string, which reaches the caller's catch.
                         currentValue = int.Parse(castedString);
                     }
-                    Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop")?.GetValue("LowLevelHooksTimeout");
+                    Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop")?.GetValue("LowLevelHooksTimeout");
 
                     // If the value was neither int nor string, currentValue stays null. Both
                     // lifted comparisons are then false, so the method returns null.
