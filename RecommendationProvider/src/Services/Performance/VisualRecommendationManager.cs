@@ -209,10 +209,10 @@ namespace RecommendationProvider.Services.Performance
                 Category = RecommendationCategory.Performance,
                 RecommendedValue = ""
             };
-            if (entry is WindowsServiceEntry serv)
+            if (entry is WindowsServiceEntry serviceEntry)
             {
                 recommendation.RecommendedValue = recommendedStarttype;
-                if (!recommendation.RecommendedValue.Equals(serv.WindowsService?.SelectedStartMode))
+                if (!recommendation.RecommendedValue.Equals(serviceEntry.WindowsService?.SelectedStartMode))
                 {
                     string reason = _language.GetTranslation("RecommendationProvider.Visualisation.Reason.Default");
                     // This scope carries no RecommendedValues; the target start type is held in
