@@ -88,8 +88,7 @@ namespace RecommendationProvider.Services
 		#region Recommendation Functions
 
 		/// <summary>
-		/// A null value gives an empty array. A non-null value must be a boxed bool, or the casts
-		/// below throw InvalidCastException.
+		/// A null value gives an empty array.
 		/// </summary>
 		private Recommendation[] Get_SSD_Recommendation(DiscoveryEntry source)
 		{
@@ -106,7 +105,7 @@ namespace RecommendationProvider.Services
 				Ignore = false,
 				Name = "defragsvc",
 				StartTypeSuggestion = 
-					(((bool)source.Value == true) 
+					((source.Value == true) 
 						? (((WindowsVersionHelper.Version == WindowsVersion.Windows8_1) ||
 							(WindowsVersionHelper.Version == WindowsVersion.Windows10) ||
 							(WindowsVersionHelper.Version == WindowsVersion.Windows11))
@@ -125,7 +124,7 @@ namespace RecommendationProvider.Services
 				Category = RecommendationCategory.Services,
 				Ignore = false,
 				Name = "SysMain",
-				StartTypeSuggestion = (((bool)source.Value == true) ? ServiceStartType.Manual : ServiceStartType.Automatic),
+				StartTypeSuggestion = ((source.Value == true) ? ServiceStartType.Manual : ServiceStartType.Automatic),
 				ChangeCurrentState = false
 			};
 
@@ -136,7 +135,7 @@ namespace RecommendationProvider.Services
 				Category = RecommendationCategory.Services,
 				Ignore = false,
 				Name = "WSearch",
-				StartTypeSuggestion = (((bool)source.Value == true) ?
+				StartTypeSuggestion = ((source.Value == true) ?
 					ServiceStartType.Manual : GetAutoRecommendationBasedOnOS()),
 				ChangeCurrentState = false
 			};
@@ -164,7 +163,7 @@ namespace RecommendationProvider.Services
 				Category = RecommendationCategory.Services,
 				Ignore = false,
 				Name = "iPod Service",
-				StartTypeSuggestion = ((bool)source.Value == true) ? ServiceStartType.Manual : ServiceStartType.Disabled,
+				StartTypeSuggestion = (source.Value == true) ? ServiceStartType.Manual : ServiceStartType.Disabled,
 				ChangeCurrentState = true
 			};
 
@@ -175,7 +174,7 @@ namespace RecommendationProvider.Services
 				Category = RecommendationCategory.Services,
 				Ignore = false,
 				Name = "Bonjour Service",
-				StartTypeSuggestion = ((bool)source.Value == true) ? ServiceStartType.Manual : ServiceStartType.Disabled,
+				StartTypeSuggestion = (source.Value == true) ? ServiceStartType.Manual : ServiceStartType.Disabled,
 				ChangeCurrentState = true
 			};
 
@@ -186,7 +185,7 @@ namespace RecommendationProvider.Services
 				Category = RecommendationCategory.Services,
 				Ignore = false,
 				Name = "Apple Mobile Device Service",
-				StartTypeSuggestion = ((bool)source.Value == true) ? ServiceStartType.Manual : ServiceStartType.Disabled,
+				StartTypeSuggestion = (source.Value == true) ? ServiceStartType.Manual : ServiceStartType.Disabled,
 				ChangeCurrentState = true
 			};
 
@@ -212,7 +211,7 @@ namespace RecommendationProvider.Services
 				Category = RecommendationCategory.Services,
 				Ignore = false,
 				Name = "Spooler",
-				StartTypeSuggestion = ((bool)source.Value == true) ? ServiceStartType.Automatic : ServiceStartType.Manual,
+				StartTypeSuggestion = (source.Value == true) ? ServiceStartType.Automatic : ServiceStartType.Manual,
 				ChangeCurrentState = false
 			}; 
 
@@ -268,7 +267,7 @@ namespace RecommendationProvider.Services
 				Category = RecommendationCategory.Services,
 				Ignore = false,
 				Name = "WlanSvc",
-				StartTypeSuggestion = ((bool)source.Value == true) ? ServiceStartType.Automatic : ServiceStartType.Manual,
+				StartTypeSuggestion = (source.Value == true) ? ServiceStartType.Automatic : ServiceStartType.Manual,
 				ChangeCurrentState = true
 			};
 
@@ -294,7 +293,7 @@ namespace RecommendationProvider.Services
 				Category = RecommendationCategory.Services,
 				Ignore = false,
 				Name = "wuauserv",
-				StartTypeSuggestion = ((bool)source.Value == true) ? ServiceStartType.Automatic : ServiceStartType.Manual,
+				StartTypeSuggestion = (source.Value == true) ? ServiceStartType.Automatic : ServiceStartType.Manual,
 				ChangeCurrentState = true
 			};
 
@@ -325,7 +324,7 @@ namespace RecommendationProvider.Services
 				Category = RecommendationCategory.Services,
 				Ignore = false,
 				Name = "W32Time",
-				StartTypeSuggestion = ((bool)source.Value == true) ? GetAutoRecommendationBasedOnOS() : ServiceStartType.Manual,
+				StartTypeSuggestion = (source.Value == true) ? GetAutoRecommendationBasedOnOS() : ServiceStartType.Manual,
 				ChangeCurrentState = false
 			};
 
