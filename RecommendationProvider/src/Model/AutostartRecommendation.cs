@@ -15,7 +15,7 @@ namespace RecommendationProvider.Model
         /// </summary>
         public DateTime? DisabledSince { get; internal set; }
         /// <summary>
-        /// When != null: A suggested replacement-service for using VelneRa.ExecutionController Start()
+        /// When != null: A suggested replacement-service for using AbStartup.ExecutionController Start()
         /// </summary>
         public IAutostartEntry SuggestedAutostart { get; internal set; }
 
