@@ -42,12 +42,12 @@ internal static class ShellCommandPathHelper
     /// </summary>
     internal static bool CheckSubKeysForValidCommandPath(RegistryKey parentKey, string regPath, out string commandPath)
     {
-        using RegistryKey execSubKey = parentKey.OpenSubKey(regPath);
-        if (execSubKey.SafeGetSubKeyNames(out string[] subKeyNames))
+        using RegistryKey shellKey = parentKey.OpenSubKey(regPath);
+        if (shellKey.SafeGetSubKeyNames(out string[] subKeyNames))
         {
-            foreach (string progId in subKeyNames)
+            foreach (string verb in subKeyNames)
             {
-                if (CheckKeyForValidCommandPath(execSubKey, progId, out commandPath))
+                if (CheckKeyForValidCommandPath(shellKey, verb, out commandPath))
                 {
                     return true;
                 }
@@ -64,16 +64,16 @@ internal static class ShellCommandPathHelper
     {
         commandPath = null;
 
-        using RegistryKey progIdShellOpenCommand = parentKey.OpenSubKey(subKeyName + @"\command");
-        return progIdShellOpenCommand.SafeGetValueAsString(string.Empty, out string path) &&
+        using RegistryKey commandKey = parentKey.OpenSubKey(subKeyName + @"\command");
+        return commandKey.SafeGetValueAsString(string.Empty, out string path) &&
             PathHelper.GetPathAndArguments(path, out commandPath, out string _, true);
     }
     internal static bool CheckForValidRelativeCommandPath(string path, out string commandPath)
     {
         if (!string.IsNullOrEmpty(path) && !path.Contains(@"\") && !path.Contains(":"))
         {
-            using RegistryKey userChoiceKey = Registry.ClassesRoot.OpenSubKey(@"Local Settings\Software\Microsoft\Windows\Shell\MuiCache");
-            if (userChoiceKey.SafeGetValueNames(out string[] valueNames))
+            using RegistryKey muiCacheKey = Registry.ClassesRoot.OpenSubKey(@"Local Settings\Software\Microsoft\Windows\Shell\MuiCache");
+            if (muiCacheKey.SafeGetValueNames(out string[] valueNames))
             {
                 string appPath = valueNames.FirstOrDefault(p => p.EndsWith(@"\" + path));
                 if (!string.IsNullOrEmpty(appPath) && File.Exists(appPath))
