@@ -417,8 +417,8 @@ public class FileExtensionEntry : IComparable<FileExtensionEntry>, IEquatable<Fi
     {
         List<ApplicationEntry> entries = [];
 
-        using RegistryKey stdUsedKey = Registry.CurrentUser.OpenSubKey($@"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\{Name}\UserChoice");
-        if (stdUsedKey.SafeGetValueAsString("Progid", out string classChoice))
+        using RegistryKey userChoiceKey = Registry.CurrentUser.OpenSubKey($@"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\{Name}\UserChoice");
+        if (userChoiceKey.SafeGetValueAsString("Progid", out string classChoice))
         {
             string choicePath;
             if (classChoice.StartsWith("Applications\\", StringComparison.OrdinalIgnoreCase))
@@ -437,7 +437,7 @@ public class FileExtensionEntry : IComparable<FileExtensionEntry>, IEquatable<Fi
                 {
                     suggestedName = outName;
                 }
-                ApplicationEntry newEntry = new(suggestedName, choicePath, EntryType.StandardApplication, stdUsedKey.ToString(), "Progid", true, _log);
+                ApplicationEntry newEntry = new(suggestedName, choicePath, EntryType.StandardApplication, userChoiceKey.ToString(), "Progid", true, _log);
                 entries.Add(newEntry);
             }
         }
@@ -504,8 +504,8 @@ public class FileExtensionEntry : IComparable<FileExtensionEntry>, IEquatable<Fi
         {
             return false;
         }
-        const string step = "shell\\open";
-        string key = $@"Applications\{exeName}\{step}";
+        const string openVerbKey = "shell\\open";
+        string key = $@"Applications\{exeName}\{openVerbKey}";
         if (ShellCommandPathHelper.CheckKeyForValidCommandPath(Registry.ClassesRoot, key, out string commandPath))
         {
             appPath = commandPath;
