@@ -437,8 +437,7 @@ public class FileExtensionEntry : IComparable<FileExtensionEntry>, IEquatable<Fi
                 {
                     suggestedName = outName;
                 }
-                ApplicationEntry newEntry = new(suggestedName, choicePath, EntryType.StandardApplication, userChoiceKey.ToString(), "Progid", true, _log);
-                entries.Add(newEntry);
+                entries.Add(new ApplicationEntry(suggestedName, choicePath, EntryType.StandardApplication, userChoiceKey.ToString(), "Progid", true, _log));
             }
         }
 
@@ -447,8 +446,7 @@ public class FileExtensionEntry : IComparable<FileExtensionEntry>, IEquatable<Fi
         {
             string suggestedName = OpenWithListLogic.DetermineAppName(classTypePath, out string outName) ? outName : Path.GetFileNameWithoutExtension(classTypePath);
             // The root default is visible only when no UserChoice entry was found.
-            ApplicationEntry newEntry = new(suggestedName, classTypePath, EntryType.StandardApplicationRoot, rootClassKey.ToString(), string.Empty, entries.Count == 0, _log);
-            entries.Add(newEntry);
+            entries.Add(new ApplicationEntry(suggestedName, classTypePath, EntryType.StandardApplicationRoot, rootClassKey.ToString(), string.Empty, entries.Count == 0, _log));
         }
         return entries;
     }
@@ -522,11 +520,9 @@ public class FileExtensionEntry : IComparable<FileExtensionEntry>, IEquatable<Fi
         {
             return string.Empty;
         }
-        string appPath = string.Empty;
         string key = $@"Software\Microsoft\IntelliPoint\AppSpecific\{exeName}";
         using RegistryKey regKey = Registry.CurrentUser.OpenSubKey(key);
-        appPath = regKey?.GetValue("Path")?.ToString() ?? appPath;
-        return appPath;
+        return regKey?.GetValue("Path")?.ToString() ?? string.Empty;
     }
     /// <summary>
     /// A missing SupportedTypes key means the application is taken to accept every extension.
