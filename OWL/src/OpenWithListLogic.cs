@@ -231,7 +231,7 @@ namespace OWL
                             }
                             else
                             {
-                                name = System.IO.Path.GetFileName(path);
+                                name = Path.GetFileName(path);
                             }
 
                             // The display name prefers the MuiCache name, then the executable's
@@ -244,7 +244,7 @@ namespace OWL
                                 }
                                 else
                                 {
-                                    string fileName = System.IO.Path.GetFileName(commandPath);
+                                    string fileName = Path.GetFileName(commandPath);
                                     if (!string.IsNullOrEmpty(fileName))
                                     {
                                         name = fileName;
