@@ -145,7 +145,7 @@ namespace ExplorerNavigationEditor
         {
             try
             {
-                List<IExplorerEntry> explorerFavorites = new List<IExplorerEntry>();
+                List<IExplorerEntry> entries = new List<IExplorerEntry>();
                 RegistryKey cloudProvider = Registry.CurrentUser.OpenSubKey(RegistryPath.CLOUDPROVIDER_ENTRIES);
 
                 if (cloudProvider != null)
@@ -158,12 +158,12 @@ namespace ExplorerNavigationEditor
                         // A missing key or pin value, or one that is not a DWORD, counts as not pinned.
                         if (cloudProvider.OpenSubKey(subKeyName)?.GetValue("System.IsPinnedToNameSpaceTree", 0) is 1)
                         {
-                            explorerFavorites.Add(new CloudProviderEntry(subKeyName, _language, _log));
+                            entries.Add(new CloudProviderEntry(subKeyName, _language, _log));
                         }
                     }
                 }
 
-                return explorerFavorites;
+                return entries;
             }
             catch
             {
@@ -246,21 +246,21 @@ namespace ExplorerNavigationEditor
         {
             try
             {
-                List<IExplorerEntry> explorerFavorites = new List<IExplorerEntry>();
-                RegistryKey cloudProvider = Registry.CurrentUser.OpenSubKey(RegistryPath.LIBRARY_GROUPFOLDER);
+                List<IExplorerEntry> entries = new List<IExplorerEntry>();
+                RegistryKey clsidRoot = Registry.CurrentUser.OpenSubKey(RegistryPath.LIBRARY_GROUPFOLDER);
 
-                if (cloudProvider != null)
+                if (clsidRoot != null)
                 {
-                    foreach (var subKeyName in cloudProvider.GetSubKeyNames().Where(x => x.Equals(_allocationHelper.GetID(ExplorerItemType.Libraries), StringComparison.OrdinalIgnoreCase)).ToList())
+                    foreach (var subKeyName in clsidRoot.GetSubKeyNames().Where(x => x.Equals(_allocationHelper.GetID(ExplorerItemType.Libraries), StringComparison.OrdinalIgnoreCase)).ToList())
                     {
-                        if (cloudProvider.OpenSubKey(subKeyName)?.GetValue("System.IsPinnedToNameSpaceTree", 0) is 1)
+                        if (clsidRoot.OpenSubKey(subKeyName)?.GetValue("System.IsPinnedToNameSpaceTree", 0) is 1)
                         {
-                            explorerFavorites.Add(new GroupFolderEntry(subKeyName, _language, _log));
+                            entries.Add(new GroupFolderEntry(subKeyName, _language, _log));
                         }
                     }
                 }
 
-                return explorerFavorites;
+                return entries;
             }
             catch
             {
@@ -286,11 +286,11 @@ namespace ExplorerNavigationEditor
         /// Returns null when the candidate type is unknown, when the key or pin value does not
         /// exist, or when a write fails.
         /// </summary>
-        public IExplorerEntry CreateEntry(IExplorerCandidate entry)
+        public IExplorerEntry CreateEntry(IExplorerCandidate candidate)
         {
-            if (entry is FavoriteCandidate)
+            if (candidate is FavoriteCandidate)
             {
-                var explorerEntry = new FavoriteEntry(entry.RegistryID, _language, _log);
+                var explorerEntry = new FavoriteEntry(candidate.RegistryID, _language, _log);
                 RegistryHive hive = RegistryHive.LocalMachine;
 
                 // Creates the CLSID subkey under the parent of the entry's key. The entry
@@ -301,9 +301,9 @@ namespace ExplorerNavigationEditor
                     return explorerEntry;
                 }
             }
-            else if (entry is CloudProviderCandidate)
+            else if (candidate is CloudProviderCandidate)
             {
-                var explorerEntry = new CloudProviderEntry(entry.RegistryID, _language, _log);
+                var explorerEntry = new CloudProviderEntry(candidate.RegistryID, _language, _log);
 
                 try
                 {
@@ -312,10 +312,10 @@ namespace ExplorerNavigationEditor
 
                     foreach (var key in regKey.GetSubKeyNames())
                     {
-                        if (key.Equals(entry.RegistryID, StringComparison.OrdinalIgnoreCase))
+                        if (key.Equals(candidate.RegistryID, StringComparison.OrdinalIgnoreCase))
                         {
                             // Reopened writable because the CLSID root was opened read-only.
-                            regKey = regKey.OpenSubKey(entry.RegistryID, writable: true);
+                            regKey = regKey.OpenSubKey(candidate.RegistryID, writable: true);
                             foreach (var value in regKey.GetValueNames())
                             {
                                 // The pin is set only if the value already exists. Without it
@@ -331,12 +331,12 @@ namespace ExplorerNavigationEditor
                 }
                 catch (Exception ex)
                 {
-                    _log?.Fatal($"Cannot remove {entry.Name}", ex);
+                    _log?.Fatal($"Cannot remove {candidate.Name}", ex);
                 }
             }
-            else if (entry is GroupFolderCandidate)
+            else if (candidate is GroupFolderCandidate)
             {
-                var explorerEntry = new GroupFolderEntry(entry.RegistryID, _language, _log);
+                var explorerEntry = new GroupFolderEntry(candidate.RegistryID, _language, _log);
 
                 try
                 {
@@ -345,9 +345,9 @@ namespace ExplorerNavigationEditor
 
                     foreach (var key in regKey.GetSubKeyNames())
                     {
-                        if (key.Equals(entry.RegistryID, StringComparison.OrdinalIgnoreCase))
+                        if (key.Equals(candidate.RegistryID, StringComparison.OrdinalIgnoreCase))
                         {
-                            regKey = regKey.OpenSubKey(entry.RegistryID, writable: true);
+                            regKey = regKey.OpenSubKey(candidate.RegistryID, writable: true);
                             foreach (var value in regKey.GetValueNames())
                             {
                                 if (value.Equals("System.IsPinnedToNameSpaceTree", StringComparison.OrdinalIgnoreCase))
@@ -361,7 +361,7 @@ namespace ExplorerNavigationEditor
                 }
                 catch (Exception ex)
                 {
-                    _log?.Fatal($"Cannot remove {entry.Name}", ex);
+                    _log?.Fatal($"Cannot remove {candidate.Name}", ex);
                 }
             }
 
@@ -447,16 +447,16 @@ namespace ExplorerNavigationEditor
         /// Turns a key's full name into a path relative to the hive. For example
         /// "HKEY_LOCAL_MACHINE\A\B\{id}" gives "A\B\" when the key is opened from the given hive.
         /// </summary>
-        private RegistryKey GetParent(RegistryKey value, RegistryHive hive)
+        private RegistryKey GetParent(RegistryKey key, RegistryHive hive)
         {
-            var firstindex = value.Name.IndexOf("\\");
-            var lastIndex = value.Name.LastIndexOf("\\");
+            var firstIndex = key.Name.IndexOf("\\");
+            var lastIndex = key.Name.LastIndexOf("\\");
             // The length runs up to and includes the last backslash, so the resulting path keeps
             // its trailing separator.
-            var name = value.Name.Substring(firstindex + 1, lastIndex - firstindex);
+            var parentPath = key.Name.Substring(firstIndex + 1, lastIndex - firstIndex);
 
-            RegistryKey key = RegistryKey.OpenBaseKey(hive, RegistryView.Default);
-            return key.OpenSubKey(name, writable: true);
+            RegistryKey baseKey = RegistryKey.OpenBaseKey(hive, RegistryView.Default);
+            return baseKey.OpenSubKey(parentPath, writable: true);
         }
     }
 }

@@ -57,10 +57,10 @@ namespace ExplorerNavigationEditor.Helper
             return value;
         }
 
-        internal string GetID(ExplorerItemType entry)
+        internal string GetID(ExplorerItemType type)
         {
             // Single throws if a type has no CLSID or more than one.
-            return _idAllocationDic.Single(x => x.Value == entry).Key;
+            return _idAllocationDic.Single(x => x.Value == type).Key;
         }
 
         private string GetLocalizedName(ExplorerItemType type)
