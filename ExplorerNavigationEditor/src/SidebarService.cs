@@ -291,12 +291,11 @@ namespace ExplorerNavigationEditor
             if (candidate is FavoriteCandidate)
             {
                 var explorerEntry = new FavoriteEntry(candidate.RegistryID, _language, _log);
-                RegistryHive hive = RegistryHive.LocalMachine;
 
                 // Creates the CLSID subkey under the parent of the entry's key. The entry
                 // constructor has usually created that key already, so this mainly confirms that
                 // it exists. An entry built read-only could not be written.
-                if (explorerEntry.IsWritable && GetParent(explorerEntry.RegKey, hive).CreateSubKey(explorerEntry.RegistryID) != null)
+                if (explorerEntry.IsWritable && GetParent(explorerEntry.RegKey, RegistryHive.LocalMachine).CreateSubKey(explorerEntry.RegistryID) != null)
                 {
                     return explorerEntry;
                 }
@@ -307,8 +306,7 @@ namespace ExplorerNavigationEditor
 
                 try
                 {
-                    RegistryKey regKey = Registry.CurrentUser;
-                    regKey = regKey.OpenSubKey(RegistryPath.CLOUDPROVIDER_ENTRIES);
+                    RegistryKey regKey = Registry.CurrentUser.OpenSubKey(RegistryPath.CLOUDPROVIDER_ENTRIES);
 
                     foreach (var key in regKey.GetSubKeyNames())
                     {
@@ -340,8 +338,7 @@ namespace ExplorerNavigationEditor
 
                 try
                 {
-                    RegistryKey regKey = Registry.CurrentUser;
-                    regKey = regKey.OpenSubKey(RegistryPath.LIBRARY_GROUPFOLDER);
+                    RegistryKey regKey = Registry.CurrentUser.OpenSubKey(RegistryPath.LIBRARY_GROUPFOLDER);
 
                     foreach (var key in regKey.GetSubKeyNames())
                     {

@@ -49,7 +49,7 @@ namespace ExplorerNavigationEditor.Model.Entries
             // An unrecognised ID gets a fixed, untranslated placeholder name.
             if (string.IsNullOrWhiteSpace(Name))
             {
-                Name = $"Folder not found";
+                Name = "Folder not found";
             }
         }
 
