@@ -21,12 +21,12 @@ namespace PrinoTia.View.Views
             PrinoTiaVMContainer.RegisterForChanges<IRegistrationViewModel>(ViewModelChanged);
         }
 
-        private void ViewModelChanged(ViewModelEventEnum arg1, object arg2)
+        private void ViewModelChanged(ViewModelEventEnum change, object viewModel)
         {
-            switch (arg1)
+            switch (change)
             {
                 case ViewModelEventEnum.Added:
-                    DataContext = arg2;
+                    DataContext = viewModel;
                     break;
                 case ViewModelEventEnum.Removed:
                     break;
