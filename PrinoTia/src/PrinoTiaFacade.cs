@@ -282,7 +282,7 @@ namespace PrinoTia
         }
 
         /// <summary>
-        /// Returns the current IxnoTec from the RegistrationManager.
+        /// Returns the current user id from the RegistrationManager.
         /// </summary>
         public static string GetUserId()
         {
@@ -294,7 +294,7 @@ namespace PrinoTia
             }
 
             var user = _registrationManager.GetUser();
-            return user != null ? user.IxnoTec : string.Empty;
+            return user != null ? user.AbUserId : string.Empty;
         }
 
         /// <summary>

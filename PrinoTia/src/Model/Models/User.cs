@@ -1,5 +1,4 @@
 using System;
-using Newtonsoft.Json;
 
 namespace PrinoTia.Model.Models
 {
@@ -10,12 +9,6 @@ namespace PrinoTia.Model.Models
         public string FirstName { get; set; }
         public string LastName { get; set; }
         public string AbUserId { get; set; }
-
-        /// <summary>
-        /// The user id under its other name (the file stores it as AbUserId).
-        /// </summary>
-        [JsonIgnore]
-        public string IxnoTec => AbUserId;
         #endregion ===== !Properties =====
 
 
