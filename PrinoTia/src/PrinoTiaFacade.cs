@@ -19,7 +19,6 @@ using PrinoTia.ViewModel.Mediator;
 using PrinoTia.ViewModel.Mediator.Interfaces;
 using PrinoTia.ViewModel.ViewModels.Default.Pages;
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
@@ -79,7 +78,6 @@ namespace PrinoTia
         {
             get
             {
-                var callingMethod = new StackFrame(1);
                 return _lockObject;
             }
         }
