@@ -65,9 +65,9 @@ namespace PrinoTia
 
             if (!_notificationReceiver.ContainsKey(type))
             {
-                var list = new List<Action<ViewModelEventEnum, object>>();
-                list.Add(callback);
-                _notificationReceiver.Add(type, list);
+                var receivers = new List<Action<ViewModelEventEnum, object>>();
+                receivers.Add(callback);
+                _notificationReceiver.Add(type, receivers);
             }
             else
             {
