@@ -45,29 +45,29 @@ namespace PrinoTia.Model.Models
         {
             if (!(obj is ProgramRegistration objProgramRegistration))
                 return false;
-            var result = false;
-            var result1 = false;
+            var isActivatedEqual = false;
+            var isProgramInformationEqual = false;
             
             if (objProgramRegistration.ProgramInformation != null && this.ProgramInformation != null)
             {
-                result1 = Equals(objProgramRegistration.ProgramInformation, this.ProgramInformation);
+                isProgramInformationEqual = Equals(objProgramRegistration.ProgramInformation, this.ProgramInformation);
             }
             else
             {
                 if (objProgramRegistration.ProgramInformation == null)
-                    result1 = false;
+                    isProgramInformationEqual = false;
 
                 if(this.ProgramInformation == null)
-                    result1 = false;
+                    isProgramInformationEqual = false;
 
                 if (this.ProgramInformation == null && objProgramRegistration.ProgramInformation == null)
-                    result1 = true;
+                    isProgramInformationEqual = true;
             }
 
-            result = objProgramRegistration.IsActivated == IsActivated;
+            isActivatedEqual = objProgramRegistration.IsActivated == IsActivated;
 
 
-            return result1 && result;
+            return isProgramInformationEqual && isActivatedEqual;
         }
 
 

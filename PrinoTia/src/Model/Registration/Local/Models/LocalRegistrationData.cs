@@ -65,19 +65,19 @@ namespace PrinoTia.Model.Registration.Local.Models
                 return false;
 
 
-            bool result;
+            bool areProgramRegistrationsEqual;
             if (ProgramRegistrations != null && data.ProgramRegistrations != null)
             {
-                result = ProgramRegistrations.Count == data.ProgramRegistrations.Count && ProgramRegistrations.All(k => data.ProgramRegistrations.Contains(k));
+                areProgramRegistrationsEqual = ProgramRegistrations.Count == data.ProgramRegistrations.Count && ProgramRegistrations.All(k => data.ProgramRegistrations.Contains(k));
             }
             else
             {
-                result = ProgramRegistrations == null && data.ProgramRegistrations == null;
+                areProgramRegistrationsEqual = ProgramRegistrations == null && data.ProgramRegistrations == null;
             }
 
-            var result1 = Equals(User, data.User);
+            var isUserEqual = Equals(User, data.User);
 
-            return result && result1;
+            return areProgramRegistrationsEqual && isUserEqual;
         }
 
 
