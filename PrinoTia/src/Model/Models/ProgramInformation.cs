@@ -50,8 +50,7 @@ namespace PrinoTia.Model.Models
         #region ===== Methods =====
         public override string ToString()
         {
-            var toString = String.Format(CultureInfo.InvariantCulture, "{0}-{1}-({2})-{3}", Version, AppName, AppId, PromoTag);
-            return toString;
+            return String.Format(CultureInfo.InvariantCulture, "{0}-{1}-({2})-{3}", Version, AppName, AppId, PromoTag);
         }
 
 

@@ -26,11 +26,10 @@ namespace PrinoTia.Model.Models
         #region ===== Methods =====
         public override string ToString()
         {
-            var s = "Email: " + Email
+            return "Email: " + Email
                     + " FirstName: " + FirstName
                     + " LastName: " + LastName
                     + " AbUserId: " + AbUserId;
-            return s;
         }
 
 
