@@ -352,10 +352,10 @@ namespace AdjustmentsManager.logic
 
             // The same value name is written in both the LocalMachine and CurrentUser hives, so
             // that the machine-wide and per-user settings stay in step.
-            var items = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.DWord, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Advanced", "EncryptionContextMenu", new List<object>() { 0, 1 }, _log);
+            var machineItem = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.DWord, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Advanced", "EncryptionContextMenu", new List<object>() { 0, 1 }, _log);
             var userItem = new SimpleRegistryItem(RegistryHive.CurrentUser, RegistryValueKind.DWord, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Advanced", "EncryptionContextMenu", new List<object>() { 0, 1 }, _log);
 
-            (result.RegistryItem as MultiRegistryItem).Entries.Add(items);
+            (result.RegistryItem as MultiRegistryItem).Entries.Add(machineItem);
             (result.RegistryItem as MultiRegistryItem).Entries.Add(userItem);
 
             return result;
@@ -751,13 +751,13 @@ namespace AdjustmentsManager.logic
 
             // The same value is written under CurrentControlSet and ControlSet001. Both items
             // receive whatever the text field holds.
-            var items = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.DWord, "SYSTEM\\CurrentControlSet\\Control\\Session Manager", "AutoChkTimeout", new List<object>(), _log);
+            var currentControlSetItem = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.DWord, "SYSTEM\\CurrentControlSet\\Control\\Session Manager", "AutoChkTimeout", new List<object>(), _log);
             // This item uses an explicit control set path alongside the current one, not in place
             // of it.
-            var itemsControl = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.DWord, "SYSTEM\\ControlSet001\\Control\\Session Manager", "AutoChkTimeout", new List<object>(), _log);
+            var controlSet001Item = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.DWord, "SYSTEM\\ControlSet001\\Control\\Session Manager", "AutoChkTimeout", new List<object>(), _log);
 
-            (result.RegistryItem as MultiRegistryItem).AddEntry(items);
-            (result.RegistryItem as MultiRegistryItem).AddEntry(itemsControl);
+            (result.RegistryItem as MultiRegistryItem).AddEntry(currentControlSetItem);
+            (result.RegistryItem as MultiRegistryItem).AddEntry(controlSet001Item);
 
             return result;
         }
@@ -790,16 +790,16 @@ namespace AdjustmentsManager.logic
 
             // This is the only item with candidate values. The other three take free input and
             // have empty lists.
-            var item01 = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.String, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Winlogon", "AutoAdminLogon", new List<object>() { 0, 1 }, _log);
-            var item02 = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.String, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Winlogon", "DefaultUserName", new List<object>(), _log);
+            var autoAdminLogonItem = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.String, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Winlogon", "AutoAdminLogon", new List<object>() { 0, 1 }, _log);
+            var userNameItem = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.String, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Winlogon", "DefaultUserName", new List<object>(), _log);
             // This writes a credential as a plain string value under Winlogon in LocalMachine.
-            var item03 = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.String, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Winlogon", "DefaultPassword", new List<object>(), _log);
-            var item04 = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.String, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Winlogon", "DefaultDomainName", new List<object>(), _log);
+            var passwordItem = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.String, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Winlogon", "DefaultPassword", new List<object>(), _log);
+            var domainNameItem = new SimpleRegistryItem(RegistryHive.LocalMachine, RegistryValueKind.String, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Winlogon", "DefaultDomainName", new List<object>(), _log);
 
-            (result.RegistryItem as CombinedRegistryItem).Items.Add(0, item01);
-            (result.RegistryItem as CombinedRegistryItem).Items.Add(1, item02);
-            (result.RegistryItem as CombinedRegistryItem).Items.Add(2, item03);
-            (result.RegistryItem as CombinedRegistryItem).Items.Add(3, item04);
+            (result.RegistryItem as CombinedRegistryItem).Items.Add(0, autoAdminLogonItem);
+            (result.RegistryItem as CombinedRegistryItem).Items.Add(1, userNameItem);
+            (result.RegistryItem as CombinedRegistryItem).Items.Add(2, passwordItem);
+            (result.RegistryItem as CombinedRegistryItem).Items.Add(3, domainNameItem);
 
             return result;
         }
