@@ -717,7 +717,7 @@ namespace AdjustmentsManager.logic
             List<object> entryList = new List<object>()
             {
                 GetDetailedSystemStartEntry(),
-                GetAutloginEntry(),
+                GetAutoLoginEntry(),
                 GetStartMessageEntry(),
                 GetTimelimitEntry()
             };
@@ -778,7 +778,7 @@ namespace AdjustmentsManager.logic
 
             return result;
         }
-        public AdjustmentCombinedEntry GetAutloginEntry()
+        public AdjustmentCombinedEntry GetAutoLoginEntry()
         {
             // This sets no InteractionBehaviour or MustRestart, so both keep the defaults of
             // AdjustmentCombinedEntry. The four items below are keyed 0 to 3 in a fixed order.
