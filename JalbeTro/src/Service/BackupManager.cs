@@ -115,10 +115,10 @@ namespace JalbeTro.Service
             BackupTargetType targetType;
             foreach (BackupEntry entry in container.Entries)
             {
-                string name = entry?.OldValue[0]?.ToString();
+                string oldValue = entry?.OldValue[0]?.ToString();
                 // An empty value is logged; a service entry with it is skipped, any other entry
                 // is still applied.
-                if (String.IsNullOrEmpty(name))
+                if (String.IsNullOrEmpty(oldValue))
                 {
                     _log?.Info("Old value for '" + entry?.Name + "' was empty/null.");
                 }
@@ -127,15 +127,15 @@ namespace JalbeTro.Service
                 switch (targetType)
                 {
                     case BackupTargetType.Service:
-                        if (String.IsNullOrEmpty(name))
+                        if (String.IsNullOrEmpty(oldValue))
                         {
                             break;
                         }
                         // The stored text must be a ServiceStartType member name. Otherwise
                         // Enum.Parse throws, the loop ends, and the entries before it stay
                         // restored.
-                        _serviceController.GetService(entry.Name).ChangeStartMode((ServiceStartType)Enum.Parse(typeof(ServiceStartType), name));
-                        _log?.Info("service restored to: " + (name ?? "null"));
+                        _serviceController.GetService(entry.Name).ChangeStartMode((ServiceStartType)Enum.Parse(typeof(ServiceStartType), oldValue));
+                        _log?.Info("service restored to: " + (oldValue ?? "null"));
 
                         break;
                     case BackupTargetType.Performance:
@@ -148,23 +148,23 @@ namespace JalbeTro.Service
                             // Numeric text becomes the narrowest of int or long that fits, and
                             // anything else is passed on as a string. Example: "1" becomes int,
                             // "3000000000" becomes long, and "abc" stays a string.
-                            if (Int32.TryParse(name, out var i32Value))
+                            if (Int32.TryParse(oldValue, out var i32Value))
                             {
                                 performance.Change(i32Value);
                             }
-                            else if (Int64.TryParse(name, out var i64Value))
+                            else if (Int64.TryParse(oldValue, out var i64Value))
                             {
                                 performance.Change(i64Value);
                             }
-                            else if (byte.TryParse(name, out var byteValue))
+                            else if (byte.TryParse(oldValue, out var byteValue))
                             {
                                 performance.Change(byteValue);
                             }
                             else
                             {
-                                performance.Change(name);
+                                performance.Change(oldValue);
                             }
-                            _log?.Info($"Performance Entry '{entry.Name}' restored to: {name ?? "null"}");
+                            _log?.Info($"Performance Entry '{entry.Name}' restored to: {oldValue ?? "null"}");
                         }
                         break;
                 }
