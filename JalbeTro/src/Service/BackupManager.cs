@@ -46,7 +46,6 @@ namespace JalbeTro.Service
         /// </summary>
         internal void BackupFiles(List<BackupEntry> entries)
         {
-            string newContainerName = _backupName;
             if (entries == null || entries.Count == 0)
             {
                 _log?.Info("No Entries to backup");
@@ -62,7 +61,7 @@ namespace JalbeTro.Service
                 if (items?.Any() == true)
                 {
                     //The special container wasn't found --> create a new one
-                    if (GetBackup(newContainerName) == null)
+                    if (GetBackup(_backupName) == null)
                     {
                         AddDailyBackup(entries);
                         _log?.Info("Backup successful");
@@ -112,7 +111,6 @@ namespace JalbeTro.Service
         /// </summary>
         internal void RestoreFiles(BackupContainer container)
         {
-            BackupTargetType targetType;
             foreach (BackupEntry entry in container.Entries)
             {
                 string oldValue = entry?.OldValue[0]?.ToString();
@@ -123,8 +121,7 @@ namespace JalbeTro.Service
                     _log?.Info("Old value for '" + entry?.Name + "' was empty/null.");
                 }
 
-                targetType = entry.Type;
-                switch (targetType)
+                switch (entry.Type)
                 {
                     case BackupTargetType.Service:
                         if (String.IsNullOrEmpty(oldValue))
@@ -192,9 +189,8 @@ namespace JalbeTro.Service
         /// </summary>
         private void UpdateDailyBackup(List<BackupEntry> entries)
         {
-            string newBackupName = _backupName;
             // This is non-null only because BackupFiles found this name just before the call.
-            BackupContainer dailyBackup = GetBackup(newBackupName);
+            BackupContainer dailyBackup = GetBackup(_backupName);
 
             //Set Date to current date
             dailyBackup.Date = DateTime.Now;
