@@ -56,9 +56,9 @@ namespace JalbeTro.Service
 
                 // Returns null when the folder or file is missing, so the null check below treats
                 // that the same as an empty list.
-                var items = GetBackups();
+                var backups = GetBackups();
                 //At least one container was found
-                if (items?.Any() == true)
+                if (backups?.Any() == true)
                 {
                     //The special container wasn't found --> create a new one
                     if (GetBackup(_backupName) == null)
@@ -203,7 +203,7 @@ namespace JalbeTro.Service
             {
 
                 //If entry is already existing update its value and date
-                var sameEntries = dailyBackup.Entries.Where(ob => ob.Name.Equals(newEntry.Name));
+                var sameEntries = dailyBackup.Entries.Where(entry => entry.Name.Equals(newEntry.Name));
                 if (sameEntries.Count() > 0)
                 {
                     var sameEntry = sameEntries.First();
@@ -236,16 +236,16 @@ namespace JalbeTro.Service
         internal List<BackupContainer> GetBackups()
         {
             _log?.Info("Load Backups");
-            var backup = _fileService.LoadBackupsFromJson();
-            if (backup != null)
+            var backups = _fileService.LoadBackupsFromJson();
+            if (backups != null)
             {
-                _log?.Info($"return {backup.Count} Backups");
+                _log?.Info($"return {backups.Count} Backups");
             }
             else
             {
                 _log?.Info("No Backups available");
             }
-            return backup;
+            return backups;
         }
 
         /// <summary>
@@ -254,10 +254,10 @@ namespace JalbeTro.Service
         /// </summary>
         internal BackupContainer GetBackup(string name)
         {
-            List<BackupContainer> backup = _fileService.LoadBackupsFromJson();
-            if (backup != null)
+            List<BackupContainer> backups = _fileService.LoadBackupsFromJson();
+            if (backups != null)
             {
-                foreach (BackupContainer element in backup)
+                foreach (BackupContainer element in backups)
                 {
                     if (element.Name.Equals(name))
                     {
