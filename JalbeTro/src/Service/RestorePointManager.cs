@@ -34,32 +34,32 @@ namespace JalbeTro.Service
         /// the newest sequence number differs from the one seen before creation, or after at most
         /// two minutes. When creation fails it does not wait.
         /// </summary>
-        public long CreateRestorePoint_WMI(string strDescription, RestoreType rt)
+        public long CreateRestorePoint_WMI(string description, RestoreType restoreType)
         {
             Task<long> task = Task<long>.Factory.StartNew(() =>
             {
                 // CreateRestorePoint does not assign this, so the method returns 0.
-                long RebootReqd = 0;
+                long restorePointId = 0;
                 // Read before creating, so the loops below can tell when the new point appears.
-                int iBeginList = GetNewestSystemRestorePointID();
+                int newestIdBefore = GetNewestSystemRestorePointID();
 
                 if (CreateRestorePoint(
-                    strDescription, rt, ref RebootReqd) == 0)
+                    description, restoreType, ref restorePointId) == 0)
                 {
                     _log?.Info("Restorepoint has been created successfully");
                 }
                 else
                 {
                     _log?.Warn("System Restore Point Creation Failed.");
-                    return RebootReqd;
+                    return restorePointId;
                 }
 
                 // 0 means no points existed or the query failed. In that case, wait for any
                 // positive id.
                 DateTime deadline = DateTime.Now + _waitLimit;
-                if (iBeginList != 0)
+                if (newestIdBefore != 0)
                 {
-                    while (iBeginList == GetNewestSystemRestorePointID() && DateTime.Now < deadline)
+                    while (newestIdBefore == GetNewestSystemRestorePointID() && DateTime.Now < deadline)
                     {
                         Thread.Sleep(500);
                     }
@@ -71,7 +71,7 @@ namespace JalbeTro.Service
                         Thread.Sleep(500);
                     }
                 }
-                return RebootReqd;
+                return restorePointId;
             });
 
             return task.Result;
@@ -125,30 +125,30 @@ namespace JalbeTro.Service
                         var outParams = mgmtClass.InvokeMethod("CreateRestorePoint", inParams, null);
                         _log?.Info($"Created System Restore Point ({restorePointName}).");
 
-                        var tmp = outParams["ReturnValue"];
-                        _log?.Info($"ReturnValue type: {tmp.GetType()}");
+                        var rawReturnValue = outParams["ReturnValue"];
+                        _log?.Info($"ReturnValue type: {rawReturnValue.GetType()}");
 
                         // ReturnValue comes back boxed. A boxed uint cast straight to int throws
                         // InvalidCastException, so each type is unboxed to its own type first.
-                        if (tmp.GetType() == typeof(string))
+                        if (rawReturnValue.GetType() == typeof(string))
                         {
-                            returnValue = int.Parse((string)tmp);
+                            returnValue = int.Parse((string)rawReturnValue);
                         }
-                        else if (tmp.GetType() == typeof(int))
+                        else if (rawReturnValue.GetType() == typeof(int))
                         {
-                            returnValue = (int)tmp;
+                            returnValue = (int)rawReturnValue;
                         }
-                        else if (tmp.GetType() == typeof(long))
+                        else if (rawReturnValue.GetType() == typeof(long))
                         {
-                            returnValue = (int)(long)tmp;
+                            returnValue = (int)(long)rawReturnValue;
                         }
-                        else if (tmp.GetType() == typeof(uint))
+                        else if (rawReturnValue.GetType() == typeof(uint))
                         {
-                            returnValue = (int)(uint)tmp;
+                            returnValue = (int)(uint)rawReturnValue;
                         }
                         else
                         {
-                            _log?.Error("Cannot convert " + tmp.GetType().ToString());
+                            _log?.Error("Cannot convert " + rawReturnValue.GetType().ToString());
                         }
                     }
                 }
@@ -186,10 +186,10 @@ namespace JalbeTro.Service
             List<IBackupSet> backupSets = new List<IBackupSet>();
             try
             {
-                ManagementObjectSearcher utilFinder;
+                ManagementObjectSearcher searcher;
                 if (filter.Any() == false)
                 {
-                    utilFinder = new ManagementObjectSearcher("root\\DEFAULT",
+                    searcher = new ManagementObjectSearcher("root\\DEFAULT",
                 "SELECT * FROM SystemRestore");
                 }
                 else
@@ -197,13 +197,13 @@ namespace JalbeTro.Service
                     // Backslashes and single quotes are escaped so the filter cannot end the
                     // quoted WQL string.
                     string escapedFilter = filter.Replace("\\", "\\\\").Replace("'", "\\'");
-                    utilFinder = new ManagementObjectSearcher("root\\DEFAULT",
+                    searcher = new ManagementObjectSearcher("root\\DEFAULT",
                 string.Format("SELECT * FROM SystemRestore WHERE Description LIKE '{0}'"
                 , escapedFilter));
                 }
 
-                using (utilFinder)
-                using (ManagementObjectCollection found = utilFinder.Get())
+                using (searcher)
+                using (ManagementObjectCollection found = searcher.Get())
                 foreach (ManagementObject item in found.Cast<ManagementObject>())
                 {
                     // The display text prefixes the description with the raw CreationTime in
