@@ -153,7 +153,7 @@ namespace JalbeTro.Service
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (Exception e)
             {
                 _log?.Error("Could not create system restore point", e);
             }
@@ -171,7 +171,7 @@ namespace JalbeTro.Service
             {
                 return (int)restorePoints[0].Id;
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 return 0;
             }
@@ -210,7 +210,7 @@ namespace JalbeTro.Service
                     // brackets.
                     backupSets.Add(new AbRestorePoint(string.Format("[{0}] {1}", (string)item["CreationTime"], (string)item["Description"])
                         , (string)item["CreationTime"]
-                        , System.Convert.ToUInt32(item["SequenceNumber"])));
+                        , Convert.ToUInt32(item["SequenceNumber"])));
                 }
 
             }

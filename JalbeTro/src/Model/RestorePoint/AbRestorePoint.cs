@@ -50,12 +50,12 @@ namespace JalbeTro.Model.RestorePoint
 
             try
             {
-                int year = System.Convert.ToInt32(new string(creationTime.ToCharArray(0, 4)));
-                int month = System.Convert.ToInt32(new string(creationTime.ToCharArray(4, 2)));
-                int day = System.Convert.ToInt32(new string(creationTime.ToCharArray(6, 2)));
-                int hour = System.Convert.ToInt32(new string(creationTime.ToCharArray(8, 2)));
-                int minute = System.Convert.ToInt32(new string(creationTime.ToCharArray(10, 2)));
-                int second = System.Convert.ToInt32(new string(creationTime.ToCharArray(12, 2)));
+                int year = Convert.ToInt32(new string(creationTime.ToCharArray(0, 4)));
+                int month = Convert.ToInt32(new string(creationTime.ToCharArray(4, 2)));
+                int day = Convert.ToInt32(new string(creationTime.ToCharArray(6, 2)));
+                int hour = Convert.ToInt32(new string(creationTime.ToCharArray(8, 2)));
+                int minute = Convert.ToInt32(new string(creationTime.ToCharArray(10, 2)));
+                int second = Convert.ToInt32(new string(creationTime.ToCharArray(12, 2)));
 
                 // The offset suffix is not applied. The digits are stamped as UTC as they stand.
                 CreationTime = new DateTime(year, month, day, hour, minute, second, DateTimeKind.Utc);
