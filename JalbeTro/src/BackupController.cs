@@ -61,7 +61,7 @@ namespace JalbeTro
         /// True when a restore point has the description <see cref="CreateRestorePoint"/> writes.
         /// A failed WMI query counts as false.
         /// </summary>
-        public bool IfinitialBackupExists()
+        public bool InitialBackupExists()
         {
             return _rpManager.HasInitialRestorePoint();
         }

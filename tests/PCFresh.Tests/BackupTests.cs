@@ -79,11 +79,11 @@ namespace PCFresh.Tests
         public void CreatedRestorePoint_IsFoundAsTheInitialOne()
         {
             var machine = Machine("{ \"ReturnValue\": { \"uint32\": 0 } }, \"addsInstance\": { \"SequenceNumber\": \"next\", \"CreationTime\": \"now\" }");
-            Assert.False(_controller.IfinitialBackupExists());
+            Assert.False(_controller.InitialBackupExists());
 
             _controller.CreateRestorePoint();
 
-            Assert.True(_controller.IfinitialBackupExists());
+            Assert.True(_controller.InitialBackupExists());
             var created = (JObject)JObject.Parse(File.ReadAllText(machine))["namespaces"][@"root\default"]["SystemRestore"][1];
             Assert.Equal(6, (int)created["SequenceNumber"]["uint32"]);
             Assert.Equal(0, (int)created["RestorePointType"]["uint32"]);
@@ -96,7 +96,7 @@ namespace PCFresh.Tests
 
             var creation = Task.Run(_controller.CreateRestorePoint);
             Assert.Same(creation, await Task.WhenAny(creation, Task.Delay(10000)));
-            Assert.False(_controller.IfinitialBackupExists());
+            Assert.False(_controller.InitialBackupExists());
         }
 
         /// <summary>
