@@ -204,7 +204,7 @@ namespace SystemCrawler
         /// </summary>
         public DiscoveryEntry HasVistaSidebar()
         {
-            if (AbCommons.Helper.WindowsVersionHelper.Version == WindowsVersion.Windows7)
+            if (WindowsVersionHelper.Version == WindowsVersion.Windows7)
             {
                 var entry =  new DiscoveryEntry
                 {
@@ -317,7 +317,7 @@ namespace SystemCrawler
                 Indication = new[] { Indication.Registry }
             };
 
-            if (AbCommons.Helper.WindowsVersionHelper.Version == WindowsVersion.Windows11) {
+            if (WindowsVersionHelper.Version == WindowsVersion.Windows11) {
                 // Don't know how to totally disable in 11. And since it is updating itself without going through win update, we assume here that manually disabling win update is obsolete and therefore returns null here?
                 return null;
             }
@@ -377,7 +377,7 @@ namespace SystemCrawler
                 if (vtype != null && vtype.Equals("NTP"))
                 {
                     var vserver = rk.GetValue("NtpServer");
-                    if (AbCommons.Helper.InternetHelper.IsOnline && vserver != null && vserver.ToString().Length > 5)
+                    if (InternetHelper.IsOnline && vserver != null && vserver.ToString().Length > 5)
                     {
                         entry.Value = true;
                     }
@@ -407,7 +407,7 @@ namespace SystemCrawler
                 Indication = new[] { Indication.Other }
             };
             //WLAN
-            if (AbCommons.Helper.InternetHelper.IsOnline)
+            if (InternetHelper.IsOnline)
             {
                 entry.Value = false;
                 NetworkInterface[] nics = NetworkInterface.GetAllNetworkInterfaces();
@@ -509,7 +509,7 @@ namespace SystemCrawler
         /// </summary>
         public DiscoveryEntry IsLockScreenActive()
         {
-            if (AbCommons.Helper.WindowsVersionHelper.Version == WindowsVersion.Windows8 || AbCommons.Helper.WindowsVersionHelper.Version == WindowsVersion.Windows81)
+            if (WindowsVersionHelper.Version == WindowsVersion.Windows8 || WindowsVersionHelper.Version == WindowsVersion.Windows81)
             {
                 var entry = new DiscoveryEntry
                 {

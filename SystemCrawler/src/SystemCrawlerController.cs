@@ -40,8 +40,8 @@ namespace SystemCrawler
             _log = log;
 
             var systemCrawlerDir = ApplicationPathHelper.GetApplicationLocalAppDataPath(appInfo);
-            _settingFilePath = System.IO.Path.Combine(systemCrawlerDir, _filename);
-            _userSettingsFilePath = System.IO.Path.Combine(systemCrawlerDir, _filename_user);
+            _settingFilePath = Path.Combine(systemCrawlerDir, _filename);
+            _userSettingsFilePath = Path.Combine(systemCrawlerDir, _filename_user);
             _cService = new CrawlerService(language, log);
         }
 
