@@ -46,11 +46,11 @@ namespace SystemCrawler.HddCheck
         /// <summary>
         /// Contains the short description text of the physical drive
         /// </summary>
-        public string FileType;
+        public string Model;
         /// <summary>
         /// Contains the manufacturer
         /// </summary>
-        public string VolumeName;
+        public string Manufacturer;
         /// <summary>
         /// Contains the serial number
         /// </summary>
@@ -98,8 +98,8 @@ namespace SystemCrawler.HddCheck
                     DI.VolumeLabel + "\r\n" +
                     DI.DriveType + "\r\n" +
                     DI.DriveFormat + "\r\n" +
-                    VolumeName + "\r\n" +
-                    FileType + "\r\n" +
+                    Manufacturer + "\r\n" +
+                    Model + "\r\n" +
                     SerialNumber + "\r\n" +
                     ParentOf + "\r\n" +
                     Seek + "\r\n" +

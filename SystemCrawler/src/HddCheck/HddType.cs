@@ -63,8 +63,8 @@ namespace SystemCrawler.HddCheck
                 foreach (var disk in Query(null, "ASSOCIATORS OF {Win32_DiskPartition.DeviceID='" + partition["DeviceID"] + "'} WHERE AssocClass = Win32_DiskDriveToDiskPartition"))
                 {
                     hdd.InternalDriveIndex = Convert.ToInt32(disk["Index"]);
-                    hdd.FileType = disk["Model"] as string;
-                    hdd.VolumeName = disk["Manufacturer"] as string;
+                    hdd.Model = disk["Model"] as string;
+                    hdd.Manufacturer = disk["Manufacturer"] as string;
                     hdd.SerialNumber = (disk["SerialNumber"] as string)?.Trim();
 
                     var isUsb = "USB".Equals(disk["InterfaceType"] as string, StringComparison.OrdinalIgnoreCase);
