@@ -148,20 +148,20 @@ namespace SystemCrawler
                 Name = "hasITunes",
             };
 
-            bool? autostartEntry = null;
+            bool? hasItunesHelper = null;
             bool? iPodServiceState = CheckServiceState("iPod Service");
             var autostart = new AbStartupController().GetAutostartEntries(false);
             foreach (IAutostartEntry item in autostart.Items)
             {
                 // Once true, this stays true. It stays null only when there are no autostart
                 // items.
-                autostartEntry = autostartEntry == true || item.Name.Equals("ITunes Helper");
+                hasItunesHelper = hasItunesHelper == true || item.Name.Equals("ITunes Helper");
             }
-            if (autostartEntry == true || iPodServiceState == true)
+            if (hasItunesHelper == true || iPodServiceState == true)
             {
                 entry.Value = true;
             }
-            else if(autostartEntry != null || iPodServiceState != null)
+            else if(hasItunesHelper != null || iPodServiceState != null)
             {
                 entry.Value = false;
             }
@@ -241,26 +241,26 @@ namespace SystemCrawler
                 Indication = new[] { Indication.Registry, Indication.Service, Indication.Other }
             };
 
-            var rk1 = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\SharedAccess\Parameters\FirewallPolicy\StandardProfile");
+            var sharedAccessKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\SharedAccess\Parameters\FirewallPolicy\StandardProfile");
 
-            var rk2 = Registry.LocalMachine.OpenSubKey(@"Software\Policies\Microsoft\WindowsFirewall\StandardProfile");
+            var policyKey = Registry.LocalMachine.OpenSubKey(@"Software\Policies\Microsoft\WindowsFirewall\StandardProfile");
 
             RegistryKey rk = null;
-            if (rk1 != null)
+            if (sharedAccessKey != null)
             {
-                rk = rk1;
+                rk = sharedAccessKey;
             }
-            else if (rk2 != null)
+            else if (policyKey != null)
             {
-                rk = rk2;
+                rk = policyKey;
             }
             if (rk != null)
             {
-                var vNormal = rk.GetValue("EnableFirewall");
-                if (vNormal != null)
+                var enableFirewall = rk.GetValue("EnableFirewall");
+                if (enableFirewall != null)
                 {
                     // Only the value 1, compared as text, counts as enabled.
-                    entry.Value = vNormal.ToString().Equals("1");
+                    entry.Value = enableFirewall.ToString().Equals("1");
                 }
                 else
                 {
@@ -332,10 +332,10 @@ namespace SystemCrawler
 
             if (rk != null)
             {
-                var v = rk.GetValue("NoAutoUpdate");
-                if (v != null)
+                var noAutoUpdate = rk.GetValue("NoAutoUpdate");
+                if (noAutoUpdate != null)
                 {
-                    if (v.ToString().Equals("0"))
+                    if (noAutoUpdate.ToString().Equals("0"))
                     {
                         bool? val = this.CheckServiceState("wuauserv");
                         if (val == true)
@@ -343,7 +343,7 @@ namespace SystemCrawler
                             entry.Value = true;
                         }
                     }
-                    else if (v.ToString().Equals("1"))
+                    else if (noAutoUpdate.ToString().Equals("1"))
                     {
                         entry.Value = false;
                     }
