@@ -40,8 +40,7 @@ namespace SystemCrawler
         public DiscoveryEntry IsSSD()
         {
             var entry = new DiscoveryEntry { Name = "isSSD", IsStatic = true };
-            var hdd = new HddType(_log);
-            var drives = hdd.GetDrives();
+            var drives = new HddType(_log).GetDrives();
             // This gives a root such as "C:\", which is the form DriveInfo.Name uses, so the two
             // compare directly.
             var systemRoot = Path.GetPathRoot(Environment.SystemDirectory);
@@ -100,14 +99,13 @@ namespace SystemCrawler
         /// </summary>
         public DiscoveryEntry HasScannerOrDigiCam()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "hasScanner_Digicam",
                 IsStatic = true,
                 Value = this.CheckServiceState("stisvc"),
                 Indication = new Indication[1]
             };
-            return entry;
         }
 
         /// <summary>
@@ -115,26 +113,24 @@ namespace SystemCrawler
         /// </summary>
         public DiscoveryEntry HasMultipleUsers()
         {
-            var entry = new DiscoveryEntry()
+            return new DiscoveryEntry()
             {
                 Name = "hasMoreUserAccounts",
                 IsStatic = true,
                 Value = null,
                 Indication = new[] { Indication.Other }
             };
-            return entry;
         }
 
         public DiscoveryEntry IsMediaShared()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "isMediaShared",
                 Value = this.CheckServiceState("WMPNetworkSvc"),
                 IsStatic = false,
                 Indication = new Indication[1]
             };
-            return entry;
         }
 
         /// <summary>
@@ -176,26 +172,24 @@ namespace SystemCrawler
 
         public DiscoveryEntry HasTabletPens()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "hasTabletpen",
                 IsStatic = true,
                 Value = this.CheckServiceState("TabletInputService"),
                 Indication = new Indication[1]
             };
-            return entry;
         }
 
         public DiscoveryEntry ReportErrorsToMicrosoft()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "isErrorReportingEnabled",
                 IsStatic = false,
                 Indication = new Indication[1],
                 Value = this.CheckServiceState("WerSvc")
             };
-            return entry;
         }
 
         /// <summary>
@@ -337,8 +331,7 @@ namespace SystemCrawler
                 {
                     if (noAutoUpdate.ToString().Equals("0"))
                     {
-                        bool? val = this.CheckServiceState("wuauserv");
-                        if (val == true)
+                        if (this.CheckServiceState("wuauserv") == true)
                         {
                             entry.Value = true;
                         }
@@ -410,14 +403,10 @@ namespace SystemCrawler
             if (InternetHelper.IsOnline)
             {
                 entry.Value = false;
-                NetworkInterface[] nics = NetworkInterface.GetAllNetworkInterfaces();
-                foreach (var adapter in nics)
+                foreach (var adapter in NetworkInterface.GetAllNetworkInterfaces())
                 {
-                    var at = adapter.NetworkInterfaceType;
-                    var odActive = adapter.OperationalStatus;
-
                     // check only for WLAN That are online
-                    if (at == NetworkInterfaceType.Wireless80211 && odActive == OperationalStatus.Up)
+                    if (adapter.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 && adapter.OperationalStatus == OperationalStatus.Up)
                     {
                         IPInterfaceStatistics stats = adapter.GetIPStatistics();
                         // Both == 0 means no connection configured. Ok, it is a bit tight, but I am a bit shocked that usually something like this is sent somewhere...
@@ -433,74 +422,68 @@ namespace SystemCrawler
 
         public DiscoveryEntry UseWinSearchAndServiceIndex()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "isSearchIndexingEnabled",
                 IsStatic = false,
                 Indication = new Indication[1],
                 Value = this.CheckServiceState("WSearch")
             };
-            return entry;
         }
 
         public DiscoveryEntry HasDesignPerformanceHigh()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "hasDesignPerformanceHigh",
                 IsStatic = false,
                 Indication = new[] { Indication.Other },
                 Value = null
             };
-            return entry;
         }
 
         public DiscoveryEntry HasDesignPerformanceMidHigh()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "hasDesignPerformanceMidHigh",
                 IsStatic = false,
                 Indication = new[] { Indication.Other },
                 Value = null
             };
-            return entry;
         }
 
         public DiscoveryEntry HasDesignPerformanceMidLow()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "hasDesignPerformanceMidLow",
                 IsStatic = false,
                 Indication = new[] { Indication.Other },
                 Value = null
             };
-            return entry;
         }
 
         public DiscoveryEntry HasDesignPerformanceLow()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "hasDesignPerformanceLow",
                 IsStatic = false,
                 Indication = new[] { Indication.Other },
                 Value = null
             };
-            return entry;
         }
 
         public DiscoveryEntry IsBackupActive()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "isBackupEnabled",
                 IsStatic = false,
                 Indication = new Indication[1],
                 Value = this.CheckServiceState("SDRSVC")
             };
-            return entry;
         }
 
         /// <summary>
@@ -537,26 +520,24 @@ namespace SystemCrawler
 
         public DiscoveryEntry HasVMWare()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "hasVMware",
                 IsStatic = false,
                 Indication = new Indication[1],
                 Value = this.CheckServiceState("VMAuthdService")
             };
-            return entry;
         }
 
         public DiscoveryEntry UseFirefoxOrThunderbird()
         {
-            var entry = new DiscoveryEntry
+            return new DiscoveryEntry
             {
                 Name = "usesMozilla",
                 IsStatic = false,
                 Indication = new Indication[1],
                 Value = this.CheckServiceState("MozillaMaintenance")
             };
-            return entry;
         }
 
         /// <summary>

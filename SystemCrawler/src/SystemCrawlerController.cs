@@ -279,8 +279,7 @@ namespace SystemCrawler
             catch (FileNotFoundException e)
             {
                 _log?.Error("User defined configuration cannot be found. Creating empty configuration", e);
-                List<DiscoveryEntry> emptyEntry = new List<DiscoveryEntry>();
-                SerializationHelper.JsonSerializeToFile(emptyEntry, _userSettingsFilePath);
+                SerializationHelper.JsonSerializeToFile(new List<DiscoveryEntry>(), _userSettingsFilePath);
             }
             catch (Exception exception)
             {
