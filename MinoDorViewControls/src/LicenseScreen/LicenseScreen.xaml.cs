@@ -80,18 +80,18 @@ namespace MinoDor.View.Controls.LicenseScreen
 
         private static void AppInformationPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
-            var contentPresenter = dependencyObject as LicenseScreen;
-            contentPresenter?.OnPropertyChanged("AppInformation");
+            var licenseScreen = dependencyObject as LicenseScreen;
+            licenseScreen?.OnPropertyChanged("AppInformation");
         }
 
         private static void DaysLeftPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
-            var contentPresenter = dependencyObject as LicenseScreen;
+            var licenseScreen = dependencyObject as LicenseScreen;
             // All three derived properties read DaysLeft, so each one must be raised whenever it
             // changes.
-            contentPresenter?.OnPropertyChanged("ButtonStyle");
-            contentPresenter?.OnPropertyChanged("Title");
-            contentPresenter?.OnPropertyChanged("DaysLeftText");
+            licenseScreen?.OnPropertyChanged("ButtonStyle");
+            licenseScreen?.OnPropertyChanged("Title");
+            licenseScreen?.OnPropertyChanged("DaysLeftText");
         }
         
         private void Close()
