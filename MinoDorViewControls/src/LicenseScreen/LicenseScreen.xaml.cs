@@ -61,9 +61,7 @@ namespace MinoDor.View.Controls.LicenseScreen
                         ? "MinoDor.LicenseScreen.RemainingDay"
                         : "MinoDor.LicenseScreen.RemainingDays";
                 // If the key is not found, the format string is null and string.Format throws.
-                var text = string.Format(TryFindResource(key) as string, DaysLeft);
-
-                return text;
+                return string.Format(TryFindResource(key) as string, DaysLeft);
             }
         }
 

@@ -46,9 +46,7 @@ namespace MinoDor.ViewModel.ViewModels
                     : (DaysLeft == 1)
                         ? "MinoDor.LicenseScreen.RemainingDay"
                         : "MinoDor.LicenseScreen.RemainingDays";
-                var text = string.Format(Application.Current.TryFindResource(key) as string, DaysLeft);
-
-                return text;
+                return string.Format(Application.Current.TryFindResource(key) as string, DaysLeft);
             }
         }
 
