@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using AbCommons.Extentions;
+using AbCommons.Extensions;
 using AbCommons.Helper;
 using PCFresh.Helper;
 using PCFresh.ViewModel.ViewModels.Controls.SystemInformationViewModel;

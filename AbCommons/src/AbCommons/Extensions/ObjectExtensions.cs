@@ -1,4 +1,4 @@
-namespace AbCommons.Extentions
+namespace AbCommons.Extensions
 {
     public static class ObjectExtensions
     {
@@ -7,12 +7,6 @@ namespace AbCommons.Extentions
         /// </summary>
         public static T As<T>(this object obj) where T : class => obj as T;
     }
-}
-
-namespace AbCommons.Extensions
-{
-    // Imported by the licence and tip screens; nothing in it is called. A namespace without a type is not compiled.
-    internal static class NamespaceMarker { }
 }
 
 namespace AbCommons.Delegates
